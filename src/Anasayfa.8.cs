@@ -6,16 +6,11 @@ using System.Timers;
 using System.Windows.Forms;
 using System.Data.SqlClient;
 using System.Data;
-using wsSQLiteDB;
-using BarcodeLib;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using System.Linq;
 using System.Net.Http;
-using wsESC;
-using wsPDF;
-using wsDecimalDigit;
 using System.Runtime.Serialization.Formatters;
 using System.Windows;
 using System.Drawing;
@@ -104,34 +99,7 @@ namespace WindowsFormsApplication2
                             {
                                 await Task.Run(async () =>
                                 {
-                                    if (allFunction.checkConnectionStatus(con))
-                                        await con.OpenAsync();
-                                    string text = File.ReadAllText(filePath);
-                                    JObject responseData = JObject.Parse(text);
-                                    bool boolStatus = responseData["status"].Value<bool>();
-                                    if (boolStatus)
-                                    {
-                                        guncelVeriVarmi = true;
-                                        deleteBeforeData("satislar");
-                                        JArray responseChildrenData = await allFunction.getDataFileFromDirectory(filePath);
-                                        int guncellenecekVeriSayisi = responseChildrenData.Count();
-                                        guncellenecek_veri_sayisi.Text = "Entegre edilecek veri sayısı : 0 / " + guncellenecekVeriSayisi;
-                                        entegrasyonDetayYaz(guncellenecekVeriSayisi + " adet satış bilgisi yerelden aktarılıyor.");
-                                        int sira = 1;
-                                        foreach (var childData in responseChildrenData)
-                                        {
-                                            updateRowData("satislar", childData, "fatura_tarihi");
-                                            guncellenecek_veri_sayisi.Text = "Entegre edilecek veri sayısı : " + sira + " / " + guncellenecekVeriSayisi;
-                                            sira++;
-                                        }
-                                        if (responseChildrenData.Count() > 0)
-                                        {
-                                            await kz();
-                                            await lz();
-                                        }
-                                    }
-                                    if (!allFunction.checkConnectionStatus(con))
-                                        con.Close();
+                                    await new bg(this, filePath).DownloadSalesContentListAsync();
                                 });
 
                             }
@@ -147,7 +115,7 @@ namespace WindowsFormsApplication2
                                 await Task.Run(async () =>
                                 {
                                     entegrasyonDetayYaz("Ürünler yerelden aktarılıyor.");
-                                    await urunleri_al(filePath);
+                                    await new bg(this, filePath).DownloadProductListAsync();
                                 });
                             }
                             else if (dataType == "salesInfoList")
@@ -155,16 +123,15 @@ namespace WindowsFormsApplication2
                                 await Task.Run(async () =>
                                 {
                                     entegrasyonDetayYaz("Satış bilgileri yerelden aktarılıyor.");
-                                    await satis_bilgilerini_al(filePath);
+                                    await new bg(this, filePath).DownloadSalesInfoListAsync();
                                 });
                             }
                             else if (dataType == "categoryList")
                             {
                                 await Task.Run(async () =>
                                 {
-                                    await deleteBeforeData("kategoriler");
                                     entegrasyonDetayYaz("Kategoriler yerelden aktarılıyor.");
-                                    await getData("categoryList-0", "kateg_id", "kategoriler", "INSERT INTO kategoriler (kategori,doviz_tipi,kategori_id,extra,extra_tablo,extra_tablo_id,haric_tutulacak_yazicilar,takip_ediliyor,fatura_ciktisi_al,paket_servis,olceklenebilir,yazdir,olcek_name) " + "VALUES (@kategori,@doviz_tipi,@kateg_id,@extra,@extra_tablo,@extra_tablo_id,@haric_tutulacak_yazicilar,@takip_ediliyor,@fatura_ciktisi_al,@paket_servis,@olceklenebilir,@yazdir,@olcek_name)", "categoryList", "category", new apiDataModel { kategori = "" }, filePath);
+                                    await new bg(this, filePath).DownloadCategoriesAsync();
                                 });
                             }
                             else if (dataType == "customerList")
@@ -172,7 +139,7 @@ namespace WindowsFormsApplication2
                                 await Task.Run(async () =>
                                 {
                                     entegrasyonDetayYaz("Müşteri bilgileri yerelden aktarılıyor.");
-                                    await getData("customerList-0", "musteri_adi", "musteriler", "INSERT INTO musteriler (musteri_adi,personel_adi,tarih,saat,telefon,fatura_adresi,levha,adres,para,para_birimi,id,vergi_dairesi,vergi_numarasi,tc_kimlik,cari_kodu,fiyat_tipi) " + "VALUES (@musteri_adi,@personel_adi,@tarih,@saat,@telefon,@fatura_adresi,@levha,@adres,@para,@para_birimi,@id,@vergi_dairesi,@vergi_numarasi,@tc_kimlik,@cari_kodu,@fiyat_tipi)", "customerList", "customer", new apiDataModel { musteri_adi = "" }, filePath);
+                                    await new bg(this, filePath).DownloadCustomerListAsync();
                                 });
                             }
                             else if (dataType == "paymentList")
@@ -180,7 +147,7 @@ namespace WindowsFormsApplication2
                                 await Task.Run(async () =>
                                 {
                                     entegrasyonDetayYaz("Ödemeler yerelden aktarılıyor.");
-                                    await getData("paymentList-0", "odeme_id", "odemeler", "INSERT INTO odemeler (odeme_id,odemeyi_yapan,odenen_tutar,odenen_doviz,odenen_tarih,odenen_saat,musteri_firma,personel_id,firma_personel,odeme_tipi,odeme_turu,belge_no,kullanici_doviz_kuru,kullanici_doviz_cinsi) " + "VALUES (@odeme_id,@odemeyi_yapan,@odenen_tutar,@odenen_doviz,@odenen_tarih,@odenen_saat,@musteri_firma,@personel_id,@firma_personel,@odeme_tipi,@odeme_turu,@belge_no,@kullanici_doviz_kuru,@kullanici_doviz_cinsi)", "paymentList", "payment", new apiDataModel { odeme_id = "" }, filePath);
+                                    await new bg(this, filePath).DownloadPaymentListAsync();
                                 });
                             }
                             else if (dataType == "receivablesList")
@@ -188,7 +155,7 @@ namespace WindowsFormsApplication2
                                 await Task.Run(async () =>
                                 {
                                     entegrasyonDetayYaz("Alacaklar yerelden aktarılıyor.");
-                                    await getData("receivablesList-0", "alacak_id", "musteriler_alacak_odeme", "INSERT INTO musteriler_alacak_odeme (alacak_id,odemeyi_yapan,odenen_tutar,odenen_doviz,odenen_tarih,odenen_saat,musteri_firma,personel_id,firma_personel,odeme_tipi,kullanici_doviz_kuru,kullanici_doviz_cinsi) " + "VALUES (@alacak_id,@odemeyi_yapan,@odenen_tutar,@odenen_doviz,@odenen_tarih,@odenen_saat,@musteri_firma,@personel_id,@firma_personel,@odeme_tipi,@kullanici_doviz_kuru,@kullanici_doviz_cinsi)", "receivablesList", "receivables", new apiDataModel { alacak_id = "" }, filePath);
+                                    await new bg(this, filePath).DownloadReceivablesListAsync();
                                 });
                             }
                             else if (dataType == "userCurrencyList")
@@ -196,7 +163,7 @@ namespace WindowsFormsApplication2
                                 await Task.Run(async () =>
                                 {
                                     entegrasyonDetayYaz("Kullanıcı para birimi yerelden aktarılıyor.");
-                                    await getData("userCurrencyList-0", "firma_id", "gunluk_kur_uye", "INSERT INTO gunluk_kur_uye (firma_id,kod,kullanici_tipi,kur) " + "VALUES (@firma_id,@kod,@kullanici_tipi,@kur)", "userCurrencyList", "userCurrency", new apiDataModel { kur = "" }, filePath);
+                                    await new bg(this, filePath).DownloadUserCurrencyListAsync();
                                 });
                             }
                             else if (dataType == "expenseList")
@@ -204,7 +171,7 @@ namespace WindowsFormsApplication2
                                 await Task.Run(async () =>
                                 {
                                     entegrasyonDetayYaz("Giderler yerelden aktarılıyor.");
-                                    await getData("expenseList-0", "gider_id", "giderler", "INSERT INTO giderler (gider_id,gider_adi,odenen_tutar,odenen_doviz,gider_nedeni,firma_personel,personel_ulasiyor_mu,para_birimi,personel_id,urun_barkodu,odeme_tipi,odeme_turu,tarih,saat,kullanici_doviz_kuru,kullanici_doviz_cinsi) " + "VALUES (@gider_id,@gider_adi,@odenen_tutar,@odenen_doviz,@gider_nedeni,@firma_personel,@personel_ulasiyor_mu,@para_birimi,@personel_id,@urun_barkodu,@odeme_tipi,@odeme_turu,@tarih,@saat,@kullanici_doviz_kuru,@kullanici_doviz_cinsi)", "expenseList", "expense", new apiDataModel { gider_id = "" }, filePath);
+                                    await new bg(this, filePath).DownloadExpenseListAsync();
                                 });
                             }
                             else if (dataType == "paymentDebtList")
@@ -212,7 +179,7 @@ namespace WindowsFormsApplication2
                                 await Task.Run(async () =>
                                 {
                                     entegrasyonDetayYaz("Borçlar yerelden aktarılıyor.");
-                                    await getData("paymentDebtList-0", "borc_id", "firmalar_borc_odeme", "INSERT INTO firmalar_borc_odeme (borc_id,odemeyi_yapan,odenen_tutar,odenen_doviz,odenen_tarih,odenen_saat,musteri_firma,personel_id,firma_personel,odeme_tipi,kullanici_doviz_kuru,kullanici_doviz_cinsi) " + "VALUES (@borc_id,@odemeyi_yapan,@odenen_tutar,@odenen_doviz,@odenen_tarih,@odenen_saat,@musteri_firma,@personel_id,@firma_personel,@odeme_tipi,@kullanici_doviz_kuru,@kullanici_doviz_cinsi)", "paymentDebtList", "paymentDebt", new apiDataModel { borc_id = "" }, filePath);
+                                    await new bg(this, filePath).DownloadPaymentDebtListAsync();
                                 });
                             }
                             else if (dataType == "firmList")
@@ -220,7 +187,7 @@ namespace WindowsFormsApplication2
                                 await Task.Run(async () =>
                                 {
                                     entegrasyonDetayYaz("Firma bilgileri yerelden aktarılıyor.");
-                                    await getData("firmList-0", "firma_adi", "firmalar", "INSERT INTO firmalar (firma_adi,firma_telefon,firma_tarih,firma_saat,firma_para,firma_para_birimi,firma_fatura_adresi,firma_levha,firma_adres,firma_user_id,firma_vergi_dairesi,firma_vergi_numarasi,firma_tc_kimlik,firma_cari_kodu) " + "VALUES (@firma_adi,@firma_telefon,@firma_tarih,@firma_saat,@firma_para,@firma_para_birimi,@firma_fatura_adresi,@firma_levha,@firma_adres,@firma_user_id,@firma_vergi_dairesi,@firma_vergi_numarasi,@firma_tc_kimlik,@firma_cari_kodu)", "firmList", "firm", new apiDataModel { firma_adi = "" }, filePath);
+                                    await new bg(this, filePath).DownloadFirmListAsync();
                                 });
                             }
                             else if (dataType == "incomeList")
@@ -228,7 +195,7 @@ namespace WindowsFormsApplication2
                                 await Task.Run(async () =>
                                 {
                                     entegrasyonDetayYaz("Gelirler yerelden aktarılıyor.");
-                                    await getData("incomeList-0", "gelir_id", "gelirler", "INSERT INTO gelirler (gelir_id,gelir_adi,gelir,gelir_doviz,gelir_nedeni,personel_adi,personel_ulasiyor_mu,para_birimi,gelir_turu,tarih,saat,personel_id,kullanici_doviz_kuru,kullanici_doviz_cinsi) " + "VALUES (@gelir_id,@gelir_adi,@gelir,@gelir_doviz,@gelir_nedeni,@personel_adi,@personel_ulasiyor_mu,@para_birimi,@gelir_turu,@tarih,@saat,@personel_id,@kullanici_doviz_kuru,@kullanici_doviz_cinsi)", "incomeList", "income", new apiDataModel { gelir_id = "" }, filePath);
+                                    await new bg(this, filePath).DownloadIncomeListAsync();
                                 });
                             }
                             else if (dataType == "inExTypeList")
@@ -236,7 +203,7 @@ namespace WindowsFormsApplication2
                                 await Task.Run(async () =>
                                 {
                                     entegrasyonDetayYaz("Gelir gider tipleri yerelden aktarılıyor.");
-                                    await getData("inExTypeList-0", "type_id", "inex_types", "INSERT INTO inex_types (type_id,type_name,type_status,type_for_who,description,status_expiration_date) " + "VALUES (@type_id,@type_name,@type_status,@type_for_who,@description,@status_expiration_date)", "inExTypeList", "inExType", new apiDataModel { type_name = "" }, filePath);
+                                    await new bg(this, filePath).DownloadInExTypeListAsync();
                                 });
                             }
                             else if (dataType == "invoiceInfoList")
@@ -244,7 +211,7 @@ namespace WindowsFormsApplication2
                                 await Task.Run(async () =>
                                 {
                                     entegrasyonDetayYaz("Fatura bilgileri yerelden aktarılıyor.");
-                                    await getData("invoiceInfoList-0", "id", "alis_faturalari_bilgiler", "INSERT INTO alis_faturalari_bilgiler (id,fatura_no,aciklama,urun_adedi,tarih,saat,tedarikci,depo,alis_tutari,alis_doviz_tipi,masraf1,masraf2,masraf3,masraf4,odenen_tutar,odenen_para_birimi,personel_id,islem_bilgisi,kullanici_doviz_kuru,kullanici_doviz_cinsi,teklif_no,irsaliye_no) " + "VALUES (@id,@fatura_no,@aciklama,@urun_adedi,@tarih,@saat,@tedarikci,@depo,@alis_tutari,@alis_doviz_tipi,@masraf1,@masraf2,@masraf3,@masraf4,@odenen_tutar,@odenen_para_birimi,@personel_id,@islem_bilgisi,@kullanici_doviz_kuru,@kullanici_doviz_cinsi,@teklif_no,@irsaliye_no)", "invoiceInfoList", "invoiceInfo", new apiDataModel { id = "" }, filePath);
+                                    await downloadInvoiceInfoList(filePath);
                                 });
                             }
                             else if (dataType == "invoiceProductsList")
@@ -252,7 +219,7 @@ namespace WindowsFormsApplication2
                                 await Task.Run(async () =>
                                 {
                                     entegrasyonDetayYaz("Fatura ürünleri yerelden aktarılıyor.");
-                                    await getData("invoiceProductsList-0", "id", "alis_faturalari_urunler", "INSERT INTO alis_faturalari_urunler (id,urun_barkodu,birim_fiyat,alis_tutari,alis_doviz_tipi,urun_adedi,depo,tarih,saat,tedarikci,fatura_no) " + "VALUES (@id,@urun_barkodu,@birim_fiyat,@alis_tutari,@alis_doviz_tipi,@urun_adedi,@depo,@tarih,@saat,@tedarikci,@fatura_no)", "invoiceProductsList", "invoiceProducts", new apiDataModel { id = "" }, filePath);
+                                    await downloadInvoiceProductsList(filePath);
                                 });
                             }
                             else if (dataType == "invoiceRefundProductsList")
@@ -260,7 +227,7 @@ namespace WindowsFormsApplication2
                                 await Task.Run(async () =>
                                 {
                                     entegrasyonDetayYaz("Fatura iade ürünleri yerelden aktarılıyor.");
-                                    await getData("invoiceRefundProductsList-0", "id", "alis_faturalari_iade", "INSERT INTO alis_faturalari_iade (id,fatura_no,iade_nedeni,iade_edilen_urun_barkodu,tarih,saat) " + "VALUES (@id,@fatura_no,@iade_nedeni,@iade_edilen_urun_barkodu,@tarih,@saat)", "invoiceRefundProductsList", "invoiceRefundProducts", new apiDataModel { id = "" }, filePath);
+                                    await downloadInvoiceRefundProductsList(filePath);
                                 });
                             }
                             else if (dataType == "paymentTypeList")
@@ -268,7 +235,7 @@ namespace WindowsFormsApplication2
                                 await Task.Run(async () =>
                                 {
                                     entegrasyonDetayYaz("Ödeme tipleri yerelden aktarılıyor.");
-                                    await odeme_tipi_guncelle_url("paymentTypeList-0", filePath);
+                                    await downloadPaymentTypeList(filePath);
                                 });
                             }
                             else if (dataType == "productTreeList")
@@ -276,7 +243,7 @@ namespace WindowsFormsApplication2
                                 await Task.Run(async () =>
                                 {
                                     entegrasyonDetayYaz("Ürün ağacı bilgileri yerelden aktarılıyor.");
-                                    await urun_agaci_guncelle_url("productTreeList-0", filePath);
+                                    await downloadProductTreeList(filePath);
                                 });
                             }
                             else if (dataType == "productVariantList")
@@ -284,7 +251,7 @@ namespace WindowsFormsApplication2
                                 await Task.Run(async () =>
                                 {
                                     entegrasyonDetayYaz("Ürün varyant bilgileri yerelden aktarılıyor.");
-                                    await urun_varyant_bilgisi_guncelle_url("productVariantList-0", filePath);
+                                    await downloadProductVariantList(filePath);
                                 });
                             }
                             else if (dataType == "salesOtherList")
@@ -292,7 +259,7 @@ namespace WindowsFormsApplication2
                                 await Task.Run(async () =>
                                 {
                                     entegrasyonDetayYaz("Satış diğer bilgiler yerelden aktarılıyor.");
-                                    await getData("salesOtherList-0", "id", "satislar_bilgi_diger", "INSERT INTO satislar_bilgi_diger (id,fatura_no,bilgi_1,bilgi_2,bilgi_3,bilgi_4,bilgi_5,bilgi_6,bilgi_7,bilgi_8,aktif) " + "VALUES (@id,@fatura_no,@bilgi_1,@bilgi_2,@bilgi_3,@bilgi_4,@bilgi_5,@bilgi_6,@bilgi_7,@bilgi_8,@aktif)", "salesOtherList", "salesOther", new apiDataModel { id = "" }, filePath);
+                                    await downloadSalesOtherList(filePath);
                                 });
 
                             }
@@ -300,21 +267,21 @@ namespace WindowsFormsApplication2
                                 await Task.Run(async () =>
                                 {
                                     entegrasyonDetayYaz("Personeller yerelden aktarılıyor.");
-                                    await getData("staffList-0", "personel_id", "personeller", "INSERT INTO personeller (sifre,kullanici_adi,calisma_gunu,vardiya_saati,el_terminali_erisimi,personel_id,ad_soyad) VALUES (@sifre,@kullanici_adi,@calisma_gunu,@vardiya_saati,@el_terminali_erisimi,@personel_id,@ad_soyad)", "staffList", "staffAll", new apiDataModel { personel_id = "" }, filePath);
+                                    await downloadStaffList(filePath);
                                 });
                             }
                             else if (dataType == "staffAuthList") {
                                 await Task.Run(async () =>
                                 {
                                     entegrasyonDetayYaz("Personel yetkileri yerelden aktarılıyor.");
-                                    await getData("staffAuthList-0", "personel_id", "personel_yetkileri", "INSERT INTO personel_yetkileri (personel_id,personel_yetki_id) " + "VALUES (@personel_id,@personel_yetki_id)", "staffAuthList", "auth", new apiDataModel { personel_id = "" }, filePath);
+                                    await downloadStaffAuthList(filePath);
                                 });
                             }
                             else if (dataType == "staffInformationList") {
                                 await Task.Run(async () =>
                                 {
                                     entegrasyonDetayYaz("Personel bilgileri yerelden aktarılıyor.");
-                                    await getData("staffInformationList-0", "personel_id", "personel_kisisel_bilgiler", "INSERT INTO personel_kisisel_bilgiler (personel_kisisel_bilgi_id,personel_id,para_birimi,ad_soyad,mesai_ucreti,unvani,baslangic_tarihi,bitis_tarihi,min,max) " + "VALUES (@personel_kisisel_bilgi_id,@personel_id,@para_birimi,@ad_soyad,@mesai_ucreti,@unvani,@baslangic_tarihi,@bitis_tarihi,@min,@max)", "staffInformationList", "staffInformation", new apiDataModel { personel_id = "" }, filePath);
+                                    await downloadStaffInformationList(filePath);
                                 });
                             }
                             else if (dataType == "variantList")
@@ -322,7 +289,7 @@ namespace WindowsFormsApplication2
                                 await Task.Run(async () =>
                                 {
                                     entegrasyonDetayYaz("Ürün varyantları yerelden aktarılıyor.");
-                                    await getData("variantList-0", "barkod", "urun_varyantlari", "INSERT INTO urun_varyantlari (barkod,referans_barkod,varyant_kodu,varyant_adi,birim_baslangic_miktari,birim_adi,birim_carpani,birim_alis_fiyati,birim_alis_paralitesi,birim_alis_kdv,birim_alis_fiyati_en,birim_alis_fiyati_boy,birim_alis_fiyati_yukseklik,birim_alis_fiyati_desi,birim_satis_fiyati_otomatik_guncellenir,birim_satis_fiyati,birim_satis_paralitesi,birim_satis_kdv,birim_satis_fiyati_en,birim_satis_fiyati_boy,birim_satis_fiyati_yukseklik,birim_satis_fiyati_desi,id,kayit_tarihi,kayit_saati,katsayi,aktif) " + "VALUES (@barkod,@referans_barkod,@varyant_kodu,@varyant_adi,@birim_baslangic_miktari,@birim_adi,@birim_carpani,@birim_alis_fiyati,@birim_alis_paralitesi,@birim_alis_kdv,@birim_alis_fiyati_en,@birim_alis_fiyati_boy,@birim_alis_fiyati_yukseklik,@birim_alis_fiyati_desi,@birim_satis_fiyati_otomatik_guncellenir,@birim_satis_fiyati,@birim_satis_paralitesi,@birim_satis_kdv,@birim_satis_fiyati_en,@birim_satis_fiyati_boy,@birim_satis_fiyati_yukseklik,@birim_satis_fiyati_desi,@id,@kayit_tarihi,@kayit_saati,@katsayi,@aktif)", "variantList", "variating", new apiDataModel { barkod = "" }, filePath);
+                                    await downloadVariantList(filePath);
                                 });
                             }
 

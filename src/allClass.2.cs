@@ -15,7 +15,6 @@ using PdfSharp.Pdf.IO;
 using System.Media;
 using System.Threading;
 using System.Threading.Tasks;
-using BarcodeLib;
 using System.Dynamic;
 using System.Security.Cryptography;
 using System.IO.Compression;
@@ -329,7 +328,7 @@ namespace WindowsFormsApplication2
                             // firma_id and satis_kodu are concatenated into the query string
                             // without escaping, so values containing '&' or '=' change the
                             // request.
-                            string url = "https://www.pos-vendor.example/sendOdealPOS?branchID=" + firma_id + "&salesCode=" + satis_kodu;
+                            string url = mainSiteLink + "sendOdealPOS?branchID=" + firma_id + "&salesCode=" + satis_kodu;
 
                             try
                             {

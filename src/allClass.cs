@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Drawing.Printing;
 using System.Windows.Forms;
 
-using BarcodeLib;
 using DocumentFormat.OpenXml.Packaging;
 
 using System.Diagnostics;

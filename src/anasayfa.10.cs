@@ -13,7 +13,6 @@ using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Wordprocessing;
 using DocumentFormat.OpenXml.Drawing;
 using Hugin.POS.CompactPrinter.FP300;
-using BarcodeLib;
 using System.Net.Http;
 using System.IO.Compression;
 

@@ -13,7 +13,6 @@ using System.IO.Compression;
 using PdfSharp.Pdf;
 using Spire.Pdf;
 using System.Drawing.Printing;
-using BarcodeLib;
 
 namespace WindowsFormsApplication2
 {

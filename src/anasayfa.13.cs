@@ -90,7 +90,7 @@ namespace WindowsFormsApplication2
             }
         }
 
-        private static string uygulamaKlasorundekiYol(string dosyaAdi)
+        private string uygulamaKlasorundekiYol(string dosyaAdi)
         {
             try
             {

@@ -2,7 +2,6 @@ using System;
 using System.Security.Cryptography;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using WindowsFormsApplication2.Class;
 using Newtonsoft.Json;
 using System.Management;
 

@@ -13,7 +13,6 @@ using System.Net.Http;
 using System.Security.Cryptography.X509Certificates;
 using PdfSharp.Pdf;
 using Spire.Pdf;
-using BarcodeLib;
 using System.IO.Compression;
 
 namespace WindowsFormsApplication2
@@ -154,12 +153,12 @@ namespace WindowsFormsApplication2
                 }
 
                 // For a server run, the path of the downloaded copy is rebuilt from fileAdress
-                // with its extension changed to .txt under the "downloadedData /" prefix. The
+                // with its extension changed to .txt under the "downloadedData/" prefix. The
                 // delete below only finds the file if getDataFile stored it under that same name.
                 if (localFileAddress.Length == 0)
                 {
                     if (responseData != null && responseData["status"].Value<bool>() == true)
-                        localFileAddress = "downloadedData /" +
+                        localFileAddress = "downloadedData/" +
                             Path.ChangeExtension(responseData["fileAdress"].ToString(), ".txt");
                 }
 
@@ -288,7 +287,7 @@ namespace WindowsFormsApplication2
                 if (localFileAddress.Length == 0)
                 {
                     if (responseData != null && responseData["status"].Value<bool>() == true)
-                        localFileAddress = "downloadedData /" +
+                        localFileAddress = "downloadedData/" +
                             Path.ChangeExtension(responseData["fileAdress"].ToString(), ".txt");
                 }
 
@@ -419,7 +418,7 @@ namespace WindowsFormsApplication2
                 if (localFileAddress.Length == 0)
                 {
                     if (responseData != null && responseData["status"].Value<bool>() == true)
-                        localFileAddress = "downloadedData /" +
+                        localFileAddress = "downloadedData/" +
                             Path.ChangeExtension(responseData["fileAdress"].ToString(), ".txt");
                 }
 

@@ -9,7 +9,6 @@ using System.IO;
 using Newtonsoft.Json;
 using Hugin.POS.CompactPrinter.FP300;
 using System.Security.Cryptography;
-using BarcodeLib;
 using Spire.Pdf;
 using PdfSharp.Drawing.BarCodes;
 using PdfSharp.Drawing;
@@ -177,7 +176,7 @@ namespace WindowsFormsApplication2
                         con.Close();
                 }
                 if(localFileAddress.Length == 0 && responseData != null && responseData["status"].Value<bool>())
-                    localFileAddress = "downloadedData /" + Path.ChangeExtension(responseData["fileAdress"].ToString(), ".txt");
+                    localFileAddress = "downloadedData/" + Path.ChangeExtension(responseData["fileAdress"].ToString(), ".txt");
 
                 if(File.Exists(AppDomain.CurrentDomain.BaseDirectory + localFileAddress))
                     File.Delete(AppDomain.CurrentDomain.BaseDirectory + localFileAddress);
@@ -282,7 +281,7 @@ namespace WindowsFormsApplication2
                         con.Close();
                 }
                 if (localFileAddress.Length == 0 && responseData != null && responseData["status"].Value<bool>())
-                    localFileAddress = "downloadedData /" + Path.ChangeExtension(responseData["fileAdress"].ToString(), ".txt");
+                    localFileAddress = "downloadedData/" + Path.ChangeExtension(responseData["fileAdress"].ToString(), ".txt");
 
                 if (File.Exists(AppDomain.CurrentDomain.BaseDirectory + localFileAddress))
                     File.Delete(AppDomain.CurrentDomain.BaseDirectory + localFileAddress);
@@ -418,7 +417,7 @@ namespace WindowsFormsApplication2
                         con.Close();
                 }
                 if (localFileAddress.Length == 0 && responseData != null && responseData["status"].Value<bool>())
-                    localFileAddress = "downloadedData /" + Path.ChangeExtension(responseData["fileAdress"].ToString(), ".txt");
+                    localFileAddress = "downloadedData/" + Path.ChangeExtension(responseData["fileAdress"].ToString(), ".txt");
 
                 if (File.Exists(AppDomain.CurrentDomain.BaseDirectory + localFileAddress))
                     File.Delete(AppDomain.CurrentDomain.BaseDirectory + localFileAddress);

@@ -120,7 +120,7 @@ namespace WindowsFormsApplication2
                     entegrasyonDetayYaz(guncellenecekVeriSayisi.ToString() + " adet alış faturası ürün bilgisi sunucudan indirildi.", Color.Empty);
                     if (!allFunction.checkConnectionStatus(con)) con.Close();
                 }
-                if (localFileAddress.Length == 0 && responseData != null && responseData["status"].Value<bool>()) localFileAddress = "downloadedData /" + Path.ChangeExtension(responseData["fileAdress"].ToString(), ".txt");
+                if (localFileAddress.Length == 0 && responseData != null && responseData["status"].Value<bool>()) localFileAddress = "downloadedData/" + Path.ChangeExtension(responseData["fileAdress"].ToString(), ".txt");
                 if (File.Exists(AppDomain.CurrentDomain.BaseDirectory + localFileAddress)) File.Delete(AppDomain.CurrentDomain.BaseDirectory + localFileAddress);
             }
         }
@@ -224,7 +224,7 @@ namespace WindowsFormsApplication2
                     entegrasyonDetayYaz(guncellenecekVeriSayisi.ToString() + " adet alış faturası bilgisi sunucudan indirildi.", Color.Empty);
                     if (!allFunction.checkConnectionStatus(con)) con.Close();
                 }
-                if (localFileAddress.Length == 0 && responseData != null && responseData["status"].Value<bool>()) localFileAddress = "downloadedData /" + Path.ChangeExtension(responseData["fileAdress"].ToString(), ".txt");
+                if (localFileAddress.Length == 0 && responseData != null && responseData["status"].Value<bool>()) localFileAddress = "downloadedData/" + Path.ChangeExtension(responseData["fileAdress"].ToString(), ".txt");
                 if (File.Exists(AppDomain.CurrentDomain.BaseDirectory + localFileAddress)) File.Delete(AppDomain.CurrentDomain.BaseDirectory + localFileAddress);
             }
         }
@@ -300,7 +300,7 @@ namespace WindowsFormsApplication2
                     entegrasyonDetayYaz(guncellenecekVeriSayisi.ToString() + " adet ürün gelir gider tür bilgisi sunucudan indirildi.", Color.Empty);
                     if (!allFunction.checkConnectionStatus(con)) con.Close();
                 }
-                if (localFileAddress.Length == 0 && responseData != null && responseData["status"].Value<bool>()) localFileAddress = "downloadedData /" + Path.ChangeExtension(responseData["fileAdress"].ToString(), ".txt");
+                if (localFileAddress.Length == 0 && responseData != null && responseData["status"].Value<bool>()) localFileAddress = "downloadedData/" + Path.ChangeExtension(responseData["fileAdress"].ToString(), ".txt");
                 if (File.Exists(AppDomain.CurrentDomain.BaseDirectory + localFileAddress)) File.Delete(AppDomain.CurrentDomain.BaseDirectory + localFileAddress);
             }
         }

@@ -4,13 +4,9 @@ using System.Windows.Forms;
 using System.Data.SqlClient;
 using System.Data;
 using System.IO;
-using WindowsFormsApplication2.settings;
-using WindowsFormsApplication2.classes;
-using WindowsFormsApplication2.classes.save;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Threading.Tasks;
-using WindowsFormsApplication2.classes.ftp;
 
 namespace WindowsFormsApplication2
 {
@@ -108,7 +104,7 @@ namespace WindowsFormsApplication2
                         con.Close();
                 }
                 if (localFileAddress.Length == 0 && responseData != null && responseData["status"].Value<Boolean>())
-                    localFileAddress = "downloadedData /" + Path.ChangeExtension(responseData["fileAdress"].ToString(), ".txt");
+                    localFileAddress = "downloadedData/" + Path.ChangeExtension(responseData["fileAdress"].ToString(), ".txt");
                 if (File.Exists(AppDomain.CurrentDomain.BaseDirectory + localFileAddress))
                     File.Delete(AppDomain.CurrentDomain.BaseDirectory + localFileAddress);
             }
@@ -216,7 +212,7 @@ namespace WindowsFormsApplication2
                         con.Close();
                 }
                 if (localFileAddress.Length == 0 && responseData != null && responseData["status"].Value<Boolean>())
-                    localFileAddress = "downloadedData /" + Path.ChangeExtension(responseData["fileAdress"].ToString(), ".txt");
+                    localFileAddress = "downloadedData/" + Path.ChangeExtension(responseData["fileAdress"].ToString(), ".txt");
                 if (File.Exists(AppDomain.CurrentDomain.BaseDirectory + localFileAddress))
                     File.Delete(AppDomain.CurrentDomain.BaseDirectory + localFileAddress);
             }
@@ -316,7 +312,7 @@ namespace WindowsFormsApplication2
                         con.Close();
                 }
                 if (localFileAddress.Length == 0 && responseData != null && responseData["status"].Value<Boolean>())
-                    localFileAddress = "downloadedData /" + Path.ChangeExtension(responseData["fileAdress"].ToString(), ".txt");
+                    localFileAddress = "downloadedData/" + Path.ChangeExtension(responseData["fileAdress"].ToString(), ".txt");
                 if (File.Exists(AppDomain.CurrentDomain.BaseDirectory + localFileAddress))
                     File.Delete(AppDomain.CurrentDomain.BaseDirectory + localFileAddress);
             }

@@ -5,14 +5,12 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Linq;
 using System.Data.SqlClient;
-using WindowsFormsApplication2.Classes;
 using System.Data;
 using System.Drawing;
 using System.IO.Compression;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Threading.Tasks;
-using BarcodeLib;
 using PdfSharp.Drawing;
 using PdfSharp.Pdf;
 using PdfSharp.Drawing.Layout;
@@ -207,7 +205,7 @@ namespace WindowsFormsApplication2
 
                 //eğer yerel dosyadan işlenmemiş ise indirilen dosyayı sil
                 if (localFileAddress.Length == 0 && responseData != null && responseData["status"].Value<bool>())
-                    localFileAddress = "downloadedData /" + Path.ChangeExtension(responseData["fileAdress"].ToString(), ".txt");
+                    localFileAddress = "downloadedData/" + Path.ChangeExtension(responseData["fileAdress"].ToString(), ".txt");
 
                 // Paths are joined by plain concatenation onto the application's base directory. A
                 // local file is deleted after import too, as its path is used unchanged; for a
@@ -364,7 +362,7 @@ namespace WindowsFormsApplication2
 
                 //eğer yerel dosyadan işlenmemiş ise indirilen dosyayı sil
                 if (localFileAddress.Length == 0 && responseData != null && responseData["status"].Value<bool>())
-                    localFileAddress = "downloadedData /" + Path.ChangeExtension(responseData["fileAdress"].ToString(), ".txt");
+                    localFileAddress = "downloadedData/" + Path.ChangeExtension(responseData["fileAdress"].ToString(), ".txt");
 
                 if (File.Exists(AppDomain.CurrentDomain.BaseDirectory + localFileAddress))
                     File.Delete(AppDomain.CurrentDomain.BaseDirectory + localFileAddress);
@@ -514,7 +512,7 @@ namespace WindowsFormsApplication2
 
                 //eğer yerel dosyadan işlenmemiş ise indirilen dosyayı sil
                 if (localFileAddress.Length == 0 && responseData != null && responseData["status"].Value<bool>())
-                    localFileAddress = "downloadedData /" + Path.ChangeExtension(responseData["fileAdress"].ToString(), ".txt");
+                    localFileAddress = "downloadedData/" + Path.ChangeExtension(responseData["fileAdress"].ToString(), ".txt");
 
                 // As with the other syncs, the source file is removed even if some records wrote
                 // no row.

@@ -17,10 +17,9 @@ namespace WindowsFormsApplication2
         //#################### ADD FROM SERVER FUNCTIONS ################################
         private static bool isInsideDownloadFolder(string relativePath)
         {
-            // The folder name is used exactly as written, including the space before the slash.
             // GetFullPath resolves ".." segments, so the prefix test runs on the real resolved
             // location.
-            string folder = Path.GetFullPath(AppDomain.CurrentDomain.BaseDirectory + "downloadedData /");
+            string folder = Path.GetFullPath(AppDomain.CurrentDomain.BaseDirectory + "downloadedData/");
             string target = Path.GetFullPath(AppDomain.CurrentDomain.BaseDirectory + relativePath);
             // The target must be strictly longer than the folder path, so the folder itself is
             // rejected and only a file beneath it passes. The comparison ignores case, as Windows
@@ -166,9 +165,9 @@ namespace WindowsFormsApplication2
                 if (localFileAddress.Length == 0 && responseData != null && responseData["status"].Value<bool>() == true)
                 {
                     // The server reports the file name. The copy on disk is looked for under the
-                    // download folder with a .txt extension, e.g. "a.json" becomes "downloadedData
-                    // /a.txt".
-                    string downloadedFile = "downloadedData /" + Path.ChangeExtension(responseData["fileAdress"].ToString(), ".txt");
+                    // download folder with a .txt extension, e.g. "a.json" becomes
+                    // "downloadedData/a.txt".
+                    string downloadedFile = "downloadedData/" + Path.ChangeExtension(responseData["fileAdress"].ToString(), ".txt");
                     // Only a path that stays inside the download folder is adopted for deletion. A
                     // reported name containing ".." that escapes the folder leaves
                     // localFileAddress empty.
@@ -290,7 +289,7 @@ namespace WindowsFormsApplication2
                 if (localFileAddress.Length == 0 && responseData != null && responseData["status"].Value<bool>() == true)
                 {
                     // Same .txt naming inside the download folder as for payments.
-                    string downloadedFile = "downloadedData /" + Path.ChangeExtension(responseData["fileAdress"].ToString(), ".txt");
+                    string downloadedFile = "downloadedData/" + Path.ChangeExtension(responseData["fileAdress"].ToString(), ".txt");
                     if (isInsideDownloadFolder(downloadedFile)) localFileAddress = downloadedFile;
                 }
 
@@ -413,7 +412,7 @@ namespace WindowsFormsApplication2
                 if (localFileAddress.Length == 0 && responseData != null && responseData["status"].Value<bool>() == true)
                 {
                     // Same .txt naming inside the download folder as for payments.
-                    string downloadedFile = "downloadedData /" + Path.ChangeExtension(responseData["fileAdress"].ToString(), ".txt");
+                    string downloadedFile = "downloadedData/" + Path.ChangeExtension(responseData["fileAdress"].ToString(), ".txt");
                     if (isInsideDownloadFolder(downloadedFile)) localFileAddress = downloadedFile;
                 }
 

@@ -10,8 +10,6 @@ using Newtonsoft.Json;
 using System.Data;
 using Newtonsoft.Json.Linq;
 using Spire.Pdf;
-using Spire.Pdf.Graphics;
-using Spire.Pdf.Actions;
 using System.Media;
 using System.Drawing.Printing;
 

@@ -387,8 +387,8 @@ namespace WindowsFormsApplication2
         private static string downloadedDataPath(string fileAdress)
         {
             string baseDirectory = System.AppDomain.CurrentDomain.BaseDirectory;
-            string relativePath = "downloadedData /" + Path.ChangeExtension(fileAdress, ".txt");
-            string baseFolder = Path.GetFullPath(baseDirectory + "downloadedData /").TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
+            string relativePath = "downloadedData/" + Path.ChangeExtension(fileAdress, ".txt");
+            string baseFolder = Path.GetFullPath(baseDirectory + "downloadedData/").TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
             string fullPath = Path.GetFullPath(baseDirectory + relativePath);
             return fullPath.StartsWith(baseFolder, StringComparison.OrdinalIgnoreCase) ? relativePath : "";
         }
