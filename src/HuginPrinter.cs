@@ -202,7 +202,7 @@ namespace WindowsFormsApplication2
                             // The service fee becomes its own line with quantity 1 in the
                             // huginField4 department. It is added after the discount, so 180 + 5
                             // gives 185.
-                            jsonURUNList.Add(new JSONItem { Id = huginSayi, Barcode = "", Quantity = 1, Price = allFunction.convertStringToDecimal(pos_komisyon.ToString()), Name = "Hizmet Bedeli", DeptId = huginField4, Status = 0, Adj = null });
+                            jsonURUNList.Add(new JSONItem { Id = huginSayi + 1, Barcode = "", Quantity = 1, Price = allFunction.convertStringToDecimal(pos_komisyon.ToString()), Name = "Hizmet Bedeli", DeptId = huginField4, Status = 0, Adj = null });
                             huginTot += pos_komisyon;
                         }
 
@@ -227,6 +227,7 @@ namespace WindowsFormsApplication2
                         // where kasa_tipi 1 means cash and 2 means card.
                         if (odemeTipi.Equals("Nakit"))
                         {
+                            sonPaidTotal += huginTot;
                             paymentList.Add(new PaymentInfo { Type = PaymentType.CASH, Index = 0, PaidTotal = allFunction.convertStringToDecimalLast2(huginTot.ToString()) });
                         }
                         else if (odemeTipi.Equals("Pos"))
@@ -313,7 +314,10 @@ namespace WindowsFormsApplication2
                             DataRow eksatir1 = eksatir.Tables["urun"].Rows[0];
                             string kasaTipi = eksatir1.ItemArray.GetValue(0).ToString().Trim();
                             if (kasaTipi.Equals("1"))
+                            {
+                                sonPaidTotal += huginTot;
                                 paymentList.Add(new PaymentInfo { Type = PaymentType.CASH, Index = 0, PaidTotal = allFunction.convertStringToDecimalLast2(huginTot.ToString()) });
+                            }
                             else if (kasaTipi.Equals("2"))
                                 posList.Add(allFunction.convertStringToDecimal(huginTot.ToString()));
                         }

@@ -136,7 +136,7 @@ namespace WindowsFormsApplication2.Tests
             Ortam.OnUi(async () =>
             {
                 anasayfa form = Ortam.Anasayfa();
-                Ortam.ServiceRows("dailyCurrencyList", new[] { new { currencyDate = "2026-12-13", TRY = "1", USD = "34.5", EUR = "36,25", GBP = "43", CHF = "39", JPY = "0.23", AZN = "20", RUB = "0.4", SAR = "9", GEL = "12", IQD = "0.03", IRR = "0.001" } });
+                Ortam.ServiceRows("dailyCurrencyList", new[] { new { currencyDate = "2026-12-13", TRY = "1", USD = "34.5", EUR = "36.25", GBP = "43", CHF = "39", JPY = "0.23", AZN = "20", RUB = "0.4", SAR = "9", GEL = "12", IQD = "0.03", IRR = "0.001" } });
                 await Ortam.Call(form, "downloadDailyCurrency");
                 Ortam.ServiceRows("dailyCurrencyList", null);
             });
@@ -216,7 +216,7 @@ namespace WindowsFormsApplication2.Tests
             Assert.Equal("Dükkan Ltd", Ortam.Query("SELECT tam_adi FROM uye_bilgileri WHERE firma_id=1001").Rows[0][0].ToString().Trim());
             Assert.Equal("Veli", Ortam.Query("SELECT ad FROM uye WHERE firma_id=1001").Rows[0][0].ToString().Trim());
             // downloaded sales are not sent back; the local pending group is
-            Assert.Empty(Ortam.Uploads("salesInfoList").Where(u => u["satis_kodlari"].Any(k => (string)k == "W1")));
+            Assert.DoesNotContain(Ortam.Uploads("salesInfoList"), u => u["satis_kodlari"].Any(k => (string)k == "W1"));
             Assert.Equal("Yerel Grup", (string)Ortam.Uploads("categoryList").Single()["kategori_adlari"][0]);
         }
     }

@@ -83,33 +83,43 @@ namespace WindowsFormsApplication2.Tests
             if (Directory.Exists(dir)) Directory.Delete(dir, true);
         }
 
+        static Control ui;
+
         /// <summary>
-        /// Runs body on a new STA thread with a WinForms message loop, as the program's steps run
-        /// on its UI thread, and returns when the body's task has finished.
+        /// Runs body on the tests' one UI thread (STA, with a WinForms message loop), as the
+        /// program's steps run on its UI thread, and returns when the body's task has finished.
         /// </summary>
         public static void OnUi(Func<Task> body, int seconds = 120)
         {
-            Exception error = null;
-            Thread t = new Thread(() =>
+            lock (typeof(Ortam))
             {
-                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-                try
+                if (ui == null)
                 {
-                    Task task = body();
-                    DateTime end = DateTime.Now.AddSeconds(seconds);
-                    while (!task.IsCompleted && DateTime.Now < end)
+                    ManualResetEvent ready = new ManualResetEvent(false);
+                    Thread t = new Thread(() =>
                     {
-                        Application.DoEvents();
-                        Thread.Sleep(5);
-                    }
-                    if (!task.IsCompleted) throw new TimeoutException("UI body did not finish");
-                    task.GetAwaiter().GetResult();
+                        SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                        ui = new Control();
+                        ui.CreateControl();
+                        IntPtr h = ui.Handle;
+                        ready.Set();
+                        Application.Run();
+                    });
+                    t.IsBackground = true;
+                    t.SetApartmentState(ApartmentState.STA);
+                    t.Start();
+                    ready.WaitOne();
                 }
+            }
+            Exception error = null;
+            ManualResetEvent done = new ManualResetEvent(false);
+            ui.BeginInvoke(new Action(async () =>
+            {
+                try { await body(); }
                 catch (Exception e) { error = e; }
-            });
-            t.SetApartmentState(ApartmentState.STA);
-            t.Start();
-            t.Join();
+                finally { done.Set(); }
+            }));
+            if (!done.WaitOne(seconds * 1000)) throw new TimeoutException("UI body did not finish");
             if (error != null) throw new Exception(error.Message, error);
         }
 

@@ -22,8 +22,12 @@ for port in 14330 18080; do
   for i in $(seq 1 100); do (echo > /dev/tcp/127.0.0.1/$port) 2>/dev/null && break; sleep 0.2; done
 done
 
-runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
-xvfb-run -a mono "$runner" tests/bin/Release/net48/WindowsFormsApplication2.Tests.dll -noshadow -parallel none "$@" | tee "$work/out.txt"
+# The runner runs in the tests' own folder and application domain, so AppDomain.BaseDirectory ends
+# with a separator as it does for the program, and the tests' settings are its configuration.
+out=tests/bin/Release/net48
+cp ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.runner.*.dll "$out"/
+cp "$out"/WindowsFormsApplication2.Tests.dll.config "$out"/xunit.console.exe.config
+(cd "$out" && xvfb-run -a mono xunit.console.exe WindowsFormsApplication2.Tests.dll -noappdomain -parallel none "$@") | tee "$work/out.txt"
 summary=$(grep -E "Total: [0-9]+" "$work/out.txt" | tail -1)
 total=$(sed -E 's/.*Total: ([0-9]+).*/\1/' <<< "$summary")
 failed=$(sed -E 's/.*Failed: ([0-9]+).*/\1/' <<< "$summary")
