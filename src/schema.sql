@@ -2,18 +2,15 @@
 -- One CREATE TABLE per table that the code's SQL names (tables in alphabetical order).
 -- Each table holds the union of the columns that all of its statements use
 -- (the download steps / the upload steps / HuginPrinter / allClass / the screens).
--- It also keeps the columns of the first commit's local-file import INSERTs (getData in importWaitingFiles).
--- Those INSERTs are now replaced by the download steps and the columns are only kept for them (all NULL).
 -- Types: DATE for dates / TIME for times / FLOAT for amounts prices quantities and rates /
 -- INT for ids flags and counts / VARCHAR for text (VARCHAR(MAX) for long texts and base64 images).
 -- IDENTITY(1,1) PRIMARY KEY only for ids that the code reads but no INSERT supplies.
 -- Every other column allows NULL. guncelleme is the upload flag (0 = pending / 1 = sent or downloaded).
 -- Comments stay outside the statements and hold no semicolons.
 
--- Purchase invoice headers. afb_id orders the upload batch. id and aciklama to teklif_no are the invoiceInfoList import columns.
+-- Purchase invoice headers. afb_id orders the upload batch.
 CREATE TABLE alis_faturalari_bilgiler (
     afb_id INT IDENTITY(1,1) PRIMARY KEY,
-    id INT NULL,
     fatura_no VARCHAR(255) NULL,
     fatura_tarih DATE NULL,
     firmalar_id INT NULL,
@@ -29,32 +26,14 @@ CREATE TABLE alis_faturalari_bilgiler (
     tarih DATE NULL,
     saat TIME NULL,
     islem_sifresi VARCHAR(255) NULL,
-    aciklama VARCHAR(MAX) NULL,
-    urun_adedi FLOAT NULL,
-    tedarikci VARCHAR(255) NULL,
-    depo VARCHAR(255) NULL,
-    alis_tutari FLOAT NULL,
-    alis_doviz_tipi VARCHAR(255) NULL,
-    masraf1 FLOAT NULL,
-    masraf2 FLOAT NULL,
-    masraf3 FLOAT NULL,
-    masraf4 FLOAT NULL,
-    odenen_tutar FLOAT NULL,
-    odenen_para_birimi VARCHAR(255) NULL,
-    personel_id INT NULL,
-    islem_bilgisi VARCHAR(255) NULL,
-    kullanici_doviz_kuru FLOAT NULL,
-    kullanici_doviz_cinsi VARCHAR(255) NULL,
-    teklif_no VARCHAR(255) NULL,
     guncelleme INT NULL,
     guncelleme_tarih DATE NULL,
     guncelleme_saat TIME NULL
 );
 
--- Purchase invoice return lines. afi_id orders the upload batch. id / iade_nedeni / iade_edilen_urun_barkodu are the invoiceRefundProductsList import columns.
+-- Purchase invoice return lines. afi_id orders the upload batch.
 CREATE TABLE alis_faturalari_iade (
     afi_id INT IDENTITY(1,1) PRIMARY KEY,
-    id INT NULL,
     fatura_no VARCHAR(255) NULL,
     fatura_tarih DATE NULL,
     firmalar_id INT NULL,
@@ -74,17 +53,14 @@ CREATE TABLE alis_faturalari_iade (
     saat TIME NULL,
     islem_sifresi VARCHAR(255) NULL,
     islem_sifresi_tekil VARCHAR(255) NULL,
-    iade_nedeni VARCHAR(255) NULL,
-    iade_edilen_urun_barkodu VARCHAR(255) NULL,
     guncelleme INT NULL,
     guncelleme_tarih DATE NULL,
     guncelleme_saat TIME NULL
 );
 
--- Purchase invoice lines. afu_id orders the upload batch. id and birim_fiyat to tedarikci are the invoiceProductsList import columns.
+-- Purchase invoice lines. afu_id orders the upload batch.
 CREATE TABLE alis_faturalari_urunler (
     afu_id INT IDENTITY(1,1) PRIMARY KEY,
-    id INT NULL,
     fatura_no VARCHAR(255) NULL,
     fatura_tarih DATE NULL,
     firmalar_id INT NULL,
@@ -103,18 +79,12 @@ CREATE TABLE alis_faturalari_urunler (
     tarih DATE NULL,
     saat TIME NULL,
     islem_sifresi VARCHAR(255) NULL,
-    birim_fiyat FLOAT NULL,
-    alis_tutari FLOAT NULL,
-    alis_doviz_tipi VARCHAR(255) NULL,
-    urun_adedi FLOAT NULL,
-    depo VARCHAR(255) NULL,
-    tedarikci VARCHAR(255) NULL,
     guncelleme INT NULL,
     guncelleme_tarih DATE NULL,
     guncelleme_saat TIME NULL
 );
 
--- Suppliers. firmalar_id comes from the service. The firma_* columns are those of the firmList import.
+-- Suppliers. firmalar_id comes from the service.
 CREATE TABLE firmalar (
     firmalar_id INT NULL,
     firma_adi VARCHAR(255) NULL,
@@ -128,27 +98,13 @@ CREATE TABLE firmalar (
     tarih DATE NULL,
     saat TIME NULL,
     islem_sifresi VARCHAR(255) NULL,
-    firma_telefon VARCHAR(255) NULL,
-    firma_tarih DATE NULL,
-    firma_saat TIME NULL,
-    firma_para FLOAT NULL,
-    firma_para_birimi VARCHAR(255) NULL,
-    firma_fatura_adresi VARCHAR(255) NULL,
-    firma_levha VARCHAR(255) NULL,
-    firma_adres VARCHAR(255) NULL,
-    firma_user_id INT NULL,
-    firma_vergi_dairesi VARCHAR(255) NULL,
-    firma_vergi_numarasi VARCHAR(255) NULL,
-    firma_tc_kimlik VARCHAR(255) NULL,
-    firma_cari_kodu VARCHAR(255) NULL,
     guncelleme INT NULL,
     guncelleme_tarih DATE NULL,
     guncelleme_saat TIME NULL
 );
 
--- Supplier debts and payments. borc_id and odemeyi_yapan to kullanici_doviz_cinsi are the paymentDebtList import columns.
+-- Supplier debts and payments.
 CREATE TABLE firmalar_borc_odeme (
-    borc_id INT NULL,
     firmalar_id INT NULL,
     bilgi VARCHAR(255) NULL,
     tur INT NULL,
@@ -158,16 +114,6 @@ CREATE TABLE firmalar_borc_odeme (
     tarih DATE NULL,
     saat TIME NULL,
     islem_sifresi VARCHAR(255) NULL,
-    odemeyi_yapan VARCHAR(255) NULL,
-    odenen_tutar FLOAT NULL,
-    odenen_doviz VARCHAR(255) NULL,
-    odenen_tarih DATE NULL,
-    odenen_saat TIME NULL,
-    musteri_firma VARCHAR(255) NULL,
-    personel_id INT NULL,
-    firma_personel VARCHAR(255) NULL,
-    kullanici_doviz_kuru FLOAT NULL,
-    kullanici_doviz_cinsi VARCHAR(255) NULL,
     guncelleme INT NULL,
     guncelleme_tarih DATE NULL,
     guncelleme_saat TIME NULL
@@ -182,7 +128,7 @@ CREATE TABLE gelir_gider_turleri (
     guncelleme INT NULL
 );
 
--- Incomes. gelir_id is read by the download lookup and never inserted. gelir to kullanici_doviz_cinsi are the incomeList import columns.
+-- Incomes. gelir_id is read by the download lookup and never inserted.
 CREATE TABLE gelirler (
     gelir_id INT IDENTITY(1,1) PRIMARY KEY,
     gelir_adi VARCHAR(255) NULL,
@@ -193,22 +139,12 @@ CREATE TABLE gelirler (
     saat TIME NULL,
     islem_sifresi VARCHAR(255) NULL,
     gg_tur_id INT NULL,
-    gelir FLOAT NULL,
-    gelir_doviz VARCHAR(255) NULL,
-    gelir_nedeni VARCHAR(255) NULL,
-    personel_adi VARCHAR(255) NULL,
-    personel_ulasiyor_mu INT NULL,
-    para_birimi VARCHAR(255) NULL,
-    gelir_turu VARCHAR(255) NULL,
-    personel_id INT NULL,
-    kullanici_doviz_kuru FLOAT NULL,
-    kullanici_doviz_cinsi VARCHAR(255) NULL,
     guncelleme INT NULL,
     guncelleme_tarih DATE NULL,
     guncelleme_saat TIME NULL
 );
 
--- Expenses. gider_id is read by the download lookup and never inserted. odenen_tutar to kullanici_doviz_cinsi are the expenseList import columns.
+-- Expenses. gider_id is read by the download lookup and never inserted.
 CREATE TABLE giderler (
     gider_id INT IDENTITY(1,1) PRIMARY KEY,
     gider_adi VARCHAR(255) NULL,
@@ -219,17 +155,6 @@ CREATE TABLE giderler (
     saat TIME NULL,
     islem_sifresi VARCHAR(255) NULL,
     gg_tur_id INT NULL,
-    odenen_tutar FLOAT NULL,
-    odenen_doviz VARCHAR(255) NULL,
-    gider_nedeni VARCHAR(255) NULL,
-    firma_personel VARCHAR(255) NULL,
-    personel_ulasiyor_mu INT NULL,
-    para_birimi VARCHAR(255) NULL,
-    personel_id INT NULL,
-    urun_barkodu VARCHAR(255) NULL,
-    odeme_turu VARCHAR(255) NULL,
-    kullanici_doviz_kuru FLOAT NULL,
-    kullanici_doviz_cinsi VARCHAR(255) NULL,
     guncelleme INT NULL,
     guncelleme_tarih DATE NULL,
     guncelleme_saat TIME NULL
@@ -256,7 +181,7 @@ CREATE TABLE gunluk_kur (
 );
 
 -- Member (user-entered) rates. getPriceAsCurreny reads the row of kur_tarih = today with the highest id.
--- firma_id / kod / kullanici_tipi / kur are the columns of the userCurrencyList import.
+--
 CREATE TABLE gunluk_kur_uye (
     id INT IDENTITY(1,1) PRIMARY KEY,
     kur_tarih DATE NULL,
@@ -276,8 +201,6 @@ CREATE TABLE gunluk_kur_uye (
     saat TIME NULL,
     islem_sifresi VARCHAR(255) NULL,
     firma_id INT NULL,
-    kod VARCHAR(255) NULL,
-    kullanici_tipi VARCHAR(255) NULL,
     kur FLOAT NULL,
     guncelleme INT NULL,
     guncelleme_tarih DATE NULL,
@@ -310,18 +233,7 @@ CREATE TABLE iade_talepleri (
     saat TIME NULL
 );
 
--- Income and expense types of the first commit's inExTypeList import (now imported into gelir_gider_turleri).
-CREATE TABLE inex_types (
-    type_id INT NULL,
-    type_name VARCHAR(255) NULL,
-    type_status INT NULL,
-    type_for_who VARCHAR(255) NULL,
-    description VARCHAR(MAX) NULL,
-    status_expiration_date DATE NULL
-);
-
 -- Categories. kategori_id is read by the download lookup and never inserted. kate_id_uni is the service's category id (urunler.kategori_id).
--- kategori to olcek_name are the categoryList import columns.
 CREATE TABLE kategoriler (
     kategori_id INT IDENTITY(1,1) PRIMARY KEY,
     kate_id_uni INT NULL,
@@ -331,26 +243,13 @@ CREATE TABLE kategoriler (
     durum INT NULL,
     tarih DATE NULL,
     saat TIME NULL,
-    kategori VARCHAR(255) NULL,
-    doviz_tipi VARCHAR(255) NULL,
-    extra VARCHAR(255) NULL,
-    extra_tablo VARCHAR(255) NULL,
-    extra_tablo_id INT NULL,
-    haric_tutulacak_yazicilar VARCHAR(255) NULL,
-    takip_ediliyor INT NULL,
-    fatura_ciktisi_al INT NULL,
-    paket_servis INT NULL,
-    olceklenebilir INT NULL,
-    yazdir INT NULL,
-    olcek_name VARCHAR(255) NULL,
     guncelleme INT NULL,
     guncelleme_tarih DATE NULL,
     guncelleme_saat TIME NULL
 );
 
--- Customers (matched by musteri_adi). id and personel_adi to fiyat_tipi are the customerList import columns.
+-- Customers (matched by musteri_adi).
 CREATE TABLE musteriler (
-    id INT NULL,
     musteri_adi VARCHAR(255) NULL,
     telefon VARCHAR(255) NULL,
     adres VARCHAR(255) NULL,
@@ -360,23 +259,12 @@ CREATE TABLE musteriler (
     vergi_no VARCHAR(255) NULL,
     iskonto FLOAT NULL,
     fiyat_turu VARCHAR(255) NULL,
-    personel_adi VARCHAR(255) NULL,
-    tarih DATE NULL,
-    saat TIME NULL,
-    fatura_adresi VARCHAR(255) NULL,
-    levha VARCHAR(255) NULL,
-    para FLOAT NULL,
-    para_birimi VARCHAR(255) NULL,
-    vergi_numarasi VARCHAR(255) NULL,
-    tc_kimlik VARCHAR(255) NULL,
-    cari_kodu VARCHAR(255) NULL,
-    fiyat_tipi VARCHAR(255) NULL,
     guncelleme INT NULL,
     guncelleme_tarih DATE NULL,
     guncelleme_saat TIME NULL
 );
 
--- Customer receivables. alacak_id is read by the download lookup and never inserted. odemeyi_yapan to kullanici_doviz_cinsi are the receivablesList import columns.
+-- Customer receivables. alacak_id is read by the download lookup and never inserted.
 CREATE TABLE musteriler_alacak_odeme (
     alacak_id INT IDENTITY(1,1) PRIMARY KEY,
     musteri_adi VARCHAR(255) NULL,
@@ -387,17 +275,6 @@ CREATE TABLE musteriler_alacak_odeme (
     tarih DATE NULL,
     saat TIME NULL,
     islem_sifresi VARCHAR(255) NULL,
-    odemeyi_yapan VARCHAR(255) NULL,
-    odenen_tutar FLOAT NULL,
-    odenen_doviz VARCHAR(255) NULL,
-    odenen_tarih DATE NULL,
-    odenen_saat TIME NULL,
-    musteri_firma VARCHAR(255) NULL,
-    personel_id INT NULL,
-    firma_personel VARCHAR(255) NULL,
-    odeme_tipi VARCHAR(255) NULL,
-    kullanici_doviz_kuru FLOAT NULL,
-    kullanici_doviz_cinsi VARCHAR(255) NULL,
     guncelleme INT NULL,
     guncelleme_tarih DATE NULL,
     guncelleme_saat TIME NULL
@@ -416,7 +293,7 @@ CREATE TABLE odeme_tipleri (
 );
 
 -- Customer payments. odeme_tipi holds Nakit / Pos or an odeme_tipi_id (HuginPrinter). odeme_notu may hold a sale code.
--- odeme_id is read by the download lookup and HuginPrinter and never inserted. odemeyi_yapan to kullanici_doviz_cinsi are the paymentList import columns.
+-- odeme_id is read by the download lookup and HuginPrinter and never inserted.
 CREATE TABLE odemeler (
     odeme_id INT IDENTITY(1,1) PRIMARY KEY,
     musteri_adi VARCHAR(255) NULL,
@@ -428,17 +305,6 @@ CREATE TABLE odemeler (
     saat TIME NULL,
     islem_sifresi VARCHAR(255) NULL,
     personel_id INT NULL,
-    odemeyi_yapan VARCHAR(255) NULL,
-    odenen_tutar FLOAT NULL,
-    odenen_doviz VARCHAR(255) NULL,
-    odenen_tarih DATE NULL,
-    odenen_saat TIME NULL,
-    musteri_firma VARCHAR(255) NULL,
-    firma_personel VARCHAR(255) NULL,
-    odeme_turu VARCHAR(255) NULL,
-    belge_no VARCHAR(255) NULL,
-    kullanici_doviz_kuru FLOAT NULL,
-    kullanici_doviz_cinsi VARCHAR(255) NULL,
     guncelleme INT NULL,
     guncelleme_tarih DATE NULL,
     guncelleme_saat TIME NULL
@@ -455,9 +321,8 @@ CREATE TABLE okutulan_urunler (
     saat TIME NULL
 );
 
--- Staff personal records (keyed by personel_id). personel_kisisel_bilgi_id and para_birimi to max are the staffInformationList import columns.
+-- Staff personal records (keyed by personel_id).
 CREATE TABLE personel_kisisel_bilgiler (
-    personel_kisisel_bilgi_id INT NULL,
     personel_id INT NULL,
     kimlik_no VARCHAR(255) NULL,
     telefon VARCHAR(255) NULL,
@@ -470,14 +335,6 @@ CREATE TABLE personel_kisisel_bilgiler (
     iban VARCHAR(255) NULL,
     diger VARCHAR(MAX) NULL,
     resim VARCHAR(MAX) NULL,
-    para_birimi VARCHAR(255) NULL,
-    ad_soyad VARCHAR(255) NULL,
-    mesai_ucreti FLOAT NULL,
-    unvani VARCHAR(255) NULL,
-    baslangic_tarihi DATE NULL,
-    bitis_tarihi DATE NULL,
-    min VARCHAR(255) NULL,
-    max VARCHAR(255) NULL,
     guncelleme INT NULL,
     guncelleme_tarih DATE NULL,
     guncelleme_saat TIME NULL
@@ -495,9 +352,8 @@ CREATE TABLE personel_oturumlar (
     saat TIME NULL
 );
 
--- Staff permissions (flags). personel_yetki_id is the staffAuthList import column.
+-- Staff permissions (flags).
 CREATE TABLE personel_yetkileri (
-    personel_yetki_id INT NULL,
     personel_id INT NULL,
     musteri INT NULL,
     urun_ekle_guncelle INT NULL,
@@ -518,7 +374,7 @@ CREATE TABLE personel_yetkileri (
     guncelleme_saat TIME NULL
 );
 
--- Staff. personel_id comes from the service. sifre / kullanici_adi / calisma_gunu / vardiya_saati / el_terminali_erisimi / ad_soyad are the staffList import columns.
+-- Staff. personel_id comes from the service.
 CREATE TABLE personeller (
     personel_id INT NULL,
     personel_adi VARCHAR(255) NULL,
@@ -529,12 +385,6 @@ CREATE TABLE personeller (
     tarih DATE NULL,
     saat TIME NULL,
     islem_sifresi VARCHAR(255) NULL,
-    sifre VARCHAR(255) NULL,
-    kullanici_adi VARCHAR(255) NULL,
-    calisma_gunu VARCHAR(255) NULL,
-    vardiya_saati VARCHAR(255) NULL,
-    el_terminali_erisimi INT NULL,
-    ad_soyad VARCHAR(255) NULL,
     guncelleme INT NULL,
     guncelleme_tarih DATE NULL,
     guncelleme_saat TIME NULL
@@ -588,24 +438,13 @@ CREATE TABLE satislar_bilgi (
     guncelleme_saat TIME NULL
 );
 
--- Sale extra details (discount percent and POS fee read by HuginPrinter). id / fatura_no / bilgi_1 to bilgi_8 / aktif are the salesOtherList import columns.
+-- Sale extra details (discount percent and POS fee read by HuginPrinter).
 -- guncelleme DEFAULT 0 for the same reason as satislar_bilgi (written by the till with each sale and uploaded by uploadSalesInfoList).
 CREATE TABLE satislar_bilgi_diger (
-    id INT NULL,
     satis_kodu VARCHAR(255) NULL,
     iskonto_degeri FLOAT NULL,
     pos_komisyonu FLOAT NULL,
     diger_bilgiler VARCHAR(MAX) NULL,
-    fatura_no VARCHAR(255) NULL,
-    bilgi_1 VARCHAR(255) NULL,
-    bilgi_2 VARCHAR(255) NULL,
-    bilgi_3 VARCHAR(255) NULL,
-    bilgi_4 VARCHAR(255) NULL,
-    bilgi_5 VARCHAR(255) NULL,
-    bilgi_6 VARCHAR(255) NULL,
-    bilgi_7 VARCHAR(255) NULL,
-    bilgi_8 VARCHAR(255) NULL,
-    aktif INT NULL,
     guncelleme INT NULL DEFAULT 0,
     guncelleme_tarih DATE NULL,
     guncelleme_saat TIME NULL
@@ -650,40 +489,13 @@ CREATE TABLE urun_varyant_bilgisi (
 );
 
 -- Variants. varyant_adi to islem_sifresi are the keys of class urunVaryantlari (downloadVariantList keyed by islem_sifresi).
--- id and barkod to aktif are the variantList import columns.
 CREATE TABLE urun_varyantlari (
-    id INT NULL,
     varyant_adi VARCHAR(255) NULL,
     varyant_degeri VARCHAR(255) NULL,
     varyant_token VARCHAR(255) NULL,
     alt_varyant_token VARCHAR(255) NULL,
     durum INT NULL,
     islem_sifresi VARCHAR(255) NULL,
-    barkod VARCHAR(255) NULL,
-    referans_barkod VARCHAR(255) NULL,
-    varyant_kodu VARCHAR(255) NULL,
-    birim_baslangic_miktari FLOAT NULL,
-    birim_adi VARCHAR(255) NULL,
-    birim_carpani FLOAT NULL,
-    birim_alis_fiyati FLOAT NULL,
-    birim_alis_paralitesi VARCHAR(255) NULL,
-    birim_alis_kdv FLOAT NULL,
-    birim_alis_fiyati_en FLOAT NULL,
-    birim_alis_fiyati_boy FLOAT NULL,
-    birim_alis_fiyati_yukseklik FLOAT NULL,
-    birim_alis_fiyati_desi FLOAT NULL,
-    birim_satis_fiyati_otomatik_guncellenir INT NULL,
-    birim_satis_fiyati FLOAT NULL,
-    birim_satis_paralitesi VARCHAR(255) NULL,
-    birim_satis_kdv FLOAT NULL,
-    birim_satis_fiyati_en FLOAT NULL,
-    birim_satis_fiyati_boy FLOAT NULL,
-    birim_satis_fiyati_yukseklik FLOAT NULL,
-    birim_satis_fiyati_desi FLOAT NULL,
-    kayit_tarihi DATE NULL,
-    kayit_saati TIME NULL,
-    katsayi FLOAT NULL,
-    aktif INT NULL,
     guncelleme INT NULL,
     guncelleme_tarih DATE NULL,
     guncelleme_saat TIME NULL
