@@ -219,5 +219,59 @@ namespace WindowsFormsApplication2.Tests
             Assert.DoesNotContain(Ortam.Uploads("salesInfoList"), u => u["satis_kodlari"].Any(k => (string)k == "W1"));
             Assert.Equal("Yerel Grup", (string)Ortam.Uploads("categoryList").Single()["kategori_adlari"][0]);
         }
+
+        /// <summary>Starts a cycle from button5 on a prepared window and waits for it to end.</summary>
+        static (string durum, int aralik) Dongu(System.Action<anasayfa> hazirla)
+        {
+            string durum = null;
+            int aralik = 0;
+            Ortam.OnUi(async () =>
+            {
+                anasayfa form = Ortam.Anasayfa();
+                hazirla(form);
+                Button button5 = (Button)Ortam.Get(form, "button5");
+                await Ortam.Call(form, "button5_Click_1", button5, EventArgs.Empty);
+                await Ortam.Until(() => button5.Enabled, 600);
+                durum = ((RichTextBox)Ortam.Get(form, "richTextBox1")).Text;
+                aralik = ((Timer)Ortam.Get(form, "timer1")).Interval;
+                ((Timer)Ortam.Get(form, "timer1")).Stop();
+            }, 660);
+            return (durum, aralik);
+        }
+
+        [Fact]
+        public void DonguKullanimKapaliVeyaHatadaTekrarDener()
+        {
+            string ayarDosyasi = Path.Combine(Ortam.VendorData, "appOptions.json");
+            string ayarlar = File.ReadAllText(ayarDosyasi);
+            JObject ayar = JObject.Parse(ayarlar);
+            try
+            {
+                JObject kapali = (JObject)ayar.DeepClone();
+                kapali["userAppUsageStatus"] = false;
+                kapali["userAppUsageStatusDesc"] = "Kullanım süreniz doldu.";
+                File.WriteAllText(ayarDosyasi, kapali.ToString());
+                var sonuc = Dongu(f => { });
+                Assert.Equal("Kullanım süreniz doldu.", sonuc.durum);
+                Assert.Equal((int)ayar["integrationBreakTimer"], sonuc.aralik);
+            }
+            finally
+            {
+                File.WriteAllText(ayarDosyasi, ayarlar);
+            }
+
+            // the service cannot be reached
+            var baglantisiz = Dongu(f => ((allClass)Ortam.Get(f, "allFunction")).siteLink = "http://127.0.0.1:1/");
+            Assert.Equal("İnternet bağlantısı kurulamadı. Tekrar denenecek.", baglantisiz.durum);
+            Assert.Equal(60000, baglantisiz.aralik);
+
+            // a step throws: logged, shown and tried again after notConnectionTimer
+            string log = Ortam.Base + "logGaldaRex.txt";
+            File.Delete(log);
+            var hatali = Dongu(f => Ortam.Set(f, "con", new System.Data.SqlClient.SqlConnection("Data Source=127.0.0.1,1;User ID=sa;Password=sa;Connect Timeout=2;Encrypt=false")));
+            Assert.EndsWith("Entegrasyon otomatik olarak tekrar denenecek.", hatali.durum);
+            Assert.Equal((int)ayar["notConnectionTimer"], hatali.aralik);
+            Assert.True(File.Exists(log));
+        }
     }
 }

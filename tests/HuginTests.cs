@@ -63,5 +63,17 @@ namespace WindowsFormsApplication2.Tests
             Assert.Single(CompactPrinter.ClosedReceipts);
             CompactPrinter.Reset();
         }
+
+        [Fact]
+        public void KartReddedilirseFisAcikKalirOkcSayfasiAcilir()
+        {
+            CompactPrinter.Reset();
+            Satis("H3", "Pos");
+            Ortam.Dialogs.Clear();
+            Ortam.OnUi(async () => HuginPrinter.GetInstance("127.0.0.1", "1234").huginSatisYazdir(1, 2, 3, 4, "H3"));
+            Assert.Equal(new[] { 185m }, CompactPrinter.EFTRequests.ToArray());
+            Assert.Empty(CompactPrinter.ClosedReceipts);
+            Assert.Contains(new HuginDetay("127.0.0.1", "1234").Text, Ortam.Dialogs);
+        }
     }
 }

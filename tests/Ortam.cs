@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
@@ -85,6 +86,9 @@ namespace WindowsFormsApplication2.Tests
 
         static Control ui;
 
+        /// <summary>Titles of the dialogs the program opened on the UI thread, in order.</summary>
+        public static readonly System.Collections.Generic.List<string> Dialogs = new System.Collections.Generic.List<string>();
+
         /// <summary>
         /// Runs body on the tests' one UI thread (STA, with a WinForms message loop), as the
         /// program's steps run on its UI thread, and returns when the body's task has finished.
@@ -102,6 +106,18 @@ namespace WindowsFormsApplication2.Tests
                         ui = new Control();
                         ui.CreateControl();
                         IntPtr h = ui.Handle;
+                        // The program's message boxes and dialogs (ShowDialog) are closed as they
+                        // open, and their titles are kept for the tests.
+                        System.Windows.Forms.Timer kapatici = new System.Windows.Forms.Timer { Interval = 100 };
+                        kapatici.Tick += (s, e) =>
+                        {
+                            foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
+                            {
+                                Dialogs.Add(f.Text);
+                                f.Close();
+                            }
+                        };
+                        kapatici.Start();
                         ready.Set();
                         Application.Run();
                     });
