@@ -5,6 +5,7 @@ using System.Globalization;
 using System.Management;
 using System.Text;
 using System.Threading.Tasks;
+using System.Windows.Forms;
 using Newtonsoft.Json;
 
 namespace WindowsFormsApplication2
@@ -130,6 +131,22 @@ namespace WindowsFormsApplication2
             {
                 return "ABCD1234";
             }
+        }
+
+        /// <summary>
+        /// Ekranların salt okunur, pencereyi dolduran, satır seçimli tablosu.
+        /// </summary>
+        public DataGridView saltOkunurTablo()
+        {
+            return new DataGridView
+            {
+                Dock = DockStyle.Fill,
+                ReadOnly = true,
+                AllowUserToAddRows = false,
+                AllowUserToDeleteRows = false,
+                AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill,
+                SelectionMode = DataGridViewSelectionMode.FullRowSelect
+            };
         }
     }
 }

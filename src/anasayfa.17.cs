@@ -104,31 +104,32 @@ namespace WindowsFormsApplication2
             return tip.GetProperties().Select(p => p.Name).ToArray();
         }
 
-        private async Task downloadSalesInfoList(string localFileAddress = "")
+        /// <summary>
+        /// Satırları anasayfa.14.cs'teki iç sınıfın biçiminde gelen (özellik adları JSON
+        /// anahtarlarıdır) bir listeyi tabloya yazar; yerel dosya işlendikten sonra silinir.
+        /// </summary>
+        private async Task listeIndir(string type, string tablo, string anahtar, Type satir, string aciklama, string localFileAddress)
         {
-            entegrasyonDetayYaz("Satış bilgileri kontrol ediliyor...");
+            entegrasyonDetayYaz(aciklama + " kontrol ediliyor...");
             progressBar1.Value = 0;
-            JArray responseChildrenData = await listeyiAl("salesInfoList", localFileAddress);
-            satirlariYaz("satislar_bilgi", "satis_kodu", sutunlar(typeof(satislar_bilgi)), responseChildrenData, "satış bilgisi", localFileAddress);
+            JArray responseChildrenData = await listeyiAl(type, localFileAddress);
+            satirlariYaz(tablo, anahtar, sutunlar(satir), responseChildrenData, aciklama, localFileAddress);
             if (File.Exists(AppDomain.CurrentDomain.BaseDirectory + localFileAddress)) File.Delete(AppDomain.CurrentDomain.BaseDirectory + localFileAddress);
         }
 
-        private async Task downloadSalesContentList(string localFileAddress = "")
+        private Task downloadSalesInfoList(string localFileAddress = "")
         {
-            entegrasyonDetayYaz("Satış içerikleri kontrol ediliyor...");
-            progressBar1.Value = 0;
-            JArray responseChildrenData = await listeyiAl("salesContentList", localFileAddress);
-            satirlariYaz("satislar", "satis_sifresi", sutunlar(typeof(satislar_icerik)), responseChildrenData, "satış içeriği", localFileAddress);
-            if (File.Exists(AppDomain.CurrentDomain.BaseDirectory + localFileAddress)) File.Delete(AppDomain.CurrentDomain.BaseDirectory + localFileAddress);
+            return listeIndir("salesInfoList", "satislar_bilgi", "satis_kodu", typeof(satislar_bilgi), "satış bilgisi", localFileAddress);
         }
 
-        private async Task downloadVariantList(string localFileAddress = "")
+        private Task downloadSalesContentList(string localFileAddress = "")
         {
-            entegrasyonDetayYaz("Ürün varyantları kontrol ediliyor...");
-            progressBar1.Value = 0;
-            JArray responseChildrenData = await listeyiAl("variantList", localFileAddress);
-            satirlariYaz("urun_varyantlari", "islem_sifresi", sutunlar(typeof(urunVaryantlari)), responseChildrenData, "ürün varyantı", localFileAddress);
-            if (File.Exists(AppDomain.CurrentDomain.BaseDirectory + localFileAddress)) File.Delete(AppDomain.CurrentDomain.BaseDirectory + localFileAddress);
+            return listeIndir("salesContentList", "satislar", "satis_sifresi", typeof(satislar_icerik), "satış içeriği", localFileAddress);
+        }
+
+        private Task downloadVariantList(string localFileAddress = "")
+        {
+            return listeIndir("variantList", "urun_varyantlari", "islem_sifresi", typeof(urunVaryantlari), "ürün varyantı", localFileAddress);
         }
 
         /// <summary>

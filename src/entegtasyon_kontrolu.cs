@@ -78,15 +78,7 @@ namespace WindowsFormsApplication2
             guncelVeriLabel.Text = guncelVeriVarmi
                 ? "Bu çalışmada sunucuya aktarılacak yeni veri bulundu."
                 : "Bu çalışmada sunucuya aktarılacak yeni veri bulunmadı.";
-            dataGridView1 = new DataGridView
-            {
-                Dock = DockStyle.Fill,
-                ReadOnly = true,
-                AllowUserToAddRows = false,
-                AllowUserToDeleteRows = false,
-                AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill,
-                SelectionMode = DataGridViewSelectionMode.FullRowSelect
-            };
+            dataGridView1 = allFunction.saltOkunurTablo();
             toplamLabel = new Label { Dock = DockStyle.Bottom, Height = 28, TextAlign = ContentAlignment.MiddleLeft };
 
             Controls.Add(dataGridView1);

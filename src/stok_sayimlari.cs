@@ -31,15 +31,7 @@ namespace WindowsFormsApplication2
             StartPosition = FormStartPosition.CenterScreen;
             ClientSize = new Size(640, 460);
 
-            dataGridView1 = new DataGridView
-            {
-                Dock = DockStyle.Fill,
-                ReadOnly = true,
-                AllowUserToAddRows = false,
-                AllowUserToDeleteRows = false,
-                AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill,
-                SelectionMode = DataGridViewSelectionMode.FullRowSelect
-            };
+            dataGridView1 = allFunction.saltOkunurTablo();
             durumLabel = new Label { Dock = DockStyle.Bottom, Height = 28, TextAlign = ContentAlignment.MiddleLeft };
 
             Controls.Add(dataGridView1);

@@ -25,15 +25,7 @@ namespace WindowsFormsApplication2
             StartPosition = FormStartPosition.CenterScreen;
             ClientSize = new Size(600, 420);
 
-            dataGridView1 = new DataGridView
-            {
-                Dock = DockStyle.Fill,
-                ReadOnly = true,
-                AllowUserToAddRows = false,
-                AllowUserToDeleteRows = false,
-                AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill,
-                SelectionMode = DataGridViewSelectionMode.FullRowSelect
-            };
+            dataGridView1 = allFunction.saltOkunurTablo();
             durumLabel = new Label { Dock = DockStyle.Bottom, Height = 28, TextAlign = ContentAlignment.MiddleLeft };
 
             Controls.Add(dataGridView1);
