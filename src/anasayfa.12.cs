@@ -146,6 +146,9 @@ namespace WindowsFormsApplication2
             if ((bool)responseData["status"])
             {
                 JArray responseDataArray = await this.allFunction.getDataFile(responseData["fileAdress"].ToString());
+                // The NAME.txt that getDataFile extracted is removed, as the other download steps do.
+                string downloadedFile = "downloadedData/" + System.IO.Path.ChangeExtension(responseData["fileAdress"].ToString(), ".txt");
+                if (isInsideDownloadFolder(downloadedFile)) System.IO.File.Delete(AppDomain.CurrentDomain.BaseDirectory + downloadedFile);
                 // Only the first element of the downloaded array is used. Each call inserts
                 // exactly one gunluk_kur row.
                 responseData = (JObject)responseDataArray[0];

@@ -154,10 +154,14 @@ namespace WindowsFormsApplication2
             foreach (string[] tablo in tablolar)
             {
                 string[][] alanlar = tablo.Skip(1).Select(a => a.Split(':')).ToArray();
-                SqlDataAdapter adptr = new SqlDataAdapter("SELECT firma_id FROM " + tablo[0] + " WHERE firma_id=@firma_id", con);
+                SqlDataAdapter adptr = new SqlDataAdapter("SELECT guncelleme FROM " + tablo[0] + " WHERE firma_id=@firma_id", con);
                 adptr.SelectCommand.Parameters.AddWithValue("@firma_id", globalFirmaID);
                 DataSet ds = new DataSet();
                 adptr.Fill(ds, "icerik");
+                // Yerelde değişip henüz gönderilmemiş (guncelleme=0) bilgi ezilmez;
+                // uploadUserInformation onu sunucuya gönderir.
+                if (ds.Tables["icerik"].Rows.Count > 0 && ds.Tables["icerik"].Rows[0][0].ToString() == "0")
+                    continue;
                 if (ds.Tables["icerik"].Rows.Count > 0)
                     urunSQLProcess = new SqlCommand("UPDATE " + tablo[0] + " SET " + string.Join(",", alanlar.Select(a => a[0] + "=@" + a[0])) + ",guncelleme='1',guncelleme_tarih=@simdiTarih,guncelleme_saat=@simdiSaat WHERE firma_id=@firma_id", con);
                 else

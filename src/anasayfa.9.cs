@@ -90,7 +90,7 @@ namespace WindowsFormsApplication2
                     float birim_alis = allFunction.convertStringToFloat(kayit.ItemArray.GetValue(6).ToString());
                     string durum = kayit.ItemArray.GetValue(7).ToString();
                     string mensei = kayit.ItemArray.GetValue(8).ToString();
-                    string fiyat_degisim_tarihi = kayit.ItemArray.GetValue(9).ToString();
+                    string fiyat_degisim_tarihi = allFunction.convertDateToService(kayit.ItemArray.GetValue(9).ToString());
                     string kategori_id = kayit.ItemArray.GetValue(10).ToString();
                     string fiyat_2 = kayit.ItemArray.GetValue(11).ToString();
                     string satis_sayfa_sira = kayit.ItemArray.GetValue(12).ToString();

@@ -209,6 +209,7 @@ CREATE TABLE gunluk_kur_uye (
 
 -- Staff action queue written by allClass.hareket_ekle (alan_1 to alan_5 are cut to 50 characters).
 -- uploadMotionList sends then deletes by hareket_id (the first commit named no id for it).
+-- tarih and saat are text: hareket_ekle writes them as Char.
 CREATE TABLE hareket (
     hareket_id INT IDENTITY(1,1) PRIMARY KEY,
     personel_id INT NULL,
@@ -218,8 +219,8 @@ CREATE TABLE hareket (
     alan_3 VARCHAR(50) NULL,
     alan_4 VARCHAR(50) NULL,
     alan_5 VARCHAR(50) NULL,
-    tarih DATE NULL,
-    saat TIME NULL
+    tarih VARCHAR(10) NULL,
+    saat VARCHAR(8) NULL
 );
 
 -- Refund request queue (uploadRefundRequestList sends then deletes by talep_id).
@@ -341,6 +342,7 @@ CREATE TABLE personel_kisisel_bilgiler (
 );
 
 -- Staff session queue written by allClass.addStaffMotions (uploadStaffSessionList sends then deletes by oturum_id).
+-- tarih and saat are text: addStaffMotions writes them as Char and uploadStaffSessionList sends them as read.
 CREATE TABLE personel_oturumlar (
     oturum_id INT IDENTITY(1,1) PRIMARY KEY,
     personel_id INT NULL,
@@ -348,8 +350,8 @@ CREATE TABLE personel_oturumlar (
     process VARCHAR(255) NULL,
     description VARCHAR(MAX) NULL,
     products VARCHAR(MAX) NULL,
-    tarih DATE NULL,
-    saat TIME NULL
+    tarih VARCHAR(10) NULL,
+    saat VARCHAR(8) NULL
 );
 
 -- Staff permissions (flags).

@@ -53,9 +53,11 @@ namespace WindowsFormsApplication2.Tests
         [Fact]
         public void YuklemeBekleyenleriGonderir()
         {
-            Ortam.Clear("musteriler", "hareket");
+            Ortam.Clear("musteriler", "hareket", "urunler");
             Ortam.ClearUploads("customerList");
             Ortam.ClearUploads("motionList");
+            Ortam.ClearUploads("productList");
+            Ortam.Exec("INSERT INTO urunler (urun_barkodu,urun_adi,fiyat_degisim_tarihi,guncelleme) VALUES ('U1','Un','2024-04-01',0)");
             Ortam.Exec("INSERT INTO musteriler (musteri_adi,telefon,guncelleme) VALUES ('Bekleyen','5321234567',0)");
             Ortam.Exec("INSERT INTO musteriler (musteri_adi,telefon,guncelleme) VALUES ('Gitmis','5320000000',1)");
             new allClass().hareket_ekle("4", "iade", "B1");
@@ -64,7 +66,9 @@ namespace WindowsFormsApplication2.Tests
                 anasayfa form = Ortam.Anasayfa();
                 await Ortam.Call(form, "uploadCustomerList");
                 await Ortam.Call(form, "uploadMotionList");
+                await Ortam.Call(form, "uploadProductList");
             });
+            Assert.Equal("2024-04-01", (string)Ortam.Uploads("productList").Single()["fiyat_degisim_tarihleri"][0]);
             JObject musteri = Ortam.Uploads("customerList").Single();
             Assert.Equal(new[] { "Bekleyen" }, musteri["musteri_adlari"].ToObject<string[]>());
             Assert.Equal("TESTKEY", (string)musteri["appKey"]);
@@ -181,7 +185,9 @@ namespace WindowsFormsApplication2.Tests
         {
             Ortam.Clear("satislar_bilgi", "satislar", "urun_varyantlari", "uye", "uye_bilgileri", "kategoriler", "urunler");
             Ortam.ClearUploads("categoryList");
+            Ortam.ClearUploads("userInformation");
             Ortam.Exec("INSERT INTO kategoriler (kate_id_uni,kategori_adi,guncelleme) VALUES (77,'Yerel Grup',0)");
+            Ortam.Exec("INSERT INTO uye (firma_id,ad,soyad,guncelleme) VALUES (1001,'Yerel','Ad',0)");
             Ortam.ServiceRows("productList", new[] { Urun("P1", "Çay") });
             Ortam.ServiceRows("salesInfoList", new[] { new { satis_kodu = "W1", adres_kefil = "", telefon = "", odeme_tipi = "Nakit", personel_id = "2", uygulama = "web", tarih = "2026-12-10", saat = "09:00:00", musteri_adi = "", durum = "1" } });
             Ortam.ServiceRows("salesContentList", new[] { new { satis_sifresi = "WS1", satis_kodu = "W1", urun_barkodu = "P1", adet = "3", birim_alis = "1", birim_fiyat = "4", toplam_tutar = "12", durum = "1" } });
@@ -214,7 +220,9 @@ namespace WindowsFormsApplication2.Tests
             Assert.Equal(12.0, Convert.ToDouble(Ortam.Query("SELECT toplam_tutar FROM satislar WHERE satis_sifresi='WS1'").Rows[0][0]));
             Assert.Equal("Mavi", Ortam.Query("SELECT varyant_degeri FROM urun_varyantlari WHERE islem_sifresi='V1'").Rows[0][0].ToString().Trim());
             Assert.Equal("Dükkan Ltd", Ortam.Query("SELECT tam_adi FROM uye_bilgileri WHERE firma_id=1001").Rows[0][0].ToString().Trim());
-            Assert.Equal("Veli", Ortam.Query("SELECT ad FROM uye WHERE firma_id=1001").Rows[0][0].ToString().Trim());
+            // the local membership change waiting to be sent is not overwritten, and is sent
+            Assert.Equal("Yerel", Ortam.Query("SELECT ad FROM uye WHERE firma_id=1001").Rows[0][0].ToString().Trim());
+            Assert.Equal("Yerel", (string)Ortam.Uploads("userInformation").Single()["ad"]);
             // downloaded sales are not sent back; the local pending group is
             Assert.DoesNotContain(Ortam.Uploads("salesInfoList"), u => u["satis_kodlari"].Any(k => (string)k == "W1"));
             Assert.Equal("Yerel Grup", (string)Ortam.Uploads("categoryList").Single()["kategori_adlari"][0]);
