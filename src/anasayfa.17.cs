@@ -31,14 +31,14 @@ namespace WindowsFormsApplication2
         /// </summary>
         private async Task<JArray> listeyiAl(string type, string localFileAddress)
         {
+            if (localFileAddress.Length > 0)
+                return await allFunction.getDataFileFromDirectory(localFileAddress);
             requestForList rfl = new requestForList();
             rfl.firma_id = globalFirmaID;
             rfl.appKey = appKey;
             rfl.version = allFunction.version;
             rfl.type = type;
             string requestJSON = JsonConvert.SerializeObject(rfl, ignoreNullJSON);
-            if (localFileAddress.Length > 0)
-                return await allFunction.getDataFileFromDirectory(localFileAddress);
             JObject responseData = JObject.Parse(await ServerCommunication.getDataFromServer(requestJSON, "generalServiceProcess.php", "1"));
             if (!responseData["status"].Value<bool>())
                 return null;
@@ -99,7 +99,7 @@ namespace WindowsFormsApplication2
             if (!allFunction.checkConnectionStatus(con)) con.Close();
         }
 
-        private static string[] sutunlar(Type tip)
+        private static string[] ozellikAdlari(Type tip)
         {
             return tip.GetProperties().Select(p => p.Name).ToArray();
         }
@@ -113,7 +113,7 @@ namespace WindowsFormsApplication2
             entegrasyonDetayYaz(aciklama + " kontrol ediliyor...");
             progressBar1.Value = 0;
             JArray responseChildrenData = await listeyiAl(type, localFileAddress);
-            satirlariYaz(tablo, anahtar, sutunlar(satir), responseChildrenData, aciklama, localFileAddress);
+            satirlariYaz(tablo, anahtar, ozellikAdlari(satir), responseChildrenData, aciklama, localFileAddress);
             if (File.Exists(AppDomain.CurrentDomain.BaseDirectory + localFileAddress)) File.Delete(AppDomain.CurrentDomain.BaseDirectory + localFileAddress);
         }
 
