@@ -28,6 +28,22 @@ namespace WindowsFormsApplication2
             return new SqlConnection(ConfigurationManager.ConnectionStrings["baglanti"].ConnectionString);
         }
 
+        /// <summary>
+        /// Gönderilen dosyadaki her anahtar için o anahtarla bekleyen (guncelleme=0) bir satırı
+        /// "yüklendi" olarak işaretler. Dosya gönderilirken eklenen ya da yeniden bekleyen hale
+        /// gelen satırlar gönderilmediği için bekler kalır ve sonraki çalışmada gönderilir.
+        /// </summary>
+        public void gonderilenleriIsaretle(SqlConnection con, string tablo, string anahtarSutunu, string[] anahtarlar)
+        {
+            SqlCommand komut = new SqlCommand("UPDATE TOP (1) " + tablo + " SET guncelleme='1' WHERE guncelleme=0 AND " + anahtarSutunu + "=@anahtar", con);
+            komut.Parameters.Add("@anahtar", System.Data.SqlDbType.NVarChar);
+            foreach (string anahtar in anahtarlar)
+            {
+                komut.Parameters["@anahtar"].Value = anahtar;
+                komut.ExecuteNonQuery();
+            }
+        }
+
         public string getNowDate()
         {
             return DateTime.Now.ToString("yyyy-MM-dd");

@@ -49,8 +49,7 @@ namespace WindowsFormsApplication2
             System.Data.DataSet ds = new System.Data.DataSet();
             adptr.Fill(ds, "icerik");
             // toplamkayit is never more than dataCount. For example, with dataCount 500 and 120
-            // pending rows, it is 120. That gives every array 120 slots and makes the UPDATE run
-            // as TOP (120).
+            // pending rows, it is 120. That gives every array 120 slots.
             int toplamkayit = ds.Tables["icerik"].Rows.Count;
             // When no rows are pending, the method skips packaging and the UPDATE entirely. Only
             // the connection check still runs.
@@ -112,13 +111,9 @@ namespace WindowsFormsApplication2
                 bool requestResult = await allFunction.JsonToTextFileAsync(requestJSON, jsonFilePath, zipFilePath);
                 if (requestResult)
                 {
-                    // This marks the first toplamkayit pending rows by personel_id, re-selected
-                    // with the same filter and order as the read above. It flags exactly the rows
-                    // that were uploaded only if no pending row with a lower personel_id appeared
-                    // in between. Such a row would be flagged without having been sent. TOP
-                    // (toplamkayit) in the outer UPDATE limits the count to the batch size.
-                    urunSQLProcess = new System.Data.SqlClient.SqlCommand("UPDATE TOP (" + toplamkayit + ") personel_kisisel_bilgiler SET guncelleme='1' WHERE personel_id IN (SELECT TOP " + toplamkayit + " personel_id FROM personel_kisisel_bilgiler WHERE guncelleme=0 ORDER BY personel_id ASC)", con);
-                    urunSQLProcess.ExecuteNonQuery();
+                    // Only the rows whose personel_id went into the file are flagged. A row that
+                    // became pending while the file was sent stays pending for the next run.
+                    allFunction.gonderilenleriIsaretle(con, "personel_kisisel_bilgiler", "personel_id", rfl.personel_idler);
                 }
                 // This line runs whether or not requestResult was true, so the message does not
                 // prove that the rows were flagged.
@@ -132,7 +127,7 @@ namespace WindowsFormsApplication2
         /// <summary>
         /// Uploads one batch of pending customer payments (odemeler), in ascending islem_sifresi
         /// order. It follows the same read, package, upload and flag steps as the staff upload.
-        /// islem_sifresi is the key that ties the UPDATE back to the rows that were read.
+        /// islem_sifresi is the key that ties the flag step back to the rows that were sent.
         /// </summary>
         private async Task uploadPaymentList()
         {
@@ -195,13 +190,9 @@ namespace WindowsFormsApplication2
                 bool requestResult = await allFunction.JsonToTextFileAsync(requestJSON, jsonFilePath, zipFilePath);
                 if (requestResult)
                 {
-                    // This re-selects by islem_sifresi with the same filter and order as the
-                    // SELECT above. The two queries must stay in step, or rows other than the
-                    // uploaded ones get flagged. Duplicate islem_sifresi values in the table would
-                    // let IN match more rows than the batch holds, though TOP still limits how
-                    // many are updated.
-                    urunSQLProcess = new System.Data.SqlClient.SqlCommand("UPDATE TOP (" + toplamkayit + ") odemeler SET guncelleme='1' WHERE islem_sifresi IN (SELECT TOP " + toplamkayit + " islem_sifresi FROM odemeler WHERE guncelleme=0 ORDER BY islem_sifresi ASC)", con);
-                    urunSQLProcess.ExecuteNonQuery();
+                    // Only the rows whose islem_sifresi went into the file are flagged. A row that
+                    // became pending while the file was sent stays pending for the next run.
+                    allFunction.gonderilenleriIsaretle(con, "odemeler", "islem_sifresi", rfl.islem_sifreleri);
                 }
                 entegrasyonDetayYaz(toplamkayit + " adet müşteri ödeme bilgisi sunucuya aktarıldı.");
             }
@@ -271,10 +262,9 @@ namespace WindowsFormsApplication2
                 bool requestResult = await allFunction.JsonToTextFileAsync(requestJSON, jsonFilePath, zipFilePath);
                 if (requestResult)
                 {
-                    // The subquery repeats the read's filter and ordering so that the same first
-                    // toplamkayit pending rows are flagged.
-                    urunSQLProcess = new System.Data.SqlClient.SqlCommand("UPDATE TOP (" + toplamkayit + ") musteriler_alacak_odeme SET guncelleme='1' WHERE islem_sifresi IN (SELECT TOP " + toplamkayit + " islem_sifresi FROM musteriler_alacak_odeme WHERE guncelleme=0 ORDER BY islem_sifresi ASC)", con);
-                    urunSQLProcess.ExecuteNonQuery();
+                    // Only the rows whose islem_sifresi went into the file are flagged. A row that
+                    // became pending while the file was sent stays pending for the next run.
+                    allFunction.gonderilenleriIsaretle(con, "musteriler_alacak_odeme", "islem_sifresi", rfl.islem_sifreleri);
                 }
                 entegrasyonDetayYaz(toplamkayit + " adet müşteri alacak bilgisi sunucuya aktarıldı.");
             }
@@ -343,10 +333,9 @@ namespace WindowsFormsApplication2
                 bool requestResult = await allFunction.JsonToTextFileAsync(requestJSON, jsonFilePath, zipFilePath);
                 if (requestResult)
                 {
-                    // Flagging depends on the same islem_sifresi ordering as the SELECT, so both
-                    // queries must change together.
-                    urunSQLProcess = new System.Data.SqlClient.SqlCommand("UPDATE TOP (" + toplamkayit + ") giderler SET guncelleme='1' WHERE islem_sifresi IN (SELECT TOP " + toplamkayit + " islem_sifresi FROM giderler WHERE guncelleme=0 ORDER BY islem_sifresi ASC)", con);
-                    urunSQLProcess.ExecuteNonQuery();
+                    // Only the rows whose islem_sifresi went into the file are flagged. A row that
+                    // became pending while the file was sent stays pending for the next run.
+                    allFunction.gonderilenleriIsaretle(con, "giderler", "islem_sifresi", rfl.islem_sifreleri);
                 }
                 entegrasyonDetayYaz(toplamkayit + " adet gider bilgisi sunucuya aktarıldı.");
             }
@@ -414,10 +403,9 @@ namespace WindowsFormsApplication2
                 bool requestResult = await allFunction.JsonToTextFileAsync(requestJSON, jsonFilePath, zipFilePath);
                 if (requestResult)
                 {
-                    // The rows flagged are the first toplamkayit pending ones by islem_sifresi,
-                    // which matches the uploaded batch only while that ordering is unchanged.
-                    urunSQLProcess = new System.Data.SqlClient.SqlCommand("UPDATE TOP (" + toplamkayit + ") gelirler SET guncelleme='1' WHERE islem_sifresi IN (SELECT TOP " + toplamkayit + " islem_sifresi FROM gelirler WHERE guncelleme=0 ORDER BY islem_sifresi ASC)", con);
-                    urunSQLProcess.ExecuteNonQuery();
+                    // Only the rows whose islem_sifresi went into the file are flagged. A row that
+                    // became pending while the file was sent stays pending for the next run.
+                    allFunction.gonderilenleriIsaretle(con, "gelirler", "islem_sifresi", rfl.islem_sifreleri);
                 }
                 entegrasyonDetayYaz(toplamkayit + " adet gelir bilgisi sunucuya aktarıldı.");
             }
@@ -487,10 +475,9 @@ namespace WindowsFormsApplication2
                 bool requestResult = await allFunction.JsonToTextFileAsync(requestJSON, jsonFilePath, zipFilePath);
                 if (requestResult)
                 {
-                    // The extra space after TOP (n) has no effect. As in the other uploads, the
-                    // subquery must match the SELECT's filter and order.
-                    urunSQLProcess = new System.Data.SqlClient.SqlCommand("UPDATE TOP (" + toplamkayit + ")  firmalar_borc_odeme SET guncelleme='1' WHERE islem_sifresi IN (SELECT TOP " + toplamkayit + " islem_sifresi FROM firmalar_borc_odeme WHERE guncelleme=0 ORDER BY islem_sifresi ASC)", con);
-                    urunSQLProcess.ExecuteNonQuery();
+                    // Only the rows whose islem_sifresi went into the file are flagged. A row that
+                    // became pending while the file was sent stays pending for the next run.
+                    allFunction.gonderilenleriIsaretle(con, "firmalar_borc_odeme", "islem_sifresi", rfl.islem_sifreleri);
                 }
                 entegrasyonDetayYaz(toplamkayit + " adet firma borç ve ödeme bilgisi sunucuya aktarıldı.");
             }

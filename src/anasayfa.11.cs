@@ -51,14 +51,12 @@ namespace WindowsFormsApplication2
 
             DataTable tbl = new DataTable();
             // TOP dataCount caps one batch, and ORDER BY islem_sifresi fixes which rows form it.
-            // The UPDATE below depends on this same order to flag the batch, so the two clauses
-            // must not drift apart.
+            // The flag step below marks the islem_sifresi values that were sent.
             SqlDataAdapter adptr = new SqlDataAdapter("SELECT TOP "+ dataCount.ToString() + " firmalar_id,firma_adi,tarih,saat,durum,islem_sifresi,yetkili_adi,sabit_tel,cep_tel,adres,vergi_dairesi,vergi_no FROM firmalar WHERE guncelleme=0 ORDER BY islem_sifresi ASC", con);
 
             DataSet ds = new DataSet();
             adptr.Fill(ds, "icerik");
-            // Row count of this batch, from 0 up to dataCount. It sizes every array below, and the
-            // UPDATE's TOP uses it.
+            // Row count of this batch, from 0 up to dataCount. It sizes every array below.
             int toplamkayit = ds.Tables["icerik"].Rows.Count;
 
             // With no unsynced rows nothing is written or flagged, and the method only manages the
@@ -135,12 +133,9 @@ namespace WindowsFormsApplication2
                 // guncelleme=0 and are read again in the next run.
                 if (requestResult)
                 {
-                    // The rows marked here are not identified by the ids that were sent. The same
-                    // TOP n ordered by islem_sifresi is selected again, so it matches the uploaded
-                    // batch only while the WHERE and ORDER BY stay identical to the SELECT above.
-                    // Change both together or neither.
-                    urunSQLProcess = new SqlCommand("UPDATE TOP (" + toplamkayit.ToString() + ") firmalar SET guncelleme='1' WHERE islem_sifresi IN (SELECT TOP " + toplamkayit.ToString() + " islem_sifresi FROM firmalar WHERE guncelleme=0 ORDER BY islem_sifresi ASC)", con);
-                    urunSQLProcess.ExecuteNonQuery();
+                    // Only the rows whose islem_sifresi went into the file are flagged. A row that
+                    // became pending while the file was sent stays pending for the next run.
+                    allFunction.gonderilenleriIsaretle(con, "firmalar", "islem_sifresi", rfl.islem_sifreleri);
                 }
 
                 entegrasyonDetayYaz(toplamkayit.ToString() + " adet firma bilgisi sunucuya aktarıldı.", default(Color));
@@ -164,8 +159,8 @@ namespace WindowsFormsApplication2
             if (allFunction.checkConnectionStatus(con) == true) con.Open();
 
             DataTable tbl = new DataTable();
-            // The batch is ordered by afb_id. That ordering is what the later UPDATE repeats to
-            // find the rows that were sent.
+            // The batch is ordered by afb_id. The flag step below marks the afb_id values that
+            // were sent.
             SqlDataAdapter adptr = new SqlDataAdapter("SELECT TOP " + dataCount.ToString() + " fatura_no,fatura_tarih,firmalar_id,irsaliye_no,belge_no,sevk_tarihi,odeme_tipi,fatura_notu,durum,tarih,saat,islem_sifresi,afb_id,iskonto_degeri,iskonto_turu,iade_fatura FROM alis_faturalari_bilgiler WHERE guncelleme=0 ORDER BY afb_id ASC", con);
 
             DataSet ds = new DataSet();
@@ -236,11 +231,9 @@ namespace WindowsFormsApplication2
 
                 if (requestResult)
                 {
-                    // Marks the batch as synced by taking the same first n unsynced rows in afb_id
-                    // order again. For example, if 40 rows were read, the 40 lowest unsynced
-                    // afb_id values are flagged. Keep this query in step with the SELECT.
-                    urunSQLProcess = new SqlCommand("UPDATE TOP (" + toplamkayit.ToString() + ") alis_faturalari_bilgiler SET guncelleme='1' WHERE afb_id IN (SELECT TOP " + toplamkayit.ToString() + " afb_id FROM alis_faturalari_bilgiler WHERE guncelleme=0 ORDER BY afb_id ASC)", con);
-                    urunSQLProcess.ExecuteNonQuery();
+                    // Only the rows whose afb_id went into the file are flagged. A row that
+                    // became pending while the file was sent stays pending for the next run.
+                    allFunction.gonderilenleriIsaretle(con, "alis_faturalari_bilgiler", "afb_id", rfl.afb_idler);
                 }
 
                 entegrasyonDetayYaz(toplamkayit.ToString() + " adet alış faturası bilgisi sunucuya aktarıldı.", default(Color));
@@ -342,11 +335,9 @@ namespace WindowsFormsApplication2
 
                 if (requestResult)
                 {
-                    // Uses the same re-selection rule as the other uploads. The first n unsynced
-                    // rows by afu_id are taken to be exactly the rows serialized above, so the
-                    // ordering here must match the read query.
-                    urunSQLProcess = new SqlCommand("UPDATE TOP (" + toplamkayit.ToString() + ") alis_faturalari_urunler SET guncelleme='1' WHERE afu_id IN (SELECT TOP " + toplamkayit.ToString() + " afu_id FROM alis_faturalari_urunler WHERE guncelleme=0 ORDER BY afu_id ASC)", con);
-                    urunSQLProcess.ExecuteNonQuery();
+                    // Only the rows whose afu_id went into the file are flagged. A row that
+                    // became pending while the file was sent stays pending for the next run.
+                    allFunction.gonderilenleriIsaretle(con, "alis_faturalari_urunler", "afu_id", rfl.afu_idler);
                 }
 
                 entegrasyonDetayYaz(toplamkayit.ToString() + " adet alış faturası ürün bilgisi sunucuya aktarıldı.", default(Color));
@@ -450,10 +441,9 @@ namespace WindowsFormsApplication2
 
                 if (requestResult)
                 {
-                    // Flags the first n unsynced rows by afi_id, relying on the same order as the
-                    // SELECT so that only the rows just packed are flagged.
-                    urunSQLProcess = new SqlCommand("UPDATE TOP (" + toplamkayit.ToString() + ") alis_faturalari_iade SET guncelleme='1' WHERE afi_id IN (SELECT TOP " + toplamkayit.ToString() + " afi_id FROM alis_faturalari_iade WHERE guncelleme=0 ORDER BY afi_id ASC)", con);
-                    urunSQLProcess.ExecuteNonQuery();
+                    // Only the rows whose afi_id went into the file are flagged. A row that
+                    // became pending while the file was sent stays pending for the next run.
+                    allFunction.gonderilenleriIsaretle(con, "alis_faturalari_iade", "afi_id", rfl.afi_idler);
                 }
 
                 entegrasyonDetayYaz(toplamkayit.ToString() + " adet alış faturası iade bilgisi sunucuya aktarıldı.", default(Color));

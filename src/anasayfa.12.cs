@@ -107,8 +107,7 @@ namespace WindowsFormsApplication2
                     // Only runs when the file step reports success, so a failed transfer leaves
                     // the rows at guncelleme=0 and the same batch is picked up again on the next
                     // run.
-                    this.urunSQLProcess = new  SqlCommand("UPDATE TOP (" + toplamkayit.ToString() + ") musteriler SET guncelleme='1' WHERE musteri_adi IN (SELECT TOP " + toplamkayit.ToString() + " musteri_adi FROM musteriler WHERE guncelleme=0 ORDER BY musteri_adi ASC)", this.con);
-                    this.urunSQLProcess.ExecuteNonQuery();
+                    this.allFunction.gonderilenleriIsaretle(this.con, "musteriler", "musteri_adi", rfl.musteri_adlari);
 
                 }
                 entegrasyonDetayYaz(toplamkayit.ToString() + " adet müşteri bilgisi sunucuya aktarıldı.");
@@ -290,11 +289,9 @@ namespace WindowsFormsApplication2
                 bool requestResult = await this.allFunction.JsonToTextFileAsync(requestJSON, jsonFilePath, zipFilePath);
                 if (requestResult)
                 {
-                    // This re-selects the batch by islem_sifresi with the same filter and ordering
-                    // as the SELECT. Keep both in step so exactly the rows that were sent are
-                    // flagged.
-                    this.urunSQLProcess = new  SqlCommand("UPDATE TOP (" + toplamkayit.ToString() + ") gunluk_kur_uye SET guncelleme='1' WHERE islem_sifresi IN (SELECT TOP " + toplamkayit.ToString() + " islem_sifresi FROM gunluk_kur_uye WHERE guncelleme='0' ORDER BY islem_sifresi ASC)", this.con);
-                    this.urunSQLProcess.ExecuteNonQuery();
+                    // Only the rows whose islem_sifresi went into the file are flagged. A row that
+                    // became pending while the file was sent stays pending for the next run.
+                    this.allFunction.gonderilenleriIsaretle(this.con, "gunluk_kur_uye", "islem_sifresi", rfl.islem_sifreleri);
 
                 }
                 entegrasyonDetayYaz(toplamkayit.ToString() + " adet kur bilgisi sunucuya aktarıldı.");
@@ -365,11 +362,9 @@ namespace WindowsFormsApplication2
                 bool requestResult = await this.allFunction.JsonToTextFileAsync(requestJSON, jsonFilePath, zipFilePath);
                 if (requestResult)
                 {
-                    // This matches the uploaded rows by odeme_tipi_id with the same guncelleme='0'
-                    // filter and ascending order as the SELECT. Changing one without the other
-                    // flags rows that were never sent.
-                    this.urunSQLProcess = new  SqlCommand("UPDATE TOP (" + toplamkayit.ToString() + ") odeme_tipleri SET guncelleme='1' WHERE odeme_tipi_id IN (SELECT TOP " + toplamkayit.ToString() + " odeme_tipi_id FROM odeme_tipleri WHERE guncelleme='0' ORDER BY odeme_tipi_id ASC)", this.con);
-                    this.urunSQLProcess.ExecuteNonQuery();
+                    // Only the rows whose odeme_tipi_id went into the file are flagged. A row that
+                    // became pending while the file was sent stays pending for the next run.
+                    this.allFunction.gonderilenleriIsaretle(this.con, "odeme_tipleri", "odeme_tipi_id", rfl.odeme_tipi_idler);
 
                 }
                 entegrasyonDetayYaz(toplamkayit.ToString() + " adet ödeme tipi bilgisi sunucuya aktarıldı.");
@@ -541,10 +536,9 @@ namespace WindowsFormsApplication2
                 bool requestResult = await this.allFunction.JsonToTextFileAsync(requestJSON, jsonFilePath, zipFilePath);
                 if (requestResult)
                 {
-                    // This matches the uploaded rows by kate_id_uni using the same guncelleme=0
-                    // filter and ascending order as the SELECT. Both must change together.
-                    this.urunSQLProcess = new  SqlCommand("UPDATE TOP (" + toplamkayit.ToString() + ") kategoriler SET guncelleme='1' WHERE kate_id_uni IN (SELECT TOP " + toplamkayit.ToString() + " kate_id_uni FROM kategoriler WHERE guncelleme=0 ORDER BY kate_id_uni ASC)", this.con);
-                    this.urunSQLProcess.ExecuteNonQuery();
+                    // Only the rows whose kate_id_uni went into the file are flagged. A row that
+                    // became pending while the file was sent stays pending for the next run.
+                    this.allFunction.gonderilenleriIsaretle(this.con, "kategoriler", "kate_id_uni", rfl.kate_id_uniler);
 
                 }
                 entegrasyonDetayYaz(toplamkayit.ToString() + " adet ürün grubu bilgisi sunucuya aktarıldı.");

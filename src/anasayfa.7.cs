@@ -353,12 +353,9 @@ namespace WindowsFormsApplication2
                         string durum = childData["categoryStatus"].ToString();
 
                         DataTable tbl = new DataTable();
-                        // Existence is tested on date, time and kate_id_uni, but the UPDATE
-                        // matches on kate_id_uni only, so it rewrites every row with that id
-                        // whatever its date and time.
-                        SqlDataAdapter adptr = new SqlDataAdapter("SELECT kategori_id FROM kategoriler WHERE tarih=@tarih AND saat=@saat AND kate_id_uni=@kate_id_uni", con);
-                        adptr.SelectCommand.Parameters.AddWithValue("@tarih", tarih);
-                        adptr.SelectCommand.Parameters.AddWithValue("@saat", saat);
+                        // Existence is tested on kate_id_uni, the key the UPDATE matches on, so a
+                        // category that comes again with another date or time updates its row.
+                        SqlDataAdapter adptr = new SqlDataAdapter("SELECT kategori_id FROM kategoriler WHERE kate_id_uni=@kate_id_uni", con);
                         adptr.SelectCommand.Parameters.AddWithValue("@kate_id_uni", kate_id_uni);
                         DataSet ds = new DataSet();
                         adptr.Fill(ds, "icerik");

@@ -137,12 +137,9 @@ namespace WindowsFormsApplication2
                 // up again next time.
                 if (requestResult)
                 {
-                    // This must repeat the filter and ORDER BY from the SELECT above with the same
-                    // count. Then the flagged rows are the same barcodes that went into the batch.
-                    // If the two drift apart, unsent rows could be flagged, or sent rows left
-                    // pending.
-                    urunSQLProcess = new SqlCommand("UPDATE TOP (" + toplamkayit + ") urunler SET guncelleme='1' WHERE urun_barkodu IN (SELECT TOP " + toplamkayit + " urun_barkodu FROM urunler WHERE guncelleme=0 ORDER BY urun_barkodu ASC)", con);
-                    urunSQLProcess.ExecuteNonQuery();
+                    // Only the rows whose urun_barkodu went into the file are flagged. A row that
+                    // became pending while the file was sent stays pending for the next run.
+                    allFunction.gonderilenleriIsaretle(con, "urunler", "urun_barkodu", rfl.urun_barkodlari);
                 }
                 entegrasyonDetayYaz(toplamkayit + " adet ürün bilgisi sunucuya aktarıldı.", default(Color));
             }
@@ -308,7 +305,7 @@ namespace WindowsFormsApplication2
                 con.Open();
             DataTable tbl = new DataTable();
             // This is batched like products: up to dataCount pending staff rows, ordered by
-            // personel_id. The flag UPDATE below must keep the same filter and order.
+            // personel_id. The flag step below marks the personel_id values that were sent.
             SqlDataAdapter adptr = new SqlDataAdapter("SELECT TOP " + dataCount + " personel_id,personel_adi,personel_kodu,personel_parola,personel_sifreli_parola,durum,tarih,saat,islem_sifresi FROM personeller WHERE guncelleme=0 ORDER BY personel_id ASC", con);
             DataSet ds = new DataSet();
             adptr.Fill(ds, "icerik");
@@ -355,10 +352,9 @@ namespace WindowsFormsApplication2
                 bool requestResult = await allFunction.JsonToTextFileAsync(requestJSON, jsonFilePath, zipFilePath);
                 if (requestResult)
                 {
-                    // This uses the same TOP count, filter and personel_id ordering as the SELECT,
-                    // so that only the rows just sent are flagged.
-                    urunSQLProcess = new SqlCommand("UPDATE TOP (" + toplamkayit + ") personeller SET guncelleme='1' WHERE personel_id IN (SELECT TOP " + toplamkayit + " personel_id FROM personeller WHERE guncelleme=0 ORDER BY personel_id ASC)", con);
-                    urunSQLProcess.ExecuteNonQuery();
+                    // Only the rows whose personel_id went into the file are flagged. A row that
+                    // became pending while the file was sent stays pending for the next run.
+                    allFunction.gonderilenleriIsaretle(con, "personeller", "personel_id", rfl.personel_idler);
                 }
                 entegrasyonDetayYaz(toplamkayit + " adet personel bilgisi sunucuya aktarıldı.", default(Color));
             }
@@ -447,11 +443,9 @@ namespace WindowsFormsApplication2
                 bool requestResult = await allFunction.JsonToTextFileAsync(requestJSON, jsonFilePath, zipFilePath);
                 if (requestResult)
                 {
-                    // This flags the same TOP batch by personel_id that was selected. If
-                    // personel_id repeats in personel_yetkileri, IN can match more rows, but TOP
-                    // caps the update at toplamkayit.
-                    urunSQLProcess = new SqlCommand("UPDATE TOP (" + toplamkayit + ") personel_yetkileri SET guncelleme='1' WHERE personel_id IN (SELECT TOP " + toplamkayit + " personel_id FROM personel_yetkileri WHERE guncelleme=0 ORDER BY personel_id ASC)", con);
-                    urunSQLProcess.ExecuteNonQuery();
+                    // Only the rows whose personel_id went into the file are flagged. A row that
+                    // became pending while the file was sent stays pending for the next run.
+                    allFunction.gonderilenleriIsaretle(con, "personel_yetkileri", "personel_id", rfl.personel_idler);
                 }
             }
             // This success text is written whether or not a batch was sent or flagged, including

@@ -323,7 +323,8 @@ namespace WindowsFormsApplication2
                         string personel_id = childData["staffID"].ToString();
                         string personel_adi = childData["staffName"].ToString();
                         string personel_kodu = childData["staffCode"].ToString();
-                        string personel_parola = childData["staffPassword"].ToString();
+                        // The plain password is not kept in the local database; only its hash is.
+                        string personel_parola = "";
                         string personel_sifreli_parola = childData["staffHashPassword"].ToString();
                         string durum = childData["staffStatus"].ToString();
                         string tarih = childData["staffDate"].ToString();

@@ -121,8 +121,7 @@ namespace WindowsFormsApplication2
                 if (requestResult == true)
                 {
                     //Satış işlem başarıyla gerçekleşti, satış bilgilerini "yüklendi" olarak işaretle.
-                    urunSQLProcess = new SqlCommand("UPDATE TOP (" + toplamkayit.ToString( ) + ") satislar_bilgi SET guncelleme='1' WHERE satis_kodu IN (SELECT TOP " + toplamkayit.ToString() + " satis_kodu FROM satislar_bilgi WHERE guncelleme=0 ORDER BY satis_kodu DESC)", con);
-                    urunSQLProcess.ExecuteNonQuery();
+                    allFunction.gonderilenleriIsaretle(con, "satislar_bilgi", "satis_kodu", rfl.satis_kodlari);
                 }
             }
             
@@ -168,8 +167,7 @@ namespace WindowsFormsApplication2
                 if (requestResult == true)
                 {
                     //Satış işlem başarıyla gerçekleşti, satış bilgilerini "yüklendi" olarak işaretle.
-                    urunSQLProcess = new SqlCommand("UPDATE TOP (" + toplamkayit2.ToString() + ") satislar SET guncelleme='1' WHERE satis_kodu IN (SELECT TOP " + toplamkayit2.ToString() + " satis_kodu  FROM satislar WHERE guncelleme=0 ORDER BY satis_kodu DESC)", con);
-                    urunSQLProcess.ExecuteNonQuery();
+                    allFunction.gonderilenleriIsaretle(con, "satislar", "satis_sifresi", rfl.satis_sifreleri);
                 }
             }
 
@@ -208,8 +206,7 @@ namespace WindowsFormsApplication2
                 if (requestResult == true)
                 {
                     //Satış işlem başarıyla gerçekleşti, satış bilgilerini "yüklendi" olarak işaretle.
-                    urunSQLProcess = new SqlCommand("UPDATE TOP (" + toplamkayit3.ToString() + ") satislar_bilgi_diger SET guncelleme='1' WHERE satis_kodu IN (SELECT TOP " + toplamkayit3.ToString() + " satis_kodu FROM satislar_bilgi_diger WHERE guncelleme='0' ORDER BY satis_kodu DESC)", con);
-                    urunSQLProcess.ExecuteNonQuery();
+                    allFunction.gonderilenleriIsaretle(con, "satislar_bilgi_diger", "satis_kodu", rfl.satis_kodlari);
                 }
             }
 

@@ -51,12 +51,38 @@ namespace WindowsFormsApplication2.Tests
         }
 
         [Fact]
+        public void IndirilenKategoriGuncellenirPersonelParolasiSaklanmaz()
+        {
+            Ortam.Clear("kategoriler", "personeller");
+            Ortam.OnUi(async () =>
+            {
+                anasayfa form = Ortam.Anasayfa();
+                // the same category comes again with another date: the stored row is updated
+                foreach (string tarih in new[] { "2026-12-01", "2026-12-02" })
+                {
+                    Ortam.ServiceRows("categoryList", new[] { new { categoryID = "5", mainCategoryID = "0", categoryName = "İçecek " + tarih, salesPage = "1", date = tarih, time = "10:00:00", categoryStatus = "1" } });
+                    await Ortam.Call(form, "downloadCategories", "");
+                }
+                Ortam.ServiceRows("categoryList", null);
+                Ortam.ServiceRows("staffList", new[] { new { staffID = "7", staffName = "Ayşe", staffCode = "K7", staffPassword = "gizli", staffHashPassword = "9f3a", staffStatus = "1", staffDate = "2026-12-01", staffTime = "10:00:00", staffPHash = "P7" } });
+                await Ortam.Call(form, "downloadStaffList", "");
+                Ortam.ServiceRows("staffList", null);
+            });
+            Assert.Equal(new[] { "İçecek 2026-12-02" }, Ortam.Query("SELECT kategori_adi FROM kategoriler").Rows.Cast<DataRow>().Select(r => r[0].ToString().Trim()).ToArray());
+            DataRow personel = Ortam.Query("SELECT personel_parola,personel_sifreli_parola FROM personeller").Rows.Cast<DataRow>().Single();
+            Assert.Equal("", personel["personel_parola"].ToString().Trim());
+            Assert.Equal("9f3a", personel["personel_sifreli_parola"].ToString().Trim());
+        }
+
+        [Fact]
         public void YuklemeBekleyenleriGonderir()
         {
-            Ortam.Clear("musteriler", "hareket", "urunler");
+            Ortam.Clear("musteriler", "hareket", "urunler", "odemeler");
             Ortam.ClearUploads("customerList");
             Ortam.ClearUploads("motionList");
             Ortam.ClearUploads("productList");
+            Ortam.ClearUploads("paymentList");
+            Ortam.Exec("INSERT INTO odemeler (musteri_adi,islem_sifresi,guncelleme) VALUES ('Ali','B2',0)");
             Ortam.Exec("INSERT INTO urunler (urun_barkodu,urun_adi,fiyat_degisim_tarihi,guncelleme) VALUES ('U1','Un','2024-04-01',0)");
             Ortam.Exec("INSERT INTO musteriler (musteri_adi,telefon,guncelleme) VALUES ('Bekleyen','5321234567',0)");
             Ortam.Exec("INSERT INTO musteriler (musteri_adi,telefon,guncelleme) VALUES ('Gitmis','5320000000',1)");
@@ -67,7 +93,13 @@ namespace WindowsFormsApplication2.Tests
                 await Ortam.Call(form, "uploadCustomerList");
                 await Ortam.Call(form, "uploadMotionList");
                 await Ortam.Call(form, "uploadProductList");
+                // a payment saved while the upload is awaited was not sent, and stays pending
+                System.Threading.Tasks.Task odemeler = Ortam.Call(form, "uploadPaymentList");
+                Ortam.Exec("INSERT INTO odemeler (musteri_adi,islem_sifresi,guncelleme) VALUES ('Veli','A1',0)");
+                await odemeler;
             });
+            Assert.Equal(new[] { "B2" }, Ortam.Uploads("paymentList").Single()["islem_sifreleri"].ToObject<string[]>());
+            Assert.Equal(new[] { "A1" }, Ortam.Query("SELECT islem_sifresi FROM odemeler WHERE guncelleme=0").Rows.Cast<DataRow>().Select(r => r[0].ToString().Trim()).ToArray());
             Assert.Equal("2024-04-01", (string)Ortam.Uploads("productList").Single()["fiyat_degisim_tarihleri"][0]);
             JObject musteri = Ortam.Uploads("customerList").Single();
             Assert.Equal(new[] { "Bekleyen" }, musteri["musteri_adlari"].ToObject<string[]>());
@@ -85,13 +117,19 @@ namespace WindowsFormsApplication2.Tests
         {
             Ortam.Clear("satislar_bilgi", "satislar", "satislar_bilgi_diger");
             Ortam.ClearUploads("salesInfoList");
+            Ortam.ClearUploads("salesOtherList");
             Ortam.ClearUploads("salesContentList");
             Ortam.Exec("INSERT INTO satislar_bilgi (satis_kodu,odeme_tipi,personel_id,tarih,saat,durum) VALUES ('S100','Nakit',1,'2026-12-01','10:20:30',1)");
             Ortam.Exec("INSERT INTO satislar (satis_kodu,satis_sifresi,urun_barkodu,adet,birim_fiyat,toplam_tutar,durum) VALUES ('S100','X1','B1',2,5,10,1)");
+            Ortam.Exec("INSERT INTO satislar_bilgi_diger (satis_kodu,iskonto_degeri) VALUES ('S100',0)");
             Ortam.OnUi(async () =>
             {
-                await new dataServices(Ortam.Firma, "TESTKEY").uploadSalesInfoList("", 100);
+                System.Threading.Tasks.Task yukleme = new dataServices(Ortam.Firma, "TESTKEY").uploadSalesInfoList("", 100);
+                // a newer sale saved while the last group is awaited was not sent, and stays pending
+                Ortam.Exec("INSERT INTO satislar_bilgi_diger (satis_kodu,iskonto_degeri) VALUES ('S200',0)");
+                await yukleme;
             });
+            Assert.Equal("S200", Ortam.Query("SELECT satis_kodu FROM satislar_bilgi_diger WHERE guncelleme=0").Rows.Cast<DataRow>().Single()[0].ToString().Trim());
             JObject bilgi = Ortam.Uploads("salesInfoList").Single();
             Assert.Equal("S100", (string)bilgi["satis_kodlari"][0]);
             Assert.Equal("2026-12-01", (string)bilgi["tarihler"][0]);
