@@ -79,7 +79,9 @@ namespace WindowsFormsApplication2
         private async Task importWaitingFiles()
         {
             string folderPath = "downloadedData";
-            string[] files = Directory.GetFiles(folderPath, "*-*-*-*.txt");
+            // The folder is looked up in the program's own folder, and each file is handed on as
+            // "downloadedData/NAME.txt", the form the steps read from the program's folder.
+            string[] files = Array.ConvertAll(Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory + folderPath, "*-*-*-*.txt"), f => folderPath + "/" + Path.GetFileName(f));
 
             foreach (string filePath in files)
             {
@@ -526,9 +528,12 @@ namespace WindowsFormsApplication2
                 string txtFileAddress = AppDomain.CurrentDomain.BaseDirectory + "downloadedData/" + globalFirmaID + "-" + appKey + "-logFile-" + allFunction.RandomString(10) + ".txt";
                 string zipFilePath = AppDomain.CurrentDomain.BaseDirectory + "downloadedData/" + globalFirmaID + "-" + appKey + "-logFile-" + allFunction.RandomString(10) + ".zip";
                 string requestJSON = JsonConvert.SerializeObject(rfl, ignoreNullJSON);
-                await allFunction.JsonToTextFileAsync(requestJSON, txtFileAddress, zipFilePath);
-                File.Delete(AppDomain.CurrentDomain.BaseDirectory + logFileAddress);
-                entegrasyonDetayYaz("Log dosyası aktarıldı.");
+                // The log is removed only once the service has it; otherwise it is sent next time.
+                if (await allFunction.JsonToTextFileAsync(requestJSON, txtFileAddress, zipFilePath))
+                {
+                    File.Delete(AppDomain.CurrentDomain.BaseDirectory + logFileAddress);
+                    entegrasyonDetayYaz("Log dosyası aktarıldı.");
+                }
             }
         }
 

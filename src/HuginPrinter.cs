@@ -374,6 +374,7 @@ namespace WindowsFormsApplication2
             {
                 MessageBox.Show(exk.Message, "ÖKC'ye Gönderme Hatası");
                 allFunction.hatayiLogla(exk, "ÖKC'ye Gönderme Hatası");
+                if (con != null) con.Close();
             }
         }
 
@@ -402,6 +403,10 @@ namespace WindowsFormsApplication2
             Connection = new TCPConnection(huginIP, 4444);
             Connection.Open();
             MatchExDevice();
+            // Only a matched register is used. Otherwise the constructor fails, _instance stays
+            // null and the next GetInstance tries again.
+            if (!isMatchedBefore)
+                throw new Exception("ÖKC ile bağlantı kurulamadı.");
             connectionStatus = true;
             // The reply is split on '|'. When its second field is "2" or "4", the detail dialog
             // opens before use.
@@ -467,10 +472,12 @@ namespace WindowsFormsApplication2
                             this.printer.LogerLevel = 4;
                         }
                         catch { }
-                        // A false result is only written to the console, and setup continues.
+                        // A false result is reported like any other failure below, and the register
+                        // is not taken as matched.
                         if (!this.printer.Connect(this.conn.ToObject(), device))
                         {
                             Console.WriteLine("Hata");
+                            throw new Exception("ÖKC bağlantıyı kabul etmedi.");
                         }
                         // Keeps the connection's buffer size equal to the printer's.
                         if (!(this.printer.PrinterBufferSize == this.conn.BufferSize))

@@ -178,9 +178,8 @@ namespace WindowsFormsApplication2
 
         public async Task deleteAllFilesInDownloaded()
         {
-            // This is a relative path, resolved against the current working directory rather than
-            // BaseDirectory as used by getDataFile.
-            string folderPath = "downloadedData"; // İstediğiniz klasör yolu
+            // Resolved against BaseDirectory, the folder getDataFile downloads into.
+            string folderPath = AppDomain.CurrentDomain.BaseDirectory + "downloadedData"; // İstediğiniz klasör yolu
 
             try
             {
@@ -375,7 +374,8 @@ namespace WindowsFormsApplication2
                     loadingForm.changeDetailMessage("Satış webe aktarılmaya devam ediyor. Birazdan tekrar deneyin.");
                 }
                 Thread.Sleep(3000);
-                loadingForm.Close();
+                // The form is closed on the UI thread that showed it.
+                loadingForm.Invoke(new Action(() => loadingForm.Close()));
             });
         }
     }

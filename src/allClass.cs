@@ -33,11 +33,10 @@ namespace WindowsFormsApplication2
             try
             {
                 byte[] imageBytes = Convert.FromBase64String(base64);
-                using (var ms = new MemoryStream(imageBytes, 0, imageBytes.Length))
-                {
-                    Image image = Image.FromStream(ms);
-                    return image;
-                }
+                // The stream is left open: the image reads from it for as long as it is used.
+                var ms = new MemoryStream(imageBytes, 0, imageBytes.Length);
+                Image image = Image.FromStream(ms);
+                return image;
             }
             catch (Exception ex)
             {
@@ -338,11 +337,10 @@ namespace WindowsFormsApplication2
             try
             {
                 byte[] imageBytes = Convert.FromBase64String(base64String);
-                using (var ms = new MemoryStream(imageBytes, 0, imageBytes.Length))
-                {
-                    Image image = Image.FromStream(ms, true);
-                    return image;
-                }
+                // The stream is left open: the image reads from it for as long as it is used.
+                var ms = new MemoryStream(imageBytes, 0, imageBytes.Length);
+                Image image = Image.FromStream(ms, true);
+                return image;
             }
             catch (Exception ex)
             {
@@ -440,9 +438,15 @@ namespace WindowsFormsApplication2
             cmd.Parameters.Add("@simdiSaat", System.Data.SqlDbType.Char);
             cmd.Parameters["@simdiSaat"].Value = saat;
 
-            // An exception here leaves the connection open, because Close is not reached.
-            cmd.ExecuteNonQuery();
-            con.Close();
+            // The connection is closed even when the insert throws.
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                con.Close();
+            }
         }
 
         /// <summary>
@@ -480,8 +484,14 @@ namespace WindowsFormsApplication2
             cmd.Parameters.Add("@simdiSaat", System.Data.SqlDbType.Char);
             cmd.Parameters["@simdiSaat"].Value = saat;
 
-            cmd.ExecuteNonQuery();
-            con.Close();
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                con.Close();
+            }
         }
 
         /// <summary>

@@ -45,6 +45,7 @@ namespace WindowsFormsApplication2
         async Task downloadRequiredFiles()
         {
             bool eksikVarmi = false;
+            bool indirilemeyenVarmi = false;
             requestForList rfl = new requestForList();
             rfl.firma_id = globalFirmaID;
             rfl.appKey = appKey;
@@ -72,7 +73,8 @@ namespace WindowsFormsApplication2
                         eksikVarmi = true;
                         try
                         {
-                            await allFunction.downloadFile(fileUrl + file, dbPathUpdate);
+                            if (!await allFunction.downloadFile(fileUrl + file, dbPathUpdate))
+                                indirilemeyenVarmi = true;
                         }
                         catch (Exception e)
                         {
@@ -81,12 +83,13 @@ namespace WindowsFormsApplication2
                     }
                 }
 
-                if (eksikVarmi)
+                if (eksikVarmi && !indirilemeyenVarmi)
                 {
                     dosyaLabel.Text = "Eksik .dll dosyalar indirildi.";
                 }
 
-                requiredDataFileCheck = true;
+                // A file that could not be downloaded is tried again on the next run.
+                requiredDataFileCheck = !indirilemeyenVarmi;
             }
         }
 
@@ -134,10 +137,15 @@ namespace WindowsFormsApplication2
                 {
                     var request = WebRequest.Create(bannerURL);
 
-                    using (var response = request.GetResponse())
+                    // The image is read without blocking the window, into a stream that stays open
+                    // as long as the image needs it.
+                    using (var response = await request.GetResponseAsync())
                     using (var stream = response.GetResponseStream())
                     {
-                        pictureBoxBanner.Image = Bitmap.FromStream(stream);
+                        MemoryStream resim = new MemoryStream();
+                        await stream.CopyToAsync(resim);
+                        resim.Position = 0;
+                        pictureBoxBanner.Image = Bitmap.FromStream(resim);
                     }
                 }
             }

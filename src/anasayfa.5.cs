@@ -74,7 +74,7 @@ namespace WindowsFormsApplication2
                         if (urunVarMi > 0)
                         {
                             urunSQLProcess = new SqlCommand("UPDATE gelirler SET gelir_adi=@gelir_adi,tutar=@tutar,odeme_tipi=@odeme_tipi,durum=@durum,gg_tur_id=@ggTypes,guncelleme='1',"
-                                + "guncelleme_tarih=@simdiTarih,guncelleme_saat=@simdiSaat WHERE islem_sifresi=@islem_sifresi", con);
+                                + "guncelleme_tarih=@simdiTarih,guncelleme_saat=@simdiSaat WHERE tarih=@tarih AND saat=@saat AND islem_sifresi=@islem_sifresi", con);
                         }
                         else
                         {
@@ -281,7 +281,7 @@ namespace WindowsFormsApplication2
                         if (urunVarMi > 0)
                         {
                             urunSQLProcess = new SqlCommand("UPDATE firmalar_borc_odeme SET bilgi=@bilgi,tur=@tur,tutar=@tutar,odeme_tipi=@odeme_tipi,durum=@durum,guncelleme='1',"
-                                + "guncelleme_tarih=@simdiTarih,guncelleme_saat=@simdiSaat WHERE firmalar_id=@firmalar_id AND islem_sifresi=@islem_sifresi", con);
+                                + "guncelleme_tarih=@simdiTarih,guncelleme_saat=@simdiSaat WHERE firmalar_id=@firmalar_id AND tarih=@tarih AND islem_sifresi=@islem_sifresi", con);
                         }
                         else
                         {

@@ -119,14 +119,13 @@ namespace WindowsFormsApplication2
                         adptr.Fill(ds, "icerik");
                         int urunVarMi = ds.Tables["icerik"].Rows.Count;
 
-                        // The lookup matches date, time and pHash together, while the UPDATE below
-                        // filters on pHash alone, so every row sharing that pHash is rewritten
-                        // with this record's values.
+                        // The lookup and the UPDATE below both match date, time and pHash together,
+                        // so only the row that matched is rewritten with this record's values.
                         if (urunVarMi > 0)
                         {
                             // tarih and saat are not in the SET list, so an update keeps the row's
                             // original date and time; guncelleme is set to '1' on every write.
-                            urunSQLProcess = new SqlCommand("UPDATE giderler SET gider_adi=@gider_adi,tutar=@tutar,odeme_tipi=@odeme_tipi,durum=@durum,gg_tur_id=@ggTypes,guncelleme='1',guncelleme_tarih=@simdiTarih,guncelleme_saat=@simdiSaat WHERE islem_sifresi=@islem_sifresi", con);
+                            urunSQLProcess = new SqlCommand("UPDATE giderler SET gider_adi=@gider_adi,tutar=@tutar,odeme_tipi=@odeme_tipi,durum=@durum,gg_tur_id=@ggTypes,guncelleme='1',guncelleme_tarih=@simdiTarih,guncelleme_saat=@simdiSaat WHERE tarih=@tarih AND saat=@saat AND islem_sifresi=@islem_sifresi", con);
                         }
                         else
                         {

@@ -80,14 +80,14 @@ namespace WindowsFormsApplication2
                     // birim_alis is at 6, not next to fiyat at 2.
                     string urun_barkodu = kayit.ItemArray.GetValue(0).ToString();
                     string urun_adi = kayit.ItemArray.GetValue(1).ToString();
-                    // Price, quantity, VAT and purchase cost pass through a float and back to a
-                    // string. Their text is then whatever float.ToString gives under the current
-                    // culture, not the raw database text.
-                    float fiyat = allFunction.convertStringToFloat(kayit.ItemArray.GetValue(2).ToString());
-                    float adet = allFunction.convertStringToFloat(kayit.ItemArray.GetValue(3).ToString());
-                    float kdv = allFunction.convertStringToFloat(kayit.ItemArray.GetValue(4).ToString());
+                    // Price, quantity, VAT and purchase cost pass through a decimal, which keeps
+                    // every digit, and back to a string. Their text is then whatever
+                    // decimal.ToString gives under the current culture, not the raw database text.
+                    decimal fiyat = allFunction.convertStringToDecimal(kayit.ItemArray.GetValue(2).ToString());
+                    decimal adet = allFunction.convertStringToDecimal(kayit.ItemArray.GetValue(3).ToString());
+                    decimal kdv = allFunction.convertStringToDecimal(kayit.ItemArray.GetValue(4).ToString());
                     string satis_sayfa = kayit.ItemArray.GetValue(5).ToString();
-                    float birim_alis = allFunction.convertStringToFloat(kayit.ItemArray.GetValue(6).ToString());
+                    decimal birim_alis = allFunction.convertStringToDecimal(kayit.ItemArray.GetValue(6).ToString());
                     string durum = kayit.ItemArray.GetValue(7).ToString();
                     string mensei = kayit.ItemArray.GetValue(8).ToString();
                     string fiyat_degisim_tarihi = allFunction.convertDateToService(kayit.ItemArray.GetValue(9).ToString());

@@ -140,10 +140,20 @@ namespace WindowsFormsApplication2.Tests
                 allClass a = new allClass();
                 Form owner = new Form();
                 owner.Show();
-                using (var con = a.connectToDB())
-                    await a.sendOdealRequest(owner, con, Ortam.Firma, false, satisKodu);
+                // the form is touched only from the thread that made it, as WinForms requires
+                Control.CheckForIllegalCrossThreadCalls = true;
+                try
+                {
+                    using (var con = a.connectToDB())
+                        await a.sendOdealRequest(owner, con, Ortam.Firma, false, satisKodu);
+                }
+                finally
+                {
+                    Control.CheckForIllegalCrossThreadCalls = false;
+                }
                 LoadingForm lf = (LoadingForm)typeof(allClass).GetField("loadingForm", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(a);
                 mesaj = lf.detayLabel.Text;
+                Assert.True(lf.IsDisposed);
                 owner.Close();
             });
             return mesaj;

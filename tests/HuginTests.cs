@@ -51,6 +51,22 @@ namespace WindowsFormsApplication2.Tests
         }
 
         [Fact]
+        public void BaglantiKabulEdilmezseKullanilmazSonrakiCagriYenidenBaglanir()
+        {
+            CompactPrinter.Reset();
+            Satis("H4", "Nakit");
+            Ortam.OnUi(async () =>
+            {
+                await HuginPrinter.GetInstance("127.0.0.1", "1234").disconnectToOKC();
+                CompactPrinter.AcceptConnect = false;
+                Assert.ThrowsAny<System.Exception>(() => HuginPrinter.GetInstance("127.0.0.1", "1234"));
+                CompactPrinter.AcceptConnect = true;
+                HuginPrinter.GetInstance("127.0.0.1", "1234").huginSatisYazdir(1, 2, 3, 4, "H4");
+            });
+            Assert.Single(CompactPrinter.PrintedDocuments);
+        }
+
+        [Fact]
         public void KartSatisiOnaylaninciKapanir()
         {
             CompactPrinter.Reset();

@@ -44,6 +44,9 @@ namespace Hugin.POS.CompactPrinter.FP300
         /// <summary>When true, GetEFTAuthorisation approves; false by default, only tests set it.</summary>
         public static bool ApproveEFT { get; set; }
 
+        /// <summary>What Connect answers: true unless a test sets it.</summary>
+        public static bool AcceptConnect { get; set; } = true;
+
         /// <summary>Every JSON document sent with PrintJSONDocumentDeptOnly, in order.</summary>
         public static List<string> PrintedDocuments { get; } = new List<string>();
 
@@ -66,6 +69,7 @@ namespace Hugin.POS.CompactPrinter.FP300
             {
                 SalesInfoReply = DefaultSalesInfoReply;
                 ApproveEFT = false;
+                AcceptConnect = true;
                 PrintedDocuments.Clear();
                 EFTRequests.Clear();
                 ClosedReceipts.Clear();
@@ -86,8 +90,8 @@ namespace Hugin.POS.CompactPrinter.FP300
         public bool Connect(object commObject, DeviceInfo device)
         {
             this.commObject = commObject;
-            IsConnected = true;
-            return true;
+            IsConnected = AcceptConnect;
+            return IsConnected;
         }
 
         public void SetCommObject(object commObject)
