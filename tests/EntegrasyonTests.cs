@@ -137,6 +137,17 @@ namespace WindowsFormsApplication2.Tests
             Assert.Equal("B1", (string)Ortam.Uploads("salesContentList").Single()["urun_barkodlari"][0]);
             Assert.Equal(0, Ortam.Query("SELECT satis_kodu FROM satislar_bilgi WHERE guncelleme=0").Rows.Count);
             Assert.Equal(0, Ortam.Query("SELECT satis_kodu FROM satislar WHERE guncelleme=0").Rows.Count);
+
+            // more pending lines than the limit: only the lines that were sent are flagged
+            const string satir = "INSERT INTO satislar (satis_kodu,satis_sifresi,urun_barkodu,durum) VALUES (@k,@s,'B1',1)";
+            Ortam.Exec(satir, "@k", "S050", "@s", "Y1");
+            Ortam.Exec(satir, "@k", "S050", "@s", "Y2");
+            Ortam.Exec(satir, "@k", "S300", "@s", "Y3");
+            Ortam.OnUi(async () => await new dataServices(Ortam.Firma, "TESTKEY").uploadSalesInfoList("", 2));
+            string[] gonderilen = Ortam.Uploads("salesContentList").Last()["satis_sifreleri"].ToObject<string[]>();
+            string bekleyen = Ortam.Query("SELECT satis_sifresi FROM satislar WHERE guncelleme=0").Rows.Cast<DataRow>().Single()[0].ToString().Trim();
+            Assert.Equal(2, gonderilen.Length);
+            Assert.DoesNotContain(bekleyen, gonderilen);
         }
 
         [Fact]
