@@ -304,78 +304,84 @@ namespace WindowsFormsApplication2
             loadingForm.Owner = ownerForm;
             loadingForm.Show();
 
-            // The body runs on a pool thread, so loadingForm.changeDetailMessage and Close are
-            // called off the UI thread that showed the form. The 3-second Thread.Sleep keeps the
+            // The body runs on a pool thread; loadingForm.changeDetailMessage and Close hand their
+            // work to the UI thread that showed the form. The 3-second Thread.Sleep keeps the
             // final message visible and blocks that pool thread, not the UI.
             await Task.Run(async () =>
             {
-                if (!isSendingSalesData)
+                try
                 {
-                    // The text "Bekleniyor..." is treated as the marker for no active sale, so
-                    // nothing is queried or sent.
-                    if (satis_kodu != "Bekleniyor...")
+                    if (!isSendingSalesData)
                     {
-                        // Only a row with guncelleme=1 counts as already sent to the web. With no
-                        // such row, the terminal request is skipped and the user is told the sale
-                        // is not yet transferred.
-                        SqlDataAdapter adptr = new SqlDataAdapter("SELECT guncelleme FROM satislar_bilgi WHERE satis_kodu=@satis_kodu AND guncelleme=1", con);
-                        adptr.SelectCommand.Parameters.AddWithValue("@satis_kodu", satis_kodu);
-                        DataSet ds = new DataSet();
-                        adptr.Fill(ds, "urun");
-                        if (ds.Tables["urun"].Rows.Count > 0)
+                        // The text "Bekleniyor..." is treated as the marker for no active sale, so
+                        // nothing is queried or sent.
+                        if (satis_kodu != "Bekleniyor...")
                         {
-                            // firma_id and satis_kodu are concatenated into the query string
-                            // without escaping, so values containing '&' or '=' change the
-                            // request.
-                            string url = mainSiteLink + "sendOdealPOS?branchID=" + firma_id + "&salesCode=" + satis_kodu;
-
-                            try
+                            // Only a row with guncelleme=1 counts as already sent to the web. With no
+                            // such row, the terminal request is skipped and the user is told the sale
+                            // is not yet transferred.
+                            SqlDataAdapter adptr = new SqlDataAdapter("SELECT guncelleme FROM satislar_bilgi WHERE satis_kodu=@satis_kodu AND guncelleme=1", con);
+                            adptr.SelectCommand.Parameters.AddWithValue("@satis_kodu", satis_kodu);
+                            DataSet ds = new DataSet();
+                            adptr.Fill(ds, "urun");
+                            if (ds.Tables["urun"].Rows.Count > 0)
                             {
-                                using (HttpClient client = new HttpClient())
-                                {
-                                    HttpResponseMessage response = await client.GetAsync(url);
-                                    response.EnsureSuccessStatusCode();
+                                // firma_id and satis_kodu are concatenated into the query string
+                                // without escaping, so values containing '&' or '=' change the
+                                // request.
+                                string url = mainSiteLink + "sendOdealPOS?branchID=" + firma_id + "&salesCode=" + satis_kodu;
 
-                                    string responseBody = await response.Content.ReadAsStringAsync();
-                                    JObject obj = JObject.Parse(responseBody);
-                                    // A success response is recognised only by result.id being
-                                    // present. Any other shape shows the message field, which may
-                                    // be null.
-                                    if (obj["result"] != null && obj["result"]["id"] != null)
+                                try
+                                {
+                                    using (HttpClient client = new HttpClient())
                                     {
-                                        int id = (int)obj["result"]["id"];
-                                        Console.WriteLine("Başarılı :" + id);
-                                        loadingForm.changeDetailMessage("Başarılı. İşlem ID :" + id);
-                                    }
-                                    else
-                                    {
-                                        var message = (string)obj["message"];
-                                        loadingForm.changeDetailMessage(message);
+                                        HttpResponseMessage response = await client.GetAsync(url);
+                                        response.EnsureSuccessStatusCode();
+
+                                        string responseBody = await response.Content.ReadAsStringAsync();
+                                        JObject obj = JObject.Parse(responseBody);
+                                        // A success response is recognised only by result.id being
+                                        // present. Any other shape shows the message field, which may
+                                        // be null.
+                                        if (obj["result"] != null && obj["result"]["id"] != null)
+                                        {
+                                            int id = (int)obj["result"]["id"];
+                                            Console.WriteLine("Başarılı :" + id);
+                                            loadingForm.changeDetailMessage("Başarılı. İşlem ID :" + id);
+                                        }
+                                        else
+                                        {
+                                            var message = (string)obj["message"];
+                                            loadingForm.changeDetailMessage(message);
+                                        }
                                     }
                                 }
+                                catch (Exception ex)
+                                {
+                                    hatayiLogla(ex, null);
+                                }
                             }
-                            catch (Exception ex)
+                            else
                             {
-                                hatayiLogla(ex, null);
+                                loadingForm.changeDetailMessage("Satış henüz webe aktarılmamış.");
                             }
                         }
                         else
                         {
-                            loadingForm.changeDetailMessage("Satış henüz webe aktarılmamış.");
+                            loadingForm.changeDetailMessage("Aktarılacak aktif bir satış yok.");
                         }
                     }
                     else
                     {
-                        loadingForm.changeDetailMessage("Aktarılacak aktif bir satış yok.");
+                        loadingForm.changeDetailMessage("Satış webe aktarılmaya devam ediyor. Birazdan tekrar deneyin.");
                     }
+                    Thread.Sleep(3000);
                 }
-                else
+                finally
                 {
-                    loadingForm.changeDetailMessage("Satış webe aktarılmaya devam ediyor. Birazdan tekrar deneyin.");
+                    // The form is closed on the UI thread that showed it, also when the query throws.
+                    loadingForm.Invoke(new Action(() => loadingForm.Close()));
                 }
-                Thread.Sleep(3000);
-                // The form is closed on the UI thread that showed it.
-                loadingForm.Invoke(new Action(() => loadingForm.Close()));
             });
         }
     }

@@ -49,59 +49,65 @@ namespace WindowsFormsApplication2
                     int guncellenecekVeriSayisi = responseChildrenData.Count();
                     if (allFunction.checkConnectionStatus(con))
                         con.Open();
-                    if (guncellenecekVeriSayisi > 0)
-                        guncelVeriVarmi = true;
-                    guncellenecek_veri_sayisi.Text = "Entegre edilecek veri sayısı : 0 / " + guncellenecekVeriSayisi.ToString();
-                    entegrasyonDetayYaz(guncellenecekVeriSayisi.ToString() + " adet gelir " + (localFileAddress.Length == 0 ? "sunucudan indiriliyor." : "yerelden aktarılıyor."));
-                    foreach (JToken childData in responseChildrenData)
+                    try
                     {
-                        String gelir_adi = childData["incomeName"].ToString();
-                        String odeme_tipi = childData["paymentType"].ToString();
-                        String tutar = childData["amount"].ToString();
-                        String islem_sifresi = childData["pHash"].ToString();
-                        String tarih = childData["date"].ToString();
-                        String saat = childData["time"].ToString();
-                        String durum = childData["incomeStatus"].ToString();
-                        string ggTypes = childData["ggTypes"].ToString();
-                        DataTable tbl = new DataTable();
-                        SqlDataAdapter adptr = new SqlDataAdapter("SELECT gelir_id FROM gelirler WHERE tarih=@tarih AND saat=@saat AND islem_sifresi=@islem_sifresi", con);
-                        adptr.SelectCommand.Parameters.AddWithValue("@tarih", tarih);
-                        adptr.SelectCommand.Parameters.AddWithValue("@saat", saat);
-                        adptr.SelectCommand.Parameters.AddWithValue("@islem_sifresi", islem_sifresi);
-                        DataSet ds = new DataSet();
-                        adptr.Fill(ds, "icerik");
-                        int urunVarMi = ds.Tables["icerik"].Rows.Count;
-                        if (urunVarMi > 0)
+                        if (guncellenecekVeriSayisi > 0)
+                            guncelVeriVarmi = true;
+                        guncellenecek_veri_sayisi.Text = "Entegre edilecek veri sayısı : 0 / " + guncellenecekVeriSayisi.ToString();
+                        entegrasyonDetayYaz(guncellenecekVeriSayisi.ToString() + " adet gelir " + (localFileAddress.Length == 0 ? "sunucudan indiriliyor." : "yerelden aktarılıyor."));
+                        foreach (JToken childData in responseChildrenData)
                         {
-                            urunSQLProcess = new SqlCommand("UPDATE gelirler SET gelir_adi=@gelir_adi,tutar=@tutar,odeme_tipi=@odeme_tipi,durum=@durum,gg_tur_id=@ggTypes,guncelleme='1',"
-                                + "guncelleme_tarih=@simdiTarih,guncelleme_saat=@simdiSaat WHERE tarih=@tarih AND saat=@saat AND islem_sifresi=@islem_sifresi", con);
+                            String gelir_adi = childData["incomeName"].ToString();
+                            String odeme_tipi = childData["paymentType"].ToString();
+                            String tutar = childData["amount"].ToString();
+                            String islem_sifresi = childData["pHash"].ToString();
+                            String tarih = childData["date"].ToString();
+                            String saat = childData["time"].ToString();
+                            String durum = childData["incomeStatus"].ToString();
+                            string ggTypes = childData["ggTypes"].ToString();
+                            DataTable tbl = new DataTable();
+                            SqlDataAdapter adptr = new SqlDataAdapter("SELECT gelir_id FROM gelirler WHERE tarih=@tarih AND saat=@saat AND islem_sifresi=@islem_sifresi", con);
+                            adptr.SelectCommand.Parameters.AddWithValue("@tarih", tarih);
+                            adptr.SelectCommand.Parameters.AddWithValue("@saat", saat);
+                            adptr.SelectCommand.Parameters.AddWithValue("@islem_sifresi", islem_sifresi);
+                            DataSet ds = new DataSet();
+                            adptr.Fill(ds, "icerik");
+                            int urunVarMi = ds.Tables["icerik"].Rows.Count;
+                            if (urunVarMi > 0)
+                            {
+                                urunSQLProcess = new SqlCommand("UPDATE gelirler SET gelir_adi=@gelir_adi,tutar=@tutar,odeme_tipi=@odeme_tipi,durum=@durum,gg_tur_id=@ggTypes,guncelleme='1',"
+                                    + "guncelleme_tarih=@simdiTarih,guncelleme_saat=@simdiSaat WHERE tarih=@tarih AND saat=@saat AND islem_sifresi=@islem_sifresi", con);
+                            }
+                            else
+                            {
+                                urunSQLProcess = new SqlCommand("INSERT INTO gelirler (gelir_adi,tutar,odeme_tipi,durum,tarih,saat,guncelleme,guncelleme_tarih,guncelleme_saat,islem_sifresi,gg_tur_id) "
+                                    + "VALUES(@gelir_adi,@tutar,@odeme_tipi,@durum,@tarih,@saat,1,@simdiTarih,@simdiSaat,@islem_sifresi,@ggTypes)", con);
+                            }
+                            urunSQLProcess.Parameters.Add("@gelir_adi", SqlDbType.VarChar); urunSQLProcess.Parameters["@gelir_adi"].Value = gelir_adi;
+                            urunSQLProcess.Parameters.Add("@odeme_tipi", SqlDbType.VarChar); urunSQLProcess.Parameters["@odeme_tipi"].Value = odeme_tipi;
+                            urunSQLProcess.Parameters.Add("@tutar", SqlDbType.Float); urunSQLProcess.Parameters["@tutar"].Value = allFunction.convertStringToFloat(tutar);
+                            urunSQLProcess.Parameters.Add("@islem_sifresi", SqlDbType.VarChar); urunSQLProcess.Parameters["@islem_sifresi"].Value = islem_sifresi;
+                            urunSQLProcess.Parameters.Add("@tarih", SqlDbType.Date); urunSQLProcess.Parameters["@tarih"].Value = tarih;
+                            urunSQLProcess.Parameters.Add("@saat", SqlDbType.Time); urunSQLProcess.Parameters["@saat"].Value = saat;
+                            urunSQLProcess.Parameters.Add("@durum", SqlDbType.VarChar); urunSQLProcess.Parameters["@durum"].Value = durum;
+                            urunSQLProcess.Parameters.Add("@simdiTarih", SqlDbType.VarChar); urunSQLProcess.Parameters["@simdiTarih"].Value = simdiTarih;
+                            urunSQLProcess.Parameters.Add("@simdiSaat", SqlDbType.VarChar); urunSQLProcess.Parameters["@simdiSaat"].Value = simdiSaat;
+                            urunSQLProcess.Parameters.Add("@ggTypes", SqlDbType.VarChar); urunSQLProcess.Parameters["@ggTypes"].Value = ggTypes;
+                            int rowsAffected = urunSQLProcess.ExecuteNonQuery();
+                            if (rowsAffected > 0)
+                            {
+                                guncellenecek_veri_sayisi.Text = "Entegre edilecek veri sayısı : " + sira.ToString() + " / " + guncellenecekVeriSayisi.ToString();
+                                progressBar1.Value = sira * 100 / guncellenecekVeriSayisi;
+                            }
+                            sira++;
                         }
-                        else
-                        {
-                            urunSQLProcess = new SqlCommand("INSERT INTO gelirler (gelir_adi,tutar,odeme_tipi,durum,tarih,saat,guncelleme,guncelleme_tarih,guncelleme_saat,islem_sifresi,gg_tur_id) "
-                                + "VALUES(@gelir_adi,@tutar,@odeme_tipi,@durum,@tarih,@saat,1,@simdiTarih,@simdiSaat,@islem_sifresi,@ggTypes)", con);
-                        }
-                        urunSQLProcess.Parameters.Add("@gelir_adi", SqlDbType.VarChar); urunSQLProcess.Parameters["@gelir_adi"].Value = gelir_adi;
-                        urunSQLProcess.Parameters.Add("@odeme_tipi", SqlDbType.VarChar); urunSQLProcess.Parameters["@odeme_tipi"].Value = odeme_tipi;
-                        urunSQLProcess.Parameters.Add("@tutar", SqlDbType.Float); urunSQLProcess.Parameters["@tutar"].Value = allFunction.convertStringToFloat(tutar);
-                        urunSQLProcess.Parameters.Add("@islem_sifresi", SqlDbType.VarChar); urunSQLProcess.Parameters["@islem_sifresi"].Value = islem_sifresi;
-                        urunSQLProcess.Parameters.Add("@tarih", SqlDbType.Date); urunSQLProcess.Parameters["@tarih"].Value = tarih;
-                        urunSQLProcess.Parameters.Add("@saat", SqlDbType.Time); urunSQLProcess.Parameters["@saat"].Value = saat;
-                        urunSQLProcess.Parameters.Add("@durum", SqlDbType.VarChar); urunSQLProcess.Parameters["@durum"].Value = durum;
-                        urunSQLProcess.Parameters.Add("@simdiTarih", SqlDbType.VarChar); urunSQLProcess.Parameters["@simdiTarih"].Value = simdiTarih;
-                        urunSQLProcess.Parameters.Add("@simdiSaat", SqlDbType.VarChar); urunSQLProcess.Parameters["@simdiSaat"].Value = simdiSaat;
-                        urunSQLProcess.Parameters.Add("@ggTypes", SqlDbType.VarChar); urunSQLProcess.Parameters["@ggTypes"].Value = ggTypes;
-                        int rowsAffected = urunSQLProcess.ExecuteNonQuery();
-                        if (rowsAffected > 0)
-                        {
-                            guncellenecek_veri_sayisi.Text = "Entegre edilecek veri sayısı : " + sira.ToString() + " / " + guncellenecekVeriSayisi.ToString();
-                            progressBar1.Value = sira * 100 / guncellenecekVeriSayisi;
-                        }
-                        sira++;
+                        entegrasyonDetayYaz(guncellenecekVeriSayisi.ToString() + " adet gelir sunucudan indirildi.");
                     }
-                    entegrasyonDetayYaz(guncellenecekVeriSayisi.ToString() + " adet gelir sunucudan indirildi.");
-                    if (!allFunction.checkConnectionStatus(con))
-                        con.Close();
+                    finally
+                    {
+                        if (!allFunction.checkConnectionStatus(con))
+                            con.Close();
+                    }
                 }
                 if (localFileAddress.Length == 0 && responseData != null && responseData["status"].Value<Boolean>())
                     localFileAddress = "downloadedData/" + Path.ChangeExtension(responseData["fileAdress"].ToString(), ".txt");

@@ -49,172 +49,177 @@ namespace WindowsFormsApplication2
             ignoreNullJSON = allFunction.ignoreNullJSON();
 
             // The connection is opened only when checkConnectionStatus returns true, and at the
-            // end it is closed only when it returns false. Both checks use the same helper, so
-            // changing what it returns changes both steps.
+            // end, also when a step throws, it is closed only when it returns false. Both checks
+            // use the same helper, so changing what it returns changes both steps.
             if (allFunction.checkConnectionStatus(con))
             {
                 con.Open();
             }
 
-            //#1
-            DataTable tbl = new DataTable();
-            // dataCount is put straight into the text as the TOP limit. For example, with 50 at
-            // most the 50 newest un-uploaded headers are read, newest satis_kodu first, and older
-            // ones wait for later calls.
-            SqlDataAdapter adptr = new SqlDataAdapter("SELECT TOP " + dataCount.ToString() + " satis_kodu,adres_kefil,telefon,odeme_tipi,personel_id,uygulama,tarih,saat,musteri_adi,durum FROM satislar_bilgi WHERE guncelleme=0 ORDER BY satis_kodu DESC", con);
-            DataSet ds = new DataSet();
-            adptr.Fill(ds, "satislar");
-            // When no rows come back, nothing is written and nothing is marked, and the method
-            // goes on to the next group.
-            int toplamkayit = ds.Tables["satislar"].Rows.Count;
-            if (toplamkayit > 0)
+            try
             {
-                var rfl = new requestForList();
-                rfl.firma_id = globalFirmaID;
-                rfl.appKey = appKey;
-                rfl.version = allFunction.version;
-                rfl.type = "salesInfoList";
-                // Every array is sized to the row count and filled at the same index, so entry i
-                // in each array belongs to the same sale row.
-                rfl.satis_kodlari = new string[toplamkayit];
-                rfl.adres_kefiller = new string[toplamkayit];
-                rfl.telefonlar = new string[toplamkayit];
-                rfl.odeme_tipleri = new string[toplamkayit];
-                rfl.personel_idler = new string[toplamkayit];
-                rfl.uygulamalar = new string[toplamkayit];
-                rfl.tarihler = new string[toplamkayit];
-                rfl.saatler = new string[toplamkayit];
-                rfl.musteri_adlari = new string[toplamkayit];
-                rfl.durumlar = new string[toplamkayit];
-                for (int i = 0; i < toplamkayit; i++)
+                //#1
+                DataTable tbl = new DataTable();
+                // dataCount is put straight into the text as the TOP limit. For example, with 50 at
+                // most the 50 newest un-uploaded headers are read, newest satis_kodu first, and older
+                // ones wait for later calls.
+                SqlDataAdapter adptr = new SqlDataAdapter("SELECT TOP " + dataCount.ToString() + " satis_kodu,adres_kefil,telefon,odeme_tipi,personel_id,uygulama,tarih,saat,musteri_adi,durum FROM satislar_bilgi WHERE guncelleme=0 ORDER BY satis_kodu DESC", con);
+                DataSet ds = new DataSet();
+                adptr.Fill(ds, "satislar");
+                // When no rows come back, nothing is written and nothing is marked, and the method
+                // goes on to the next group.
+                int toplamkayit = ds.Tables["satislar"].Rows.Count;
+                if (toplamkayit > 0)
                 {
-                    DataRow kayit = ds.Tables["satislar"].Rows[i];
-                    // Values are read by column position, so the order of the columns in the
-                    // SELECT above must match these indexes.
-                    rfl.satis_kodlari[i] = kayit.ItemArray.GetValue(0).ToString();
-                    // Only the address and phone fields are trimmed here. The other columns are
-                    // sent as ToString gives them.
-                    rfl.adres_kefiller[i] = kayit.ItemArray.GetValue(1).ToString().Trim();
-                    rfl.telefonlar[i] = kayit.ItemArray.GetValue(2).ToString().Trim();
-                    rfl.odeme_tipleri[i] = kayit.ItemArray.GetValue(3).ToString();
-                    rfl.personel_idler[i] = kayit.ItemArray.GetValue(4).ToString();
-                    rfl.uygulamalar[i] = kayit.ItemArray.GetValue(5).ToString();
-                    // Date and time are converted to the service's format by helper methods rather
-                    // than sent in the database's form.
-                    rfl.tarihler[i] = allFunction.convertDateToService(kayit.ItemArray.GetValue(6).ToString());
-                    rfl.saatler[i] = allFunction.convertTimeToService(kayit.ItemArray.GetValue(7).ToString());
-                    rfl.musteri_adlari[i] = kayit.ItemArray.GetValue(8).ToString();
-                    rfl.durumlar[i] = kayit.ItemArray.GetValue(9).ToString();
+                    var rfl = new requestForList();
+                    rfl.firma_id = globalFirmaID;
+                    rfl.appKey = appKey;
+                    rfl.version = allFunction.version;
+                    rfl.type = "salesInfoList";
+                    // Every array is sized to the row count and filled at the same index, so entry i
+                    // in each array belongs to the same sale row.
+                    rfl.satis_kodlari = new string[toplamkayit];
+                    rfl.adres_kefiller = new string[toplamkayit];
+                    rfl.telefonlar = new string[toplamkayit];
+                    rfl.odeme_tipleri = new string[toplamkayit];
+                    rfl.personel_idler = new string[toplamkayit];
+                    rfl.uygulamalar = new string[toplamkayit];
+                    rfl.tarihler = new string[toplamkayit];
+                    rfl.saatler = new string[toplamkayit];
+                    rfl.musteri_adlari = new string[toplamkayit];
+                    rfl.durumlar = new string[toplamkayit];
+                    for (int i = 0; i < toplamkayit; i++)
+                    {
+                        DataRow kayit = ds.Tables["satislar"].Rows[i];
+                        // Values are read by column position, so the order of the columns in the
+                        // SELECT above must match these indexes.
+                        rfl.satis_kodlari[i] = kayit.ItemArray.GetValue(0).ToString();
+                        // Only the address and phone fields are trimmed here. The other columns are
+                        // sent as ToString gives them.
+                        rfl.adres_kefiller[i] = kayit.ItemArray.GetValue(1).ToString().Trim();
+                        rfl.telefonlar[i] = kayit.ItemArray.GetValue(2).ToString().Trim();
+                        rfl.odeme_tipleri[i] = kayit.ItemArray.GetValue(3).ToString();
+                        rfl.personel_idler[i] = kayit.ItemArray.GetValue(4).ToString();
+                        rfl.uygulamalar[i] = kayit.ItemArray.GetValue(5).ToString();
+                        // Date and time are converted to the service's format by helper methods rather
+                        // than sent in the database's form.
+                        rfl.tarihler[i] = allFunction.convertDateToService(kayit.ItemArray.GetValue(6).ToString());
+                        rfl.saatler[i] = allFunction.convertTimeToService(kayit.ItemArray.GetValue(7).ToString());
+                        rfl.musteri_adlari[i] = kayit.ItemArray.GetValue(8).ToString();
+                        rfl.durumlar[i] = kayit.ItemArray.GetValue(9).ToString();
+                    }
+                    // Both file names carry a separate random 10-character suffix, so the txt and zip
+                    // files of one group do not share a name, and repeated uploads do not overwrite
+                    // earlier files.
+                    string jsonFilePath = AppDomain.CurrentDomain.BaseDirectory + "downloadedData/" + globalFirmaID + "-" + appKey + "-" + rfl.type + "-" + allFunction.RandomString(10) + ".txt";
+                    string zipFilePath = AppDomain.CurrentDomain.BaseDirectory + "downloadedData/" + globalFirmaID + "-" + appKey + "-" + rfl.type + "-" + allFunction.RandomString(10) + ".zip";
+                    string requestJSON = JsonConvert.SerializeObject(rfl, ignoreNullJSON);
+                    // The file write is run on a pool thread and waited for synchronously, so this
+                    // method blocks here before moving to the next group. The third group awaits the
+                    // same call directly instead.
+                    bool requestResult = Task.Run(async () => await allFunction.JsonToTextFileAsync(requestJSON, jsonFilePath, zipFilePath)).GetAwaiter().GetResult();
+                    // Rows are marked as uploaded only when the file was written, so a failed write
+                    // leaves them at guncelleme=0 and they are picked up again on the next call.
+                    if (requestResult == true)
+                    {
+                        //Satış işlem başarıyla gerçekleşti, satış bilgilerini "yüklendi" olarak işaretle.
+                        allFunction.gonderilenleriIsaretle(con, "satislar_bilgi", "satis_kodu", rfl.satis_kodlari);
+                    }
                 }
-                // Both file names carry a separate random 10-character suffix, so the txt and zip
-                // files of one group do not share a name, and repeated uploads do not overwrite
-                // earlier files.
-                string jsonFilePath = AppDomain.CurrentDomain.BaseDirectory + "downloadedData/" + globalFirmaID + "-" + appKey + "-" + rfl.type + "-" + allFunction.RandomString(10) + ".txt";
-                string zipFilePath = AppDomain.CurrentDomain.BaseDirectory + "downloadedData/" + globalFirmaID + "-" + appKey + "-" + rfl.type + "-" + allFunction.RandomString(10) + ".zip";
-                string requestJSON = JsonConvert.SerializeObject(rfl, ignoreNullJSON);
-                // The file write is run on a pool thread and waited for synchronously, so this
-                // method blocks here before moving to the next group. The third group awaits the
-                // same call directly instead.
-                bool requestResult = Task.Run(async () => await allFunction.JsonToTextFileAsync(requestJSON, jsonFilePath, zipFilePath)).GetAwaiter().GetResult();
-                // Rows are marked as uploaded only when the file was written, so a failed write
-                // leaves them at guncelleme=0 and they are picked up again on the next call.
-                if (requestResult == true)
-                {
-                    //Satış işlem başarıyla gerçekleşti, satış bilgilerini "yüklendi" olarak işaretle.
-                    allFunction.gonderilenleriIsaretle(con, "satislar_bilgi", "satis_kodu", rfl.satis_kodlari);
-                }
-            }
             
-            //#2
-            DataTable tb2 = new DataTable();
-            // dataCount limits sale lines, not sales, so one call may send only part of the lines
-            // of the oldest sale it reaches.
-            SqlDataAdapter adptr2 = new SqlDataAdapter("SELECT TOP " + dataCount + " satis_kodu,urun_barkodu,adet,birim_alis,birim_fiyat,toplam_tutar,durum,satis_sifresi FROM satislar WHERE guncelleme=0 ORDER BY satis_kodu DESC", con);
-            DataSet ds2 = new DataSet();
-            adptr2.Fill(ds2, "satislar_icerik");
-            int toplamkayit2 = ds2.Tables["satislar_icerik"].Rows.Count;
-            if (toplamkayit2 > 0)
-            {
-                var rfl = new requestForList();
-                rfl.firma_id = globalFirmaID;
-                rfl.appKey = appKey;
-                rfl.version = allFunction.version;
-                rfl.type = "salesContentList";
-                rfl.satis_kodlari = new string[toplamkayit2];
-                rfl.urun_barkodlari = new string[toplamkayit2];
-                rfl.adetler = new string[toplamkayit2];
-                rfl.birim_alislar = new string[toplamkayit2];
-                rfl.birim_fiyatlar = new string[toplamkayit2];
-                rfl.toplam_tutarlar = new string[toplamkayit2];
-                rfl.durumlar = new string[toplamkayit2];
-                rfl.satis_sifreleri = new string[toplamkayit2];
-                for (int i = 0; i < toplamkayit2; i++)
+                //#2
+                DataTable tb2 = new DataTable();
+                // dataCount limits sale lines, not sales, so one call may send only part of the lines
+                // of the oldest sale it reaches.
+                SqlDataAdapter adptr2 = new SqlDataAdapter("SELECT TOP " + dataCount + " satis_kodu,urun_barkodu,adet,birim_alis,birim_fiyat,toplam_tutar,durum,satis_sifresi FROM satislar WHERE guncelleme=0 ORDER BY satis_kodu DESC", con);
+                DataSet ds2 = new DataSet();
+                adptr2.Fill(ds2, "satislar_icerik");
+                int toplamkayit2 = ds2.Tables["satislar_icerik"].Rows.Count;
+                if (toplamkayit2 > 0)
                 {
-                    DataRow kayit = ds2.Tables["satislar_icerik"].Rows[i];
-                    rfl.satis_kodlari[i] = kayit.ItemArray.GetValue(0).ToString();
-                    rfl.urun_barkodlari[i] = kayit.ItemArray.GetValue(1).ToString();
-                    rfl.adetler[i] = kayit.ItemArray.GetValue(2).ToString();
-                    rfl.birim_alislar[i] = kayit.ItemArray.GetValue(3).ToString();
-                    rfl.birim_fiyatlar[i] = kayit.ItemArray.GetValue(4).ToString();
-                    rfl.toplam_tutarlar[i] = kayit.ItemArray.GetValue(5).ToString();
-                    rfl.durumlar[i] = kayit.ItemArray.GetValue(6).ToString();
-                    rfl.satis_sifreleri[i] = kayit.ItemArray.GetValue(7).ToString();
+                    var rfl = new requestForList();
+                    rfl.firma_id = globalFirmaID;
+                    rfl.appKey = appKey;
+                    rfl.version = allFunction.version;
+                    rfl.type = "salesContentList";
+                    rfl.satis_kodlari = new string[toplamkayit2];
+                    rfl.urun_barkodlari = new string[toplamkayit2];
+                    rfl.adetler = new string[toplamkayit2];
+                    rfl.birim_alislar = new string[toplamkayit2];
+                    rfl.birim_fiyatlar = new string[toplamkayit2];
+                    rfl.toplam_tutarlar = new string[toplamkayit2];
+                    rfl.durumlar = new string[toplamkayit2];
+                    rfl.satis_sifreleri = new string[toplamkayit2];
+                    for (int i = 0; i < toplamkayit2; i++)
+                    {
+                        DataRow kayit = ds2.Tables["satislar_icerik"].Rows[i];
+                        rfl.satis_kodlari[i] = kayit.ItemArray.GetValue(0).ToString();
+                        rfl.urun_barkodlari[i] = kayit.ItemArray.GetValue(1).ToString();
+                        rfl.adetler[i] = kayit.ItemArray.GetValue(2).ToString();
+                        rfl.birim_alislar[i] = kayit.ItemArray.GetValue(3).ToString();
+                        rfl.birim_fiyatlar[i] = kayit.ItemArray.GetValue(4).ToString();
+                        rfl.toplam_tutarlar[i] = kayit.ItemArray.GetValue(5).ToString();
+                        rfl.durumlar[i] = kayit.ItemArray.GetValue(6).ToString();
+                        rfl.satis_sifreleri[i] = kayit.ItemArray.GetValue(7).ToString();
+                    }
+                    string jsonFilePath = AppDomain.CurrentDomain.BaseDirectory + "downloadedData/" + globalFirmaID + "-" + appKey + "-" + rfl.type + "-" + allFunction.RandomString(10) + ".txt";
+                    string zipFilePath = AppDomain.CurrentDomain.BaseDirectory + "downloadedData/" + globalFirmaID + "-" + appKey + "-" + rfl.type + "-" + allFunction.RandomString(10) + ".zip";
+                    string requestJSON = JsonConvert.SerializeObject(rfl, ignoreNullJSON);
+                    bool requestResult = Task.Run(async () => await allFunction.JsonToTextFileAsync(requestJSON, jsonFilePath, zipFilePath)).GetAwaiter().GetResult();
+                    if (requestResult == true)
+                    {
+                        //Satış işlem başarıyla gerçekleşti, satış bilgilerini "yüklendi" olarak işaretle.
+                        allFunction.gonderilenleriIsaretle(con, "satislar", "satis_sifresi", rfl.satis_sifreleri);
+                    }
                 }
-                string jsonFilePath = AppDomain.CurrentDomain.BaseDirectory + "downloadedData/" + globalFirmaID + "-" + appKey + "-" + rfl.type + "-" + allFunction.RandomString(10) + ".txt";
-                string zipFilePath = AppDomain.CurrentDomain.BaseDirectory + "downloadedData/" + globalFirmaID + "-" + appKey + "-" + rfl.type + "-" + allFunction.RandomString(10) + ".zip";
-                string requestJSON = JsonConvert.SerializeObject(rfl, ignoreNullJSON);
-                bool requestResult = Task.Run(async () => await allFunction.JsonToTextFileAsync(requestJSON, jsonFilePath, zipFilePath)).GetAwaiter().GetResult();
-                if (requestResult == true)
+
+                //#3
+                DataTable tbl3 = new DataTable();
+                // The extra details are read by their own TOP and ORDER BY, so the sales chosen here
+                // need not be the same as those in the header or line groups.
+                SqlDataAdapter adptr3 = new SqlDataAdapter("SELECT TOP " + dataCount.ToString() + " satis_kodu,iskonto_degeri,pos_komisyonu,diger_bilgiler FROM satislar_bilgi_diger WHERE guncelleme='0' ORDER BY satis_kodu DESC", con);
+                DataSet ds3 = new DataSet();
+                adptr3.Fill(ds3, "icerik");
+                int toplamkayit3 = ds3.Tables["icerik"].Rows.Count;
+                if (toplamkayit3 > 0)
                 {
-                    //Satış işlem başarıyla gerçekleşti, satış bilgilerini "yüklendi" olarak işaretle.
-                    allFunction.gonderilenleriIsaretle(con, "satislar", "satis_sifresi", rfl.satis_sifreleri);
+                    var rfl = new requestForList();
+                    rfl.firma_id = globalFirmaID;
+                    rfl.appKey = appKey;
+                    rfl.version = allFunction.version;
+                    rfl.type = "salesOtherList";
+                    rfl.satis_kodlari = new string[toplamkayit3];
+                    rfl.iskonto_degerleri = new string[toplamkayit3];
+                    rfl.pos_komisyonlari = new string[toplamkayit3];
+                    rfl.diger_bilgiler = new string[toplamkayit3];
+                    for (int i = 0; i < toplamkayit3; i++)
+                    {
+                        DataRow kayit = ds3.Tables["icerik"].Rows[i];
+                        rfl.satis_kodlari[i] = kayit.ItemArray.GetValue(0).ToString();
+                        rfl.iskonto_degerleri[i] = kayit.ItemArray.GetValue(1).ToString();
+                        rfl.pos_komisyonlari[i] = kayit.ItemArray.GetValue(2).ToString();
+                        // Only the free-text detail field is trimmed.
+                        rfl.diger_bilgiler[i] = kayit.ItemArray.GetValue(3).ToString().Trim();
+                    }
+                    string jsonFilePath = AppDomain.CurrentDomain.BaseDirectory + "downloadedData/" + globalFirmaID + "-" + appKey + "-" + rfl.type + "-" + allFunction.RandomString(10) + ".txt";
+                    string zipFilePath = AppDomain.CurrentDomain.BaseDirectory + "downloadedData/" + globalFirmaID + "-" + appKey + "-" + rfl.type + "-" + allFunction.RandomString(10) + ".zip";
+                    string requestJSON = JsonConvert.SerializeObject(rfl, ignoreNullJSON);
+                    bool requestResult = await allFunction.JsonToTextFileAsync(requestJSON, jsonFilePath, zipFilePath);
+                    if (requestResult == true)
+                    {
+                        //Satış işlem başarıyla gerçekleşti, satış bilgilerini "yüklendi" olarak işaretle.
+                        allFunction.gonderilenleriIsaretle(con, "satislar_bilgi_diger", "satis_kodu", rfl.satis_kodlari);
+                    }
                 }
             }
-
-            //#3
-            DataTable tbl3 = new DataTable();
-            // The extra details are read by their own TOP and ORDER BY, so the sales chosen here
-            // need not be the same as those in the header or line groups.
-            SqlDataAdapter adptr3 = new SqlDataAdapter("SELECT TOP " + dataCount.ToString() + " satis_kodu,iskonto_degeri,pos_komisyonu,diger_bilgiler FROM satislar_bilgi_diger WHERE guncelleme='0' ORDER BY satis_kodu DESC", con);
-            DataSet ds3 = new DataSet();
-            adptr3.Fill(ds3, "icerik");
-            int toplamkayit3 = ds3.Tables["icerik"].Rows.Count;
-            if (toplamkayit3 > 0)
+            finally
             {
-                var rfl = new requestForList();
-                rfl.firma_id = globalFirmaID;
-                rfl.appKey = appKey;
-                rfl.version = allFunction.version;
-                rfl.type = "salesOtherList";
-                rfl.satis_kodlari = new string[toplamkayit3];
-                rfl.iskonto_degerleri = new string[toplamkayit3];
-                rfl.pos_komisyonlari = new string[toplamkayit3];
-                rfl.diger_bilgiler = new string[toplamkayit3];
-                for (int i = 0; i < toplamkayit3; i++)
+                // This is the opposite of the check before Open, so the connection is closed only when
+                // the helper reports the state that did not lead to opening it.
+                if(!allFunction.checkConnectionStatus(con))
                 {
-                    DataRow kayit = ds3.Tables["icerik"].Rows[i];
-                    rfl.satis_kodlari[i] = kayit.ItemArray.GetValue(0).ToString();
-                    rfl.iskonto_degerleri[i] = kayit.ItemArray.GetValue(1).ToString();
-                    rfl.pos_komisyonlari[i] = kayit.ItemArray.GetValue(2).ToString();
-                    // Only the free-text detail field is trimmed.
-                    rfl.diger_bilgiler[i] = kayit.ItemArray.GetValue(3).ToString().Trim();
+                    con.Close();
                 }
-                string jsonFilePath = AppDomain.CurrentDomain.BaseDirectory + "downloadedData/" + globalFirmaID + "-" + appKey + "-" + rfl.type + "-" + allFunction.RandomString(10) + ".txt";
-                string zipFilePath = AppDomain.CurrentDomain.BaseDirectory + "downloadedData/" + globalFirmaID + "-" + appKey + "-" + rfl.type + "-" + allFunction.RandomString(10) + ".zip";
-                string requestJSON = JsonConvert.SerializeObject(rfl, ignoreNullJSON);
-                bool requestResult = await allFunction.JsonToTextFileAsync(requestJSON, jsonFilePath, zipFilePath);
-                if (requestResult == true)
-                {
-                    //Satış işlem başarıyla gerçekleşti, satış bilgilerini "yüklendi" olarak işaretle.
-                    allFunction.gonderilenleriIsaretle(con, "satislar_bilgi_diger", "satis_kodu", rfl.satis_kodlari);
-                }
-            }
-
-            // This is the opposite of the check before Open, so the connection is closed only when
-            // the helper reports the state that did not lead to opening it.
-            if(!allFunction.checkConnectionStatus(con))
-            {
-                con.Close();
             }
 
         }
