@@ -105,7 +105,7 @@ namespace WindowsFormsApplication2
         }
 
         /// <summary>
-        /// Satırları anasayfa.14.cs'teki iç sınıfın biçiminde gelen (özellik adları JSON
+        /// Satırları anasayfa.IntegrationSteps.cs'teki iç sınıfın biçiminde gelen (özellik adları JSON
         /// anahtarlarıdır) bir listeyi tabloya yazar; yerel dosya işlendikten sonra silinir.
         /// </summary>
         private async Task listeIndir(string type, string tablo, string anahtar, Type satir, string aciklama, string localFileAddress)

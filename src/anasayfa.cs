@@ -99,7 +99,7 @@ namespace WindowsFormsApplication2
         }
 
         /// <summary>
-        /// button5 ve timer1'in başlattığı entegrasyon: anasayfa.14.cs'teki run… adımlarını
+        /// button5 ve timer1'in başlattığı entegrasyon: anasayfa.IntegrationSteps.cs'teki run… adımlarını
         /// sırasıyla çalıştırır.
         /// </summary>
         private async void entegrasyonBaslat(object sender, EventArgs e)
