@@ -13,14 +13,14 @@ namespace WindowsFormsApplication2
 {
     public partial class anasayfa : Form
     {
-        private sealed partial class bg
+        private sealed partial class yerelDosyaIndirici
         {
-            private readonly anasayfa bbx;
+            private readonly anasayfa anaForm;
             private readonly string filePath;
 
-            internal bg(anasayfa bbx, string filePath)
+            internal yerelDosyaIndirici(anasayfa anaForm, string filePath)
             {
-                this.bbx = bbx;
+                this.anaForm = anaForm;
                 this.filePath = filePath;
             }
         }

@@ -9,18 +9,17 @@ namespace WindowsFormsApplication2
 {
     public partial class anasayfa : Form
     {
-        private sealed partial class bg
+        private sealed partial class yerelDosyaIndirici
         {
             /// <summary>
-            /// Each method here awaits one call on bbx with the same filePath, so every record type
-            /// is written against that one path. A change to filePath between calls sends later
-            /// downloads to a different file.
+            /// Each method here awaits one download step of anaForm with the waiting file's path,
+            /// as importWaitingFiles hands it on.
             /// </summary>
             internal async Task DownloadExpenseListAsync()
             {
                 // Any exception from the call is not caught here and surfaces to whoever awaits
                 // this task.
-                await this.bbx.downloadExpenseList(this.filePath);
+                await this.anaForm.downloadExpenseList(this.filePath);
             }
 
             /// <summary>
@@ -29,12 +28,12 @@ namespace WindowsFormsApplication2
             /// </summary>
             internal async Task DownloadDeleteProcessAsync()
             {
-                await this.bbx.downloadDeleteProcess(this.filePath);
+                await this.anaForm.downloadDeleteProcess(this.filePath);
             }
 
             internal async Task DownloadProductListAsync()
             {
-                await this.bbx.downloadProductList(this.filePath);
+                await this.anaForm.downloadProductList(this.filePath);
             }
 
             /// <summary>
@@ -43,57 +42,57 @@ namespace WindowsFormsApplication2
             /// </summary>
             internal async Task DownloadSalesInfoListAsync()
             {
-                await this.bbx.downloadSalesInfoList(this.filePath);
+                await this.anaForm.downloadSalesInfoList(this.filePath);
             }
 
             internal async Task DownloadSalesContentListAsync()
             {
-                await this.bbx.downloadSalesContentList(this.filePath);
+                await this.anaForm.downloadSalesContentList(this.filePath);
             }
 
             internal async Task DownloadCategoriesAsync()
             {
-                await this.bbx.downloadCategories(this.filePath);
+                await this.anaForm.downloadCategories(this.filePath);
             }
 
             internal async Task DownloadCustomerListAsync()
             {
-                await this.bbx.downloadCustomerList(this.filePath);
+                await this.anaForm.downloadCustomerList(this.filePath);
             }
 
             internal async Task DownloadPaymentListAsync()
             {
-                await this.bbx.downloadPaymentList(this.filePath);
+                await this.anaForm.downloadPaymentList(this.filePath);
             }
 
             internal async Task DownloadReceivablesListAsync()
             {
-                await this.bbx.downloadReceivablesList(this.filePath);
+                await this.anaForm.downloadReceivablesList(this.filePath);
             }
 
             internal async Task DownloadPaymentDebtListAsync()
             {
-                await this.bbx.downloadPaymentDebtList(this.filePath);
+                await this.anaForm.downloadPaymentDebtList(this.filePath);
             }
 
             internal async Task DownloadFirmListAsync()
             {
-                await this.bbx.downloadFirmList(this.filePath);
+                await this.anaForm.downloadFirmList(this.filePath);
             }
 
             internal async Task DownloadIncomeListAsync()
             {
-                await this.bbx.downloadIncomeList(this.filePath);
+                await this.anaForm.downloadIncomeList(this.filePath);
             }
 
             internal async Task DownloadInExTypeListAsync()
             {
-                await this.bbx.downloadInExTypeList(this.filePath);
+                await this.anaForm.downloadInExTypeList(this.filePath);
             }
 
             internal async Task DownloadUserCurrencyListAsync()
             {
-                await this.bbx.downloadUserCurrencyList(this.filePath);
+                await this.anaForm.downloadUserCurrencyList(this.filePath);
             }
         }
     }

@@ -101,7 +101,7 @@ namespace WindowsFormsApplication2
                             {
                                 await Task.Run(async () =>
                                 {
-                                    await new bg(this, filePath).DownloadSalesContentListAsync();
+                                    await new yerelDosyaIndirici(this, filePath).DownloadSalesContentListAsync();
                                 });
 
                             }
@@ -117,7 +117,7 @@ namespace WindowsFormsApplication2
                                 await Task.Run(async () =>
                                 {
                                     entegrasyonDetayYaz("Ürünler yerelden aktarılıyor.");
-                                    await new bg(this, filePath).DownloadProductListAsync();
+                                    await new yerelDosyaIndirici(this, filePath).DownloadProductListAsync();
                                 });
                             }
                             else if (dataType == "salesInfoList")
@@ -125,7 +125,7 @@ namespace WindowsFormsApplication2
                                 await Task.Run(async () =>
                                 {
                                     entegrasyonDetayYaz("Satış bilgileri yerelden aktarılıyor.");
-                                    await new bg(this, filePath).DownloadSalesInfoListAsync();
+                                    await new yerelDosyaIndirici(this, filePath).DownloadSalesInfoListAsync();
                                 });
                             }
                             else if (dataType == "categoryList")
@@ -133,7 +133,7 @@ namespace WindowsFormsApplication2
                                 await Task.Run(async () =>
                                 {
                                     entegrasyonDetayYaz("Kategoriler yerelden aktarılıyor.");
-                                    await new bg(this, filePath).DownloadCategoriesAsync();
+                                    await new yerelDosyaIndirici(this, filePath).DownloadCategoriesAsync();
                                 });
                             }
                             else if (dataType == "customerList")
@@ -141,7 +141,7 @@ namespace WindowsFormsApplication2
                                 await Task.Run(async () =>
                                 {
                                     entegrasyonDetayYaz("Müşteri bilgileri yerelden aktarılıyor.");
-                                    await new bg(this, filePath).DownloadCustomerListAsync();
+                                    await new yerelDosyaIndirici(this, filePath).DownloadCustomerListAsync();
                                 });
                             }
                             else if (dataType == "paymentList")
@@ -149,7 +149,7 @@ namespace WindowsFormsApplication2
                                 await Task.Run(async () =>
                                 {
                                     entegrasyonDetayYaz("Ödemeler yerelden aktarılıyor.");
-                                    await new bg(this, filePath).DownloadPaymentListAsync();
+                                    await new yerelDosyaIndirici(this, filePath).DownloadPaymentListAsync();
                                 });
                             }
                             else if (dataType == "receivablesList")
@@ -157,7 +157,7 @@ namespace WindowsFormsApplication2
                                 await Task.Run(async () =>
                                 {
                                     entegrasyonDetayYaz("Alacaklar yerelden aktarılıyor.");
-                                    await new bg(this, filePath).DownloadReceivablesListAsync();
+                                    await new yerelDosyaIndirici(this, filePath).DownloadReceivablesListAsync();
                                 });
                             }
                             else if (dataType == "userCurrencyList")
@@ -165,7 +165,7 @@ namespace WindowsFormsApplication2
                                 await Task.Run(async () =>
                                 {
                                     entegrasyonDetayYaz("Kullanıcı para birimi yerelden aktarılıyor.");
-                                    await new bg(this, filePath).DownloadUserCurrencyListAsync();
+                                    await new yerelDosyaIndirici(this, filePath).DownloadUserCurrencyListAsync();
                                 });
                             }
                             else if (dataType == "expenseList")
@@ -173,7 +173,7 @@ namespace WindowsFormsApplication2
                                 await Task.Run(async () =>
                                 {
                                     entegrasyonDetayYaz("Giderler yerelden aktarılıyor.");
-                                    await new bg(this, filePath).DownloadExpenseListAsync();
+                                    await new yerelDosyaIndirici(this, filePath).DownloadExpenseListAsync();
                                 });
                             }
                             else if (dataType == "paymentDebtList")
@@ -181,7 +181,7 @@ namespace WindowsFormsApplication2
                                 await Task.Run(async () =>
                                 {
                                     entegrasyonDetayYaz("Borçlar yerelden aktarılıyor.");
-                                    await new bg(this, filePath).DownloadPaymentDebtListAsync();
+                                    await new yerelDosyaIndirici(this, filePath).DownloadPaymentDebtListAsync();
                                 });
                             }
                             else if (dataType == "firmList")
@@ -189,7 +189,7 @@ namespace WindowsFormsApplication2
                                 await Task.Run(async () =>
                                 {
                                     entegrasyonDetayYaz("Firma bilgileri yerelden aktarılıyor.");
-                                    await new bg(this, filePath).DownloadFirmListAsync();
+                                    await new yerelDosyaIndirici(this, filePath).DownloadFirmListAsync();
                                 });
                             }
                             else if (dataType == "incomeList")
@@ -197,7 +197,7 @@ namespace WindowsFormsApplication2
                                 await Task.Run(async () =>
                                 {
                                     entegrasyonDetayYaz("Gelirler yerelden aktarılıyor.");
-                                    await new bg(this, filePath).DownloadIncomeListAsync();
+                                    await new yerelDosyaIndirici(this, filePath).DownloadIncomeListAsync();
                                 });
                             }
                             else if (dataType == "inExTypeList")
@@ -205,7 +205,7 @@ namespace WindowsFormsApplication2
                                 await Task.Run(async () =>
                                 {
                                     entegrasyonDetayYaz("Gelir gider tipleri yerelden aktarılıyor.");
-                                    await new bg(this, filePath).DownloadInExTypeListAsync();
+                                    await new yerelDosyaIndirici(this, filePath).DownloadInExTypeListAsync();
                                 });
                             }
                             else if (dataType == "invoiceInfoList")
