@@ -276,22 +276,10 @@ namespace WindowsFormsApplication2
         }
 
         /// <summary>
-        /// Silmelerden sonra (downloadDeleteProcess): ürünü urunler'de kalmayan önbellek
-        /// resimlerini (allClass.urunResimDirectory) siler.
+        /// Silmelerden sonra (downloadDeleteProcess) ve yerel silmeler gönderildikten sonra
+        /// (uploadDeleteProcess): ürünü urunler'de kalmayan önbellek resimlerini
+        /// (allClass.urunResimDirectory) siler.
         /// </summary>
-        private void kw()
-        {
-            urunResimleriniTemizle();
-        }
-
-        /// <summary>
-        /// Yerel silmeler gönderildikten sonra (uploadDeleteProcess): kw ile aynı temizlik.
-        /// </summary>
-        private void kx()
-        {
-            urunResimleriniTemizle();
-        }
-
         private void urunResimleriniTemizle()
         {
             string klasor = allFunction.urunResimDirectory();

@@ -498,7 +498,7 @@ namespace WindowsFormsApplication2
                     }
                     if (!allFunction.checkConnectionStatus(con))
                         con.Close();
-                    await Task.Run(() => kw());
+                    await Task.Run(() => urunResimleriniTemizle());
                 }
                 if (localFileAddress.Length == 0 && responseData != null && responseData["status"].Value<bool>())
                     localFileAddress = "downloadedData/" + Path.ChangeExtension(responseData["fileAdress"].ToString(), ".txt");
@@ -594,7 +594,7 @@ namespace WindowsFormsApplication2
                 con.Close();
             if (toplamkayit > 0)
             {
-                await Task.Run(() => kx());
+                await Task.Run(() => urunResimleriniTemizle());
             }
         }
     }
