@@ -34,7 +34,6 @@ namespace WindowsFormsApplication2
         allClass allFunction = new allClass();
         public static Encoding DefaultEncoding = Encoding.GetEncoding(1254);
         public static IBridge bridge = null;
-        string fiscalId = "";
         public static bool isMatchedBefore = false;
         public bool connectionStatus = false;
         private HuginPrinter(string ip, string okcID)
@@ -77,7 +76,7 @@ namespace WindowsFormsApplication2
         /// rows (durum=1), prints it, then authorises each card amount. Errors are shown and
         /// logged, never rethrown.
         /// </summary>
-        public void huginSatisYazdir(int huginField1, int huginField2, int huginField3, int huginField4, string satisKodu)
+        public void huginSatisYazdir(int departmanKdv0, int departmanKdv1, int departmanKdv10, int departmanKdv20, string satisKodu)
         {
             try
             {
@@ -105,21 +104,19 @@ namespace WindowsFormsApplication2
                         for (int i = 0; i < huginSayi; i++)
                         {
                             DataRow huginDataRow = dshuginkomut.Tables["urun"].Rows[i];
-                            string huginItemArray = huginDataRow.ItemArray.GetValue(0).ToString();
-                            decimal huginItemArray1 = allFunction.convertStringToDecimal(huginDataRow.ItemArray.GetValue(1).ToString());
-                            decimal huginItemArray2 = allFunction.convertStringToDecimal(huginDataRow.ItemArray.GetValue(2).ToString());
-                            string huginItemArray3 = huginDataRow.ItemArray.GetValue(3).ToString();
-                            string satisid = huginDataRow.ItemArray.GetValue(4).ToString();
+                            string urunBarkodu = huginDataRow.ItemArray.GetValue(0).ToString();
+                            decimal adet = allFunction.convertStringToDecimal(huginDataRow.ItemArray.GetValue(1).ToString());
+                            decimal birimFiyat = allFunction.convertStringToDecimal(huginDataRow.ItemArray.GetValue(2).ToString());
 
                             string huginQuery = "SELECT TOP 1 urun_adi,kdv FROM urunler WHERE urun_barkodu=@urun_barkodu";
                             SqlDataAdapter huginkomut1 = new SqlDataAdapter(huginQuery, con);
-                            huginkomut1.SelectCommand.Parameters.AddWithValue("@urun_barkodu", huginItemArray);
+                            huginkomut1.SelectCommand.Parameters.AddWithValue("@urun_barkodu", urunBarkodu);
                             DataSet dshuginkomut1 = new DataSet();
                             huginkomut1.Fill(dshuginkomut1, "urun");
                             int huginSayi1 = dshuginkomut1.Tables["urun"].Rows.Count;
 
                             // When the barcode is not in urunler, a generic name and 20% VAT are
-                            // used, which puts the line in huginField4.
+                            // used, which puts the line in departmanKdv20.
                             string urunAdi = "Muhtelif Ürün";
                             int urunKdv = 20;
                             if (huginSayi1 > 0)
@@ -133,25 +130,25 @@ namespace WindowsFormsApplication2
 
 
                             int deptID = 4;
-                            // Maps the VAT rate to a register department. 0 goes to huginField1, 1
-                            // to huginField2 and 10 to huginField3. 20 and any other rate go to
-                            // huginField4, so the initial 4 is always overwritten.
+                            // Maps the VAT rate to a register department. 0 goes to departmanKdv0, 1
+                            // to departmanKdv1 and 10 to departmanKdv10. 20 and any other rate go to
+                            // departmanKdv20, so the initial 4 is always overwritten.
                             switch (urunKdv)
                             {
                                 case 0:
-                                    deptID = huginField1;
+                                    deptID = departmanKdv0;
                                     break;
                                 case 1:
-                                    deptID = huginField2;
+                                    deptID = departmanKdv1;
                                     break;
                                 case 10:
-                                    deptID = huginField3;
+                                    deptID = departmanKdv10;
                                     break;
                                 case 20:
-                                    deptID = huginField4;
+                                    deptID = departmanKdv20;
                                     break;
                                 default:
-                                    deptID = huginField4;
+                                    deptID = departmanKdv20;
                                     break;
                             }
 
@@ -159,14 +156,14 @@ namespace WindowsFormsApplication2
 
                             // Status 1 marks a fractional quantity. For example, 1.5 gives 1 and 2
                             // gives 0.
-                            if ((huginItemArray1 % (decimal)1) != 0)
+                            if ((adet % 1) != 0)
                             {
                                 decim = 1;
                             }
 
-                            jsonURUNList.Add(new JSONItem { Id = (i + 1), Barcode = huginItemArray, Quantity = allFunction.convertStringToDecimal(huginItemArray1.ToString()), Price = allFunction.convertStringToDecimal(huginItemArray2.ToString()), Name = urunAdi, DeptId = deptID, Status = decim, Adj = null });
+                            jsonURUNList.Add(new JSONItem { Id = (i + 1), Barcode = urunBarkodu, Quantity = allFunction.convertStringToDecimal(adet.ToString()), Price = allFunction.convertStringToDecimal(birimFiyat.ToString()), Name = urunAdi, DeptId = deptID, Status = decim, Adj = null });
                             // Item total before discount, e.g. 3 × 2.50 adds 7.50.
-                            huginTot += huginItemArray1 * huginItemArray2;
+                            huginTot += adet * birimFiyat;
                         }
 
 
@@ -200,9 +197,9 @@ namespace WindowsFormsApplication2
                         {
 
                             // The service fee becomes its own line with quantity 1 in the
-                            // huginField4 department. It is added after the discount, so 180 + 5
+                            // departmanKdv20 department. It is added after the discount, so 180 + 5
                             // gives 185.
-                            jsonURUNList.Add(new JSONItem { Id = huginSayi + 1, Barcode = "", Quantity = 1, Price = allFunction.convertStringToDecimal(pos_komisyon.ToString()), Name = "Hizmet Bedeli", DeptId = huginField4, Status = 0, Adj = null });
+                            jsonURUNList.Add(new JSONItem { Id = huginSayi + 1, Barcode = "", Quantity = 1, Price = allFunction.convertStringToDecimal(pos_komisyon.ToString()), Name = "Hizmet Bedeli", DeptId = departmanKdv20, Status = 0, Adj = null });
                             huginTot += pos_komisyon;
                         }
 
@@ -254,40 +251,39 @@ namespace WindowsFormsApplication2
                                 {
                                     DataRow huginDataRow3 = dshuginkomut.Tables["urun"].Rows[i];
 
-                                    string huginRowItemArray0 = huginDataRow3.ItemArray.GetValue(0).ToString();
-                                    string huginRowItemArray1 = huginDataRow3.ItemArray.GetValue(1).ToString();
-                                    string huginRowItemArray2 = huginDataRow3.ItemArray.GetValue(2).ToString();
+                                    string satirOdemeTipi = huginDataRow3.ItemArray.GetValue(1).ToString();
+                                    string tutar = huginDataRow3.ItemArray.GetValue(2).ToString();
 
-                                    toplamBedel += allFunction.convertStringToDecimal(huginRowItemArray2);
+                                    toplamBedel += allFunction.convertStringToDecimal(tutar);
 
                                     // Types other than the literal Nakit/Pos are ids resolved
                                     // through kasa_tipi. A missing odeme_tipleri row throws at
                                     // Rows[0], and the outer catch reports it.
-                                    if (huginRowItemArray1 != "Nakit" && huginRowItemArray1 != "Pos")
+                                    if (satirOdemeTipi != "Nakit" && satirOdemeTipi != "Pos")
                                     {
 
                                         SqlDataAdapter ekomut = new SqlDataAdapter("SELECT kasa_tipi FROM odeme_tipleri WHERE odeme_tipi_id=@odeme_id AND durum = '1'", con);
-                                        ekomut.SelectCommand.Parameters.AddWithValue("@odeme_id", huginRowItemArray1);
+                                        ekomut.SelectCommand.Parameters.AddWithValue("@odeme_id", satirOdemeTipi);
                                         DataSet eksatir = new DataSet();
                                         ekomut.Fill(eksatir, "urun");
                                         DataRow eksatir1 = eksatir.Tables["urun"].Rows[0];
                                         string kasaTipi = eksatir1.ItemArray.GetValue(0).ToString().Trim();
                                         if (kasaTipi.Equals("1"))
-                                            huginRowItemArray1 = "Nakit";
+                                            satirOdemeTipi = "Nakit";
                                         else if (kasaTipi.Equals("2"))
-                                            huginRowItemArray1 = "Pos";
+                                            satirOdemeTipi = "Pos";
                                     }
-                                    Console.WriteLine(huginRowItemArray1 + " " + huginRowItemArray2.ToString());
-                                    if (huginRowItemArray1.Equals("Nakit"))
+                                    Console.WriteLine(satirOdemeTipi + " " + tutar);
+                                    if (satirOdemeTipi.Equals("Nakit"))
                                     {
                                         // Cash amounts are summed here, and card amounts are added
                                         // in the EFT loop, so the final check covers both.
-                                        sonPaidTotal += allFunction.convertStringToDecimal(huginRowItemArray2.ToString());
-                                        paymentList.Add(new PaymentInfo { Type = PaymentType.CASH, Index = 0, PaidTotal = allFunction.convertStringToDecimal(huginRowItemArray2.ToString()) });
+                                        sonPaidTotal += allFunction.convertStringToDecimal(tutar);
+                                        paymentList.Add(new PaymentInfo { Type = PaymentType.CASH, Index = 0, PaidTotal = allFunction.convertStringToDecimal(tutar) });
                                     }
-                                    else if (huginRowItemArray1.Equals("Pos"))
+                                    else if (satirOdemeTipi.Equals("Pos"))
                                     {
-                                        posList.Add(allFunction.convertStringToDecimal(huginRowItemArray2.ToString()));
+                                        posList.Add(allFunction.convertStringToDecimal(tutar));
                                     }
                                     
                                 }
@@ -440,7 +436,7 @@ namespace WindowsFormsApplication2
                 device.Brand = ConfigurationManager.AppSettings["Brand"];
             }
             device.Model = "HUGIN COMPACT";
-            device.Port = Convert.ToInt32("4444");
+            device.Port = 4444;
             // Left-pads to 8 digits, e.g. "1234" becomes "00001234".
             device.TerminalNo = huginSerial.PadLeft(8, '0');
             // The version is the executable's last write time as a short date in the current
