@@ -63,7 +63,6 @@ namespace WindowsFormsApplication2
                         {
                             byte[] dosyaIcerigi = await response.Content.ReadAsByteArrayAsync();
                             string tamDosyaAdi = $"{fileName}{dosyaUzantisi}";
-                            string kayitYolu = Path.Combine(urunResimDirectory(), tamDosyaAdi);
 
                             using (FileStream fs = new FileStream(urunResimDirectory()+tamDosyaAdi, FileMode.Create, FileAccess.Write, FileShare.None, 4096, true))
                             {

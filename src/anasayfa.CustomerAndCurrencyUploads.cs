@@ -27,16 +27,12 @@ namespace WindowsFormsApplication2
             label35.ForeColor = Color.Black;
             progressBar1.Value=0;
             entegrasyonDetayYaz("Müşteri bilgisi sunucuya aktarılmak için kontrol ediliyor.");
-            string simdiTarih, simdiSaat;
-            simdiTarih = this.allFunction.getNowDate();
-            simdiSaat = this.allFunction.getNowTime();
             // checkConnectionStatus returning true is treated as "needs opening" here and as
             // "leave open" at the end. Opening and closing rely on the same helper so a connection
             // opened elsewhere is not closed by this method.
             if (this.allFunction.checkConnectionStatus(this.con))
                 this.con.Open();
 
-            DataTable tbl = new DataTable();
             // dataCount caps each batch. A table with more pending rows than that needs several
             // runs to drain, since each run sends and flags one batch.
             SqlDataAdapter adptr = new SqlDataAdapter("SELECT TOP " + this.dataCount.ToString() + " musteri_adi,telefon,adres,musteri_notu,musteri_limit,vergi_dairesi,vergi_no,iskonto,fiyat_turu FROM musteriler WHERE guncelleme=0 ORDER BY musteri_adi ASC", this.con);
@@ -210,13 +206,9 @@ namespace WindowsFormsApplication2
         {
             progressBar1.Value = 0;
             entegrasyonDetayYaz("Kur bilgisi sunucuya aktarılmak için kontrol ediliyor.");
-            string simdiTarih, simdiSaat;
-            simdiTarih = this.allFunction.getNowDate();
-            simdiSaat = this.allFunction.getNowTime();
             if (this.allFunction.checkConnectionStatus(this.con))
                 this.con.Open();
 
-            DataTable tbl = new DataTable();
             // Batches are ordered by islem_sifresi, and that same key is used to flag them after a
             // successful transfer.
             SqlDataAdapter adptr = new SqlDataAdapter("SELECT TOP " + this.dataCount.ToString() + " kur_tarih,TRY,USD,EUR,GBP,CHF,JPY,AZN,RUB,SAR,GEL,IQD,IRR,tarih,saat,islem_sifresi FROM gunluk_kur_uye WHERE guncelleme='0' ORDER BY islem_sifresi ASC", this.con);
@@ -307,13 +299,9 @@ namespace WindowsFormsApplication2
         {
             progressBar1.Value = 0;
             entegrasyonDetayYaz("Ödeme tipi bilgisi sunucuya aktarılmak için kontrol ediliyor.");
-            string simdiTarih, simdiSaat;
-            simdiTarih = this.allFunction.getNowDate();
-            simdiSaat = this.allFunction.getNowTime();
             if (this.allFunction.checkConnectionStatus(this.con))
                 this.con.Open();
 
-            DataTable tbl = new DataTable();
             // odeme_tipi_id is both the batch ordering key and the key used to flag sent rows.
             SqlDataAdapter adptr = new SqlDataAdapter("SELECT TOP " + this.dataCount.ToString() + " odeme_tipi_id,odeme_tipi_adi,kasa_tipi,durum,islem_sifresi FROM odeme_tipleri WHERE guncelleme='0' ORDER BY odeme_tipi_id ASC", this.con);
             DataSet ds = new DataSet();
@@ -380,13 +368,9 @@ namespace WindowsFormsApplication2
         {
             progressBar1.Value = 0;
             entegrasyonDetayYaz("Personel oturum bilgisi sunucuya aktarılmak için kontrol ediliyor.");
-            string simdiTarih, simdiSaat;
-            simdiTarih = this.allFunction.getNowDate();
-            simdiSaat = this.allFunction.getNowTime();
             if (this.allFunction.checkConnectionStatus(this.con))
                 this.con.Open();
 
-            DataTable tbl = new DataTable();
             // There is no guncelleme filter because sent rows are deleted afterwards. Every row
             // still present has not yet been delivered.
             SqlDataAdapter adptr = new SqlDataAdapter("SELECT TOP " + this.dataCount.ToString() + " oturum_id,personel_id,token,process,description,products,tarih,saat FROM personel_oturumlar ORDER BY oturum_id ASC", this.con);
@@ -459,9 +443,6 @@ namespace WindowsFormsApplication2
         {
             progressBar1.Value = 0;
             entegrasyonDetayYaz("Satış diğer bilgisi sunucuya aktarılmak için kontrol ediliyor.");
-            string simdiTarih, simdiSaat;
-            simdiTarih = this.allFunction.getNowDate();
-            simdiSaat = this.allFunction.getNowTime();
             if (this.allFunction.checkConnectionStatus(this.con))
                 this.con.Open();
 
@@ -478,14 +459,10 @@ namespace WindowsFormsApplication2
             label35.ForeColor = Color.Black;
             progressBar1.Value = 0;
             entegrasyonDetayYaz("Kategori bilgisi sunucuya aktarılmak için kontrol ediliyor.");
-            string simdiTarih, simdiSaat;
-            simdiTarih = this.allFunction.getNowDate();
-            simdiSaat = this.allFunction.getNowTime();
             //Yeni Kategoriler Veritabanından Sunucuya veriler gönderiliyor.
             if (this.allFunction.checkConnectionStatus(this.con))
                 this.con.Open();
 
-            DataTable tbl = new DataTable();
             // kate_id_uni orders the batch and identifies the rows flagged after upload.
             SqlDataAdapter adptr = new SqlDataAdapter("SELECT TOP " + this.dataCount.ToString() + " kate_id_uni,ust_kategori_id,kategori_adi,tarih,saat,durum,satis_sayfasi FROM kategoriler WHERE guncelleme=0 ORDER BY kate_id_uni ASC", this.con);
             DataSet ds = new DataSet();

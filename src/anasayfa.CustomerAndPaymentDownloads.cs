@@ -97,7 +97,6 @@ namespace WindowsFormsApplication2
                         string durum = childData["paymentStatus"].ToString();
                         string personel_id = childData["staffID"].ToString();
 
-                        DataTable tbl = new DataTable();
                         // A payment counts as already present when date, time and pHash all match.
                         // The UPDATE below uses the same three columns, so exactly the rows found
                         // here are rewritten.
@@ -238,7 +237,6 @@ namespace WindowsFormsApplication2
                         string iskonto = childData["discount"].ToString();
                         string fiyat_turu = childData["priceType"].ToString();
 
-                        DataTable tbl = new DataTable();
                         // Customers are matched by name alone. TOP 1 is enough because only
                         // existence matters, and the UPDATE then rewrites every row that has this
                         // name.
@@ -352,7 +350,6 @@ namespace WindowsFormsApplication2
                         string saat = childData["time"].ToString();
                         string durum = childData["categoryStatus"].ToString();
 
-                        DataTable tbl = new DataTable();
                         // Existence is tested on kate_id_uni, the key the UPDATE matches on, so a
                         // category that comes again with another date or time updates its row.
                         SqlDataAdapter adptr = new SqlDataAdapter("SELECT kategori_id FROM kategoriler WHERE kate_id_uni=@kate_id_uni", con);

@@ -108,7 +108,6 @@ namespace WindowsFormsApplication2
                         var durum = childData["expenseStatus"].ToString();
                         var ggTypes = childData["ggTypes"].ToString();
 
-                        DataTable tbl = new DataTable();
                         SqlDataAdapter adptr = new SqlDataAdapter("SELECT gider_id FROM giderler WHERE tarih=@tarih AND saat=@saat AND islem_sifresi=@islem_sifresi", con);
 
                         adptr.SelectCommand.Parameters.AddWithValue("@tarih", tarih);
@@ -224,9 +223,6 @@ namespace WindowsFormsApplication2
             entegrasyonDetayYaz("Kur bilgileri kontrol ediliyor...", Color.Empty);
             progressBar1.Value = 0;
 
-            var simdiTarih = allFunction.getNowDate();
-            var simdiSaat = allFunction.getNowTime();
-
             var rfl = new requestForList()
             {
                 firma_id = globalFirmaID,
@@ -296,7 +292,6 @@ namespace WindowsFormsApplication2
                         var saat = childData["time"].ToString();
                         var islem_sifresi = childData["pHash"].ToString();
 
-                        DataTable tbl = new DataTable();
                         // Existence is decided by pHash alone here, unlike the other two syncs,
                         // and TOP 1 means only whether some row exists matters.
                         SqlDataAdapter adptr = new SqlDataAdapter("SELECT TOP 1 id FROM gunluk_kur_uye WHERE islem_sifresi=@islem_sifresi", con);
@@ -437,7 +432,6 @@ namespace WindowsFormsApplication2
                         var saat = childData["time"].ToString();
                         var durum = childData["receivableStatus"].ToString();
 
-                        DataTable tbl = new DataTable();
                         SqlDataAdapter adptr = new SqlDataAdapter("SELECT alacak_id FROM musteriler_alacak_odeme WHERE tarih=@tarih AND saat=@saat AND islem_sifresi=@islem_sifresi", con);
 
                         adptr.SelectCommand.Parameters.AddWithValue("@tarih", tarih);

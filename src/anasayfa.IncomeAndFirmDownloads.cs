@@ -65,7 +65,6 @@ namespace WindowsFormsApplication2
                             String saat = childData["time"].ToString();
                             String durum = childData["incomeStatus"].ToString();
                             string ggTypes = childData["ggTypes"].ToString();
-                            DataTable tbl = new DataTable();
                             SqlDataAdapter adptr = new SqlDataAdapter("SELECT gelir_id FROM gelirler WHERE tarih=@tarih AND saat=@saat AND islem_sifresi=@islem_sifresi", con);
                             adptr.SelectCommand.Parameters.AddWithValue("@tarih", tarih);
                             adptr.SelectCommand.Parameters.AddWithValue("@saat", saat);
@@ -172,7 +171,6 @@ namespace WindowsFormsApplication2
                         String vergi_dairesi = childData["taxOffice"].ToString();
                         String vergi_no = childData["taxNo"].ToString();
 
-                        DataTable tbl = new DataTable();
                         SqlDataAdapter adptr = new SqlDataAdapter("SELECT firmalar_id FROM firmalar WHERE firmalar_id=@firmalar_id AND islem_sifresi=@islem_sifresi", con);
                         adptr.SelectCommand.Parameters.AddWithValue("@firmalar_id", firmalar_id);
                         adptr.SelectCommand.Parameters.AddWithValue("@islem_sifresi", islem_sifresi);
@@ -276,7 +274,6 @@ namespace WindowsFormsApplication2
                         String tarih = childData["date"].ToString();
                         String saat = childData["time"].ToString();
                         String durum = childData["processStatus"].ToString();
-                        DataTable tbl = new DataTable();
                         SqlDataAdapter adptr = new SqlDataAdapter("SELECT firmalar_id FROM firmalar_borc_odeme WHERE firmalar_id=@firmalar_id AND tarih=@tarih AND islem_sifresi=@islem_sifresi", con);
                         adptr.SelectCommand.Parameters.AddWithValue("@firmalar_id", firmalar_id);
                         adptr.SelectCommand.Parameters.AddWithValue("@islem_sifresi", islem_sifresi);

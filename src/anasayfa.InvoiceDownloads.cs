@@ -75,7 +75,6 @@ namespace WindowsFormsApplication2
                             string islem_sifresi = childData["pHash"].ToString();
 
 
-                            DataTable tbl = new DataTable();
                             SqlDataAdapter adptr = new SqlDataAdapter("SELECT TOP 1 fatura_no FROM alis_faturalari_urunler WHERE saat=@saat AND tarih=@tarih AND islem_sifresi=@islem_sifresi", con);
                             adptr.SelectCommand.Parameters.AddWithValue("@tarih", tarih);
                             adptr.SelectCommand.Parameters.AddWithValue("@saat", saat);
@@ -186,7 +185,6 @@ namespace WindowsFormsApplication2
                         string saat = childData["time"].ToString();
                         string islem_sifresi = childData["pHash"].ToString();
 
-                        DataTable tbl = new DataTable();
                         SqlDataAdapter adptr = new SqlDataAdapter("SELECT TOP 1 fatura_no FROM alis_faturalari_bilgiler WHERE saat=@saat AND tarih=@tarih AND islem_sifresi=@islem_sifresi", con);
                         adptr.SelectCommand.Parameters.AddWithValue("@tarih", tarih);
                         adptr.SelectCommand.Parameters.AddWithValue("@saat", saat);
@@ -240,8 +238,6 @@ namespace WindowsFormsApplication2
             entegrasyonDetayYaz("Gelir/gider tipi bilgileri kontrol ediliyor...", Color.Empty);
             progressBar1.Value = 0;
 
-            string simdiTarih = allFunction.getNowDate();
-            string simdiSaat = allFunction.getNowTime();
 
             requestForList rfl = new requestForList();
             rfl.firma_id = globalFirmaID;
@@ -278,7 +274,6 @@ namespace WindowsFormsApplication2
                         string durum = childData["status"].ToString();
                         string islem_sifresi = childData["pHash"].ToString();
 
-                        DataTable tbl = new DataTable();
                         SqlDataAdapter adptr = new SqlDataAdapter("SELECT TOP 1 gg_tur_id FROM gelir_gider_turleri WHERE islem_sifresi=@islem_sifresi", con);
                         adptr.SelectCommand.Parameters.AddWithValue("@islem_sifresi", islem_sifresi);
                         DataSet ds = new DataSet();

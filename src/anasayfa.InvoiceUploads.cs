@@ -1,16 +1,3 @@
-#pragma warning disable 168
-#pragma warning disable 169
-#pragma warning disable 219
-#pragma warning disable 414
-#pragma warning disable 472
-#pragma warning disable 612
-#pragma warning disable 618
-#pragma warning disable 642
-#pragma warning disable 649
-#pragma warning disable 693
-#pragma warning disable 1591
-#pragma warning disable 1998
-
 using System;
 using System.Windows.Forms;
 using Microsoft.Win32;
@@ -44,12 +31,9 @@ namespace WindowsFormsApplication2
             progressBar1.Value = 0;
             entegrasyonDetayYaz("Firmalar bilgisi sunucuya aktarılmak için kontrol ediliyor.", default(Color));
 
-            string simdiTarih = allFunction.getNowDate();
-            string simdiSaat = allFunction.getNowTime();
 
             if (allFunction.checkConnectionStatus(con) == true) con.Open();
 
-            DataTable tbl = new DataTable();
             // TOP dataCount caps one batch, and ORDER BY islem_sifresi fixes which rows form it.
             // The flag step below marks the islem_sifresi values that were sent.
             SqlDataAdapter adptr = new SqlDataAdapter("SELECT TOP "+ dataCount.ToString() + " firmalar_id,firma_adi,tarih,saat,durum,islem_sifresi,yetkili_adi,sabit_tel,cep_tel,adres,vergi_dairesi,vergi_no FROM firmalar WHERE guncelleme=0 ORDER BY islem_sifresi ASC", con);
@@ -153,12 +137,9 @@ namespace WindowsFormsApplication2
             progressBar1.Value = 0;
             entegrasyonDetayYaz("Alış faturaları bilgisi sunucuya aktarılmak için kontrol ediliyor.", default(Color));
 
-            string simdiTarih = allFunction.getNowDate();
-            string simdiSaat = allFunction.getNowTime();
 
             if (allFunction.checkConnectionStatus(con) == true) con.Open();
 
-            DataTable tbl = new DataTable();
             // The batch is ordered by afb_id. The flag step below marks the afb_id values that
             // were sent.
             SqlDataAdapter adptr = new SqlDataAdapter("SELECT TOP " + dataCount.ToString() + " fatura_no,fatura_tarih,firmalar_id,irsaliye_no,belge_no,sevk_tarihi,odeme_tipi,fatura_notu,durum,tarih,saat,islem_sifresi,afb_id,iskonto_degeri,iskonto_turu,iade_fatura FROM alis_faturalari_bilgiler WHERE guncelleme=0 ORDER BY afb_id ASC", con);
@@ -251,12 +232,9 @@ namespace WindowsFormsApplication2
             progressBar1.Value = 0;
             entegrasyonDetayYaz("Alış faturaları ürün bilgisi sunucuya aktarılmak için kontrol ediliyor.", default(Color));
 
-            string simdiTarih = allFunction.getNowDate();
-            string simdiSaat = allFunction.getNowTime();
 
             if (allFunction.checkConnectionStatus(con) == true) con.Open();
 
-            DataTable tbl = new DataTable();
             // ISNULL turns missing iskonto_2..5 into 0. Without it, a NULL column comes back as
             // DBNull and its ToString() gives an empty string. The receiver would then get ""
             // instead of a number for those discount fields.
@@ -355,12 +333,9 @@ namespace WindowsFormsApplication2
             progressBar1.Value = 0;
             entegrasyonDetayYaz("Alış faturası iade bilgisi sunucuya aktarılmak için kontrol ediliyor.", default(Color));
 
-            string simdiTarih = allFunction.getNowDate();
-            string simdiSaat = allFunction.getNowTime();
 
             if (allFunction.checkConnectionStatus(con) == true) con.Open();
 
-            DataTable tbl = new DataTable();
             // Same column layout as the product upload, with islem_sifresi_tekil inserted at index
             // 14. Every later index is therefore shifted by one compared with
             // uploadInvoiceProductsList, so copying a line between the two methods needs its index

@@ -31,9 +31,6 @@ namespace WindowsFormsApplication2
             label35.ForeColor = System.Drawing.Color.Black;
             progressBar1.Value = 0;
             entegrasyonDetayYaz("Personel kişisel bilgisi sunucuya aktarılmak için kontrol ediliyor.");
-            //tarih ve saat bilgileri
-            string simdiTarih = allFunction.getNowDate();
-            string simdiSaat = allFunction.getNowTime();
             // The connection is opened only when checkConnectionStatus returns true, and closed at
             // the end only when it returns false. Both checks must read the connection state the
             // same way, or the method could leave open a connection it never opened.
@@ -41,7 +38,6 @@ namespace WindowsFormsApplication2
             {
                 con.Open();
             }
-            System.Data.DataTable tbl = new System.Data.DataTable();
             // The column order in this SELECT is part of the contract. The loop below reads the
             // values by position, 0 to 11, so adding, removing or reordering a column means
             // changing every GetValue index to match.
@@ -134,14 +130,10 @@ namespace WindowsFormsApplication2
             label35.ForeColor = System.Drawing.Color.Black;
             progressBar1.Value = 0;
             entegrasyonDetayYaz("Ödemeler bilgisi sunucuya aktarılmak için kontrol ediliyor.");
-            //tarih ve saat bilgileri
-            string simdiTarih = allFunction.getNowDate();
-            string simdiSaat = allFunction.getNowTime();
             if (allFunction.checkConnectionStatus(con))
             {
                 con.Open();
             }
-            System.Data.DataTable tbl = new System.Data.DataTable();
             // The GetValue indexes 0 to 8 in the loop follow this column order. Columns 4 (tarih)
             // and 5 (saat) go through the service converters, not a plain ToString.
             SqlDataAdapter adptr = new SqlDataAdapter("SELECT TOP " + dataCount + " musteri_adi,odeme_tipi,tutar,odeme_notu,tarih,saat,durum,islem_sifresi,personel_id FROM odemeler WHERE guncelleme=0 ORDER BY islem_sifresi ASC", con);
@@ -211,14 +203,10 @@ namespace WindowsFormsApplication2
             label35.ForeColor = System.Drawing.Color.Black;
             progressBar1.Value = 0;
             entegrasyonDetayYaz("Müşteri alacak bilgisi sunucuya aktarılmak için kontrol ediliyor.");
-            //tarih ve saat bilgileri
-            string simdiTarih = allFunction.getNowDate();
-            string simdiSaat = allFunction.getNowTime();
             if (allFunction.checkConnectionStatus(con))
             {
                 con.Open();
             }
-            System.Data.DataTable tbl = new System.Data.DataTable();
             // The loop reads columns 0 to 7 by position. The column named type goes into the
             // turler array.
             SqlDataAdapter adptr = new SqlDataAdapter("SELECT TOP " + dataCount + " musteri_adi,type,tutar,alacak_notu,tarih,saat,durum,islem_sifresi FROM musteriler_alacak_odeme WHERE guncelleme=0 ORDER BY islem_sifresi ASC", con);
@@ -282,14 +270,10 @@ namespace WindowsFormsApplication2
             label35.ForeColor = System.Drawing.Color.Black;
             progressBar1.Value = 0;
             entegrasyonDetayYaz("Giderler bilgisi sunucuya aktarılmak için kontrol ediliyor.");
-            //tarih ve saat bilgileri
-            string simdiTarih = allFunction.getNowDate();
-            string simdiSaat = allFunction.getNowTime();
             if (allFunction.checkConnectionStatus(con))
             {
                 con.Open();
             }
-            System.Data.DataTable tbl = new System.Data.DataTable();
             // In this table, tarih and saat sit at positions 3 and 4, not 4 and 5 as in the
             // payment tables. The indexes in the loop match this SELECT.
             SqlDataAdapter adptr = new SqlDataAdapter("SELECT TOP " + dataCount + " gider_adi,tutar,odeme_tipi,tarih,saat,durum,islem_sifresi,gg_tur_id FROM giderler WHERE guncelleme=0 ORDER BY islem_sifresi ASC", con);
@@ -352,14 +336,10 @@ namespace WindowsFormsApplication2
         {
             progressBar1.Value = 0;
             entegrasyonDetayYaz("Gelirler bilgisi sunucuya aktarılmak için kontrol ediliyor.");
-            //tarih ve saat bilgileri
-            string simdiTarih = allFunction.getNowDate();
-            string simdiSaat = allFunction.getNowTime();
             if (allFunction.checkConnectionStatus(con))
             {
                 con.Open();
             }
-            System.Data.DataTable tbl = new System.Data.DataTable();
             // Column positions match those of the expense query. gelir_adi goes into gelir_adlari,
             // and tarih and saat are at positions 3 and 4.
             SqlDataAdapter adptr = new SqlDataAdapter("SELECT TOP " + dataCount + " gelir_adi,tutar,odeme_tipi,tarih,saat,durum,islem_sifresi,gg_tur_id FROM gelirler WHERE guncelleme=0 ORDER BY islem_sifresi ASC", con);
@@ -423,14 +403,10 @@ namespace WindowsFormsApplication2
             label35.ForeColor = System.Drawing.Color.Black;
             progressBar1.Value = 0;
             entegrasyonDetayYaz("Firmalar ödeme-borç bilgisi sunucuya aktarılmak için kontrol ediliyor.");
-            //tarih ve saat bilgileri
-            string simdiTarih = allFunction.getNowDate();
-            string simdiSaat = allFunction.getNowTime();
             if (allFunction.checkConnectionStatus(con))
             {
                 con.Open();
             }
-            System.Data.DataTable tbl = new System.Data.DataTable();
             // The loop reads columns 0 to 8 by position. odeme_tipi is last here, at index 8.
             SqlDataAdapter adptr = new SqlDataAdapter("SELECT TOP " + dataCount + " firmalar_id,bilgi,tur,tutar,tarih,saat,durum,islem_sifresi,odeme_tipi FROM firmalar_borc_odeme WHERE guncelleme=0 ORDER BY islem_sifresi ASC", con);
             System.Data.DataSet ds = new System.Data.DataSet();

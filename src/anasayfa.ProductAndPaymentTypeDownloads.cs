@@ -99,7 +99,6 @@ namespace WindowsFormsApplication2
                         if (fiyat_degisim_tarihi.Equals("0000-00-00"))
                             fiyat_degisim_tarihi = simdiTarih;
 
-                        DataTable tbl = new DataTable();
                         SqlDataAdapter adptr = new SqlDataAdapter("SELECT urun_barkodu FROM urunler WHERE urun_barkodu=@urun_barkodu", con);
                         adptr.SelectCommand.Parameters.AddWithValue("@urun_barkodu", urun_barkodu);
                         DataSet ds = new DataSet();
@@ -188,8 +187,6 @@ namespace WindowsFormsApplication2
             entegrasyonDetayYaz("Ödeme tipi bilgileri kontrol ediliyor...");
             progressBar1.Value = 0;
 
-            string simdiTarih = allFunction.getNowDate();
-            string simdiSaat = allFunction.getNowTime();
 
             requestForList rfl = new requestForList();
             rfl.firma_id = globalFirmaID;
@@ -241,7 +238,6 @@ namespace WindowsFormsApplication2
                         string durum = childData["paymentTypeStatus"].ToString();
                         string islem_sifresi = childData["pHash"].ToString();
 
-                        DataTable tbl = new DataTable();
                         SqlDataAdapter adptr = new SqlDataAdapter("SELECT TOP 1 odeme_tipi_id FROM odeme_tipleri WHERE odeme_tipi_id=@odeme_tipi_id", con);
                         adptr.SelectCommand.Parameters.AddWithValue("@odeme_tipi_id", odeme_tipi_id);
 
@@ -360,7 +356,6 @@ namespace WindowsFormsApplication2
                         string islem_sifresi = childData["pHash"].ToString();
                         string islem_sifresi_tekil = childData["pHashUnique"].ToString();
 
-                        DataTable tbl = new DataTable();
                         SqlDataAdapter adptr = new SqlDataAdapter("SELECT TOP 1 fatura_no FROM alis_faturalari_iade WHERE saat=@saat AND tarih=@tarih AND islem_sifresi=@islem_sifresi AND islem_sifresi_tekil=@islem_sifresi_tekil", con);
                         adptr.SelectCommand.Parameters.AddWithValue("@tarih", tarih);
                         adptr.SelectCommand.Parameters.AddWithValue("@saat", saat);

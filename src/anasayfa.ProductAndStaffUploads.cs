@@ -26,11 +26,8 @@ namespace WindowsFormsApplication2
         {
             progressBar1.Value = 0;
             entegrasyonDetayYaz("Ürünler bilgisi sunucuya aktarılmak için kontrol ediliyor.", default(Color));
-            string simdiTarih = allFunction.getNowDate();
-            string simdiSaat = allFunction.getNowTime();
             if (allFunction.checkConnectionStatus(con))
                 con.Open();
-            DataTable tbl = new DataTable();
             // Only up to dataCount pending rows, with guncelleme=0, go per call, in barcode order.
             // The rest stay pending and come in later calls once this batch is flagged.
             SqlDataAdapter adptr = new SqlDataAdapter("SELECT TOP " + dataCount + " urun_barkodu,urun_adi,fiyat,adet,kdv,satis_sayfa,birim_alis,durum,mensei,fiyat_degisim_tarihi,kategori_id,fiyat_2,satis_sayfa_sira,stok_kodu,urun_aciklama,satis_birim,satis_birim_2,alis_birim,birim_id,varyant_kodu from urunler WHERE guncelleme=0 ORDER BY urun_barkodu ASC", con);
@@ -299,11 +296,8 @@ namespace WindowsFormsApplication2
         {
             entegrasyonDetayYaz("Personel bilgisi sunucuya aktarılmak için kontrol ediliyor.", default(Color));
             progressBar1.Value = 0;
-            string simdiTarih = allFunction.getNowDate();
-            string simdiSaat = allFunction.getNowTime();
             if (allFunction.checkConnectionStatus(con))
                 con.Open();
-            DataTable tbl = new DataTable();
             // This is batched like products: up to dataCount pending staff rows, ordered by
             // personel_id. The flag step below marks the personel_id values that were sent.
             SqlDataAdapter adptr = new SqlDataAdapter("SELECT TOP " + dataCount + " personel_id,personel_adi,personel_kodu,personel_parola,personel_sifreli_parola,durum,tarih,saat,islem_sifresi FROM personeller WHERE guncelleme=0 ORDER BY personel_id ASC", con);
@@ -367,11 +361,8 @@ namespace WindowsFormsApplication2
             label35.ForeColor = Color.Black;
             progressBar1.Value = 0;
             entegrasyonDetayYaz("Personel yetkileri bilgisi sunucuya aktarılmak için kontrol ediliyor.", default(Color));
-            string simdiTarih = allFunction.getNowDate();
-            string simdiSaat = allFunction.getNowTime();
             if (allFunction.checkConnectionStatus(con))
                 con.Open();
-            DataTable tbl = new DataTable();
             SqlDataAdapter adptr = new SqlDataAdapter("SELECT TOP " + dataCount + " personel_id," +
                                                       "musteri," +
                                                       "urun_ekle_guncelle," +

@@ -29,11 +29,6 @@ namespace WindowsFormsApplication2
             // The progress bar is reset here so each list type starts its own 0 to 100 run.
             entegrasyonDetayYaz("Satış diğer bilgileri kontrol ediliyor...");
             progressBar1.Value = 0;
-            // These two values are not used for the rows below, which call getNowDate and
-            // getNowTime again, so rows written late in a long run carry a later timestamp.
-            String
-            simdiTarih = allFunction.getNowDate(),
-            simdiSaat = allFunction.getNowTime();
 
             //çek
             //verileri bilgisayardan veya websunucudan çekme işlemi
@@ -105,7 +100,6 @@ namespace WindowsFormsApplication2
                         var
                             diger_bilgiler = childData["otherInformation"].ToString();
 
-                        DataTable tbl = new DataTable();
                         // Looks up an existing row by sales code first so the same code is
                         // updated, not inserted twice. A repeated code later in the same file
                         // updates the row the earlier entry created.
@@ -178,9 +172,6 @@ namespace WindowsFormsApplication2
         {
             entegrasyonDetayYaz("Ürün varyant bilgileri kontrol ediliyor...");
             progressBar1.Value = 0;
-            String
-            simdiTarih = allFunction.getNowDate(),
-            simdiSaat = allFunction.getNowTime();
 
             //çek
             //verileri bilgisayardan veya websunucudan çekme işlemi
@@ -241,7 +232,6 @@ namespace WindowsFormsApplication2
                             durum = childData["productStatus"].ToString(),
                             islem_sifresi = childData["pHash"].ToString();
 
-                        DataTable tbl = new DataTable();
                         // The lookup uses the same three keys as the UPDATE's WHERE clause; if
                         // they differ, an update could touch no row, or several.
                         SqlDataAdapter adptr = new SqlDataAdapter("SELECT TOP 1 urun_varyant_id FROM urun_varyant_bilgisi WHERE urun_barkodu=@urun_barkodu AND alt_varyant_token=@alt_varyant_token AND islem_sifresi=@islem_sifresi", con);
@@ -306,9 +296,6 @@ namespace WindowsFormsApplication2
         {
             entegrasyonDetayYaz("Ürün ağaç bilgileri kontrol ediliyor...");
             progressBar1.Value = 0;
-            String
-            simdiTarih = allFunction.getNowDate(),
-            simdiSaat = allFunction.getNowTime();
 
 
             //verileri bilgisayardan veya websunucudan çekme işlemi
@@ -371,7 +358,6 @@ namespace WindowsFormsApplication2
                             islem_sifresi = childData["pHash"].ToString();
 
 
-                        DataTable tbl = new DataTable();
                         // An existing tree row is updated in place only when all three keys match;
                         // otherwise a new row is inserted.
                         SqlDataAdapter adptr = new SqlDataAdapter("SELECT TOP 1 agac_id FROM urun_agaclari WHERE ana_urun=@ana_urun AND alt_urun=@alt_urun AND islem_sifresi=@islem_sifresi", con);

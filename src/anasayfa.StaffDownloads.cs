@@ -86,7 +86,6 @@ namespace WindowsFormsApplication2
                         string diger = childData["other"].ToString();
                         string resim = childData["image"].ToString();
 
-                        DataTable tbl = new DataTable();
                         SqlDataAdapter adptr = new SqlDataAdapter("SELECT personel_id FROM personel_kisisel_bilgiler WHERE personel_id=@personel_id", con);
                         adptr.SelectCommand.Parameters.AddWithValue("@personel_id", personel_id);
                         DataSet ds = new DataSet();
@@ -209,7 +208,6 @@ namespace WindowsFormsApplication2
                         string reportDate = childData["reportDate"].ToString();
                         string reportProfit = childData["reportProfit"].ToString();
 
-                        DataTable tbl = new DataTable();
                         SqlDataAdapter adptr = new SqlDataAdapter("SELECT personel_id FROM personel_yetkileri WHERE personel_id=@personel_id AND islem_sifresi=@islem_sifresi", con);
                         adptr.SelectCommand.Parameters.AddWithValue("@personel_id", personel_id);
                         adptr.SelectCommand.Parameters.AddWithValue("@islem_sifresi", islem_sifresi);
@@ -331,7 +329,6 @@ namespace WindowsFormsApplication2
                         string saat = childData["staffTime"].ToString();
                         string islem_sifresi = childData["staffPHash"].ToString();
 
-                        DataTable tbl = new DataTable();
                         SqlDataAdapter adptr = new SqlDataAdapter("SELECT personel_id FROM personeller WHERE personel_id=@personel_id AND islem_sifresi=@islem_sifresi", con);
                         adptr.SelectCommand.Parameters.AddWithValue("@personel_id", personel_id);
                         adptr.SelectCommand.Parameters.AddWithValue("@islem_sifresi", islem_sifresi);

@@ -25,11 +25,8 @@ namespace WindowsFormsApplication2
             label35.ForeColor = Color.Black;
             progressBar1.Value = 0;
             entegrasyonDetayYaz("İade talep bilgisi sunucuya aktarılmak için kontrol ediliyor.");
-            string simdiTarih = allFunction.getNowDate();
-            string simdiSaat = allFunction.getNowTime();
             if (allFunction.checkConnectionStatus(con))
                 con.Open();
-            DataTable tbl = new DataTable();
             SqlDataAdapter adptr = new SqlDataAdapter("SELECT TOP " + dataCount + " talep_id,personel_id,urun_barkodu,adet,iade_aciklama,tarih,saat FROM iade_talepleri ORDER BY talep_id ASC", con);
             DataSet ds = new DataSet();
             adptr.Fill(ds, "icerik");
@@ -91,7 +88,6 @@ namespace WindowsFormsApplication2
                 if (parts.Length >= 3)
                 {
                     string id = parts[0];
-                    string uniqueCode = parts[1];
                     string dataType = parts[2];
                     if (id.Equals(globalFirmaID))
                     {
@@ -352,8 +348,6 @@ namespace WindowsFormsApplication2
                 if (responseChildrenData != null && responseChildrenData.Count > 0)
                 {
                     int sira = 1;
-                    string simdiTarih = allFunction.getNowDate();
-                    string simdiSaat = allFunction.getNowTime();
                     int guncellenecekVeriSayisi = responseChildrenData.Count();
                     if (allFunction.checkConnectionStatus(con))
                         con.Open();
@@ -512,8 +506,6 @@ namespace WindowsFormsApplication2
             label35.ForeColor = Color.Black;
             progressBar1.Value = 0;
             entegrasyonDetayYaz("Log dosyası kontrol ediliyor.");
-            string simdiTarih = allFunction.getNowDate();
-            string simdiSaat = allFunction.getNowTime();
             string logFileAddress = "logGaldaRex.txt";
             if (File.Exists(AppDomain.CurrentDomain.BaseDirectory + logFileAddress))
             {
@@ -542,11 +534,8 @@ namespace WindowsFormsApplication2
             label35.ForeColor = Color.Black;
             progressBar1.Value = 0;
             entegrasyonDetayYaz("Silinen ürünler bilgisi sunucuya aktarılmak için kontrol ediliyor.");
-            string simdiTarih = allFunction.getNowDate();
-            string simdiSaat = allFunction.getNowTime();
             if (allFunction.checkConnectionStatus(con))
                 con.Open();
-            DataTable tbl = new DataTable();
             SqlDataAdapter adptr = new SqlDataAdapter("SELECT TOP " + dataCount + " islem_id,islem_turu,icerik_1,icerik_2,icerik_3,icerik_4,icerik_5 FROM silme_islemleri ORDER BY islem_id ASC", con);
             DataSet ds = new DataSet();
             adptr.Fill(ds, "icerik");

@@ -20,7 +20,6 @@ namespace WindowsFormsApplication2
 
         allClass allFunction = new allClass();
         SqlConnection con;
-        SqlCommand urunSQLProcess;
 
         string globalFirmaID = "";
         string appKey = "";
@@ -41,8 +40,6 @@ namespace WindowsFormsApplication2
         //SATIŞ LİSTESİ YÜKLEME
         public async System.Threading.Tasks.Task uploadSalesInfoList(string salesCode, int dataCount)
         {
-            string simdiTarih = allFunction.getNowDate();
-            string simdiSaat = allFunction.getNowTime();
 
             // These settings leave out null properties when serializing, so only the arrays filled
             // for the current group show up in the JSON.
@@ -59,7 +56,6 @@ namespace WindowsFormsApplication2
             try
             {
                 //#1
-                DataTable tbl = new DataTable();
                 // dataCount is put straight into the text as the TOP limit. For example, with 50 at
                 // most the 50 newest un-uploaded headers are read, newest satis_kodu first, and older
                 // ones wait for later calls.
@@ -128,7 +124,6 @@ namespace WindowsFormsApplication2
                 }
             
                 //#2
-                DataTable tb2 = new DataTable();
                 // dataCount limits sale lines, not sales, so one call may send only part of the lines
                 // of the oldest sale it reaches.
                 SqlDataAdapter adptr2 = new SqlDataAdapter("SELECT TOP " + dataCount + " satis_kodu,urun_barkodu,adet,birim_alis,birim_fiyat,toplam_tutar,durum,satis_sifresi FROM satislar WHERE guncelleme=0 ORDER BY satis_kodu DESC", con);
@@ -174,7 +169,6 @@ namespace WindowsFormsApplication2
                 }
 
                 //#3
-                DataTable tbl3 = new DataTable();
                 // The extra details are read by their own TOP and ORDER BY, so the sales chosen here
                 // need not be the same as those in the header or line groups.
                 SqlDataAdapter adptr3 = new SqlDataAdapter("SELECT TOP " + dataCount.ToString() + " satis_kodu,iskonto_degeri,pos_komisyonu,diger_bilgiler FROM satislar_bilgi_diger WHERE guncelleme='0' ORDER BY satis_kodu DESC", con);
