@@ -601,11 +601,7 @@ namespace WindowsFormsApplication2
             public string[] sevk_tarihleri { get; set; }
             public string[] fatura_notlari { get; set; }
             public string[] afb_idler { get; set; }
-            /// <summary>
-            /// The missing space before the brace does not matter to the compiler. The JSON key is
-            /// still islem_sifresi_tekiller.
-            /// </summary>
-            public string[] islem_sifresi_tekiller{ get; set; }
+            public string[] islem_sifresi_tekiller { get; set; }
             public string[] afi_idler { get; set; }
             public string[] musteri_notlari { get; set; }
             public string[] musteri_limitler { get; set; }
