@@ -148,16 +148,16 @@ namespace WindowsFormsApplication2
 
             String date = getNowDate();
             String time = getNowTime();
-            String text2 = "Date: " + date + " Time : " + time;
+            String logSatiri = "Date: " + date + " Time : " + time;
 
             if (!File.Exists(path))
             {
                 File.Create(path).Dispose();
                 using (TextWriter tw = new StreamWriter(path))
                 {
-                    text2 = text2 + " Text : " + text;
+                    logSatiri = logSatiri + " Text : " + text;
 
-                    tw.WriteLine(text2);
+                    tw.WriteLine(logSatiri);
                     tw.Close();
                 }
             }
@@ -165,9 +165,9 @@ namespace WindowsFormsApplication2
             {
                 using (StreamWriter tw = new StreamWriter(path, true))
                 {
-                    text2 = text2 + " Text : " + text;
+                    logSatiri = logSatiri + " Text : " + text;
 
-                    tw.WriteLine(text2);
+                    tw.WriteLine(logSatiri);
                     tw.Close();
                 }
             }
@@ -183,7 +183,7 @@ namespace WindowsFormsApplication2
 
             String date = getNowDate();
             String time = getNowTime();
-            String text2 = "Date: " + date + " Time : " + time;
+            String logSatiri = "Date: " + date + " Time : " + time;
 
             if (!File.Exists(path))
             {
@@ -194,12 +194,12 @@ namespace WindowsFormsApplication2
                     {
                         // Only the inner exception's message is kept, one level deep; its stack
                         // trace is not written.
-                        text2 = text2 + "Error Message: " + e.Message + "\nStack Trace: " + e.StackTrace + "\n" + (e.InnerException != null ? ("Inner Exception: " + e.InnerException.Message + "\n") : "") + string.Format("Occurred On: {0}", DateTime.Now);
+                        logSatiri = logSatiri + "Error Message: " + e.Message + "\nStack Trace: " + e.StackTrace + "\n" + (e.InnerException != null ? ("Inner Exception: " + e.InnerException.Message + "\n") : "") + string.Format("Occurred On: {0}", DateTime.Now);
                     }
                     if (text != null)
-                        text2 = text2 + " Text : " + text;
+                        logSatiri = logSatiri + " Text : " + text;
 
-                    tw.WriteLine(text2);
+                    tw.WriteLine(logSatiri);
                     tw.Close();
                 }
             }
@@ -209,12 +209,12 @@ namespace WindowsFormsApplication2
                 {
                     if (e != null)
                     {
-                        text2 = text2 + "Error Message: " + e.Message + "\nStack Trace: " + e.StackTrace + "\n" + (e.InnerException != null ? ("Inner Exception: " + e.InnerException.Message + "\n") : "") + string.Format("Occurred On: {0}", DateTime.Now);
+                        logSatiri = logSatiri + "Error Message: " + e.Message + "\nStack Trace: " + e.StackTrace + "\n" + (e.InnerException != null ? ("Inner Exception: " + e.InnerException.Message + "\n") : "") + string.Format("Occurred On: {0}", DateTime.Now);
                     }
                     if (text != null)
-                        text2 = text2 + " Text : " + text;
+                        logSatiri = logSatiri + " Text : " + text;
 
-                    tw.WriteLine(text2);
+                    tw.WriteLine(logSatiri);
                     tw.Close();
                 }
             }

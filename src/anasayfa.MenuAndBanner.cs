@@ -63,17 +63,17 @@ namespace WindowsFormsApplication2
 
                 foreach (var file in files)
                 {
-                    String dbPathUpdate = uygulamaKlasorundekiYol(file + "");
-                    if (dbPathUpdate == null)
+                    string dosyaYolu = uygulamaKlasorundekiYol(file + "");
+                    if (dosyaYolu == null)
                     {
                         continue;
                     }
-                    if (!File.Exists(dbPathUpdate))
+                    if (!File.Exists(dosyaYolu))
                     {
                         eksikVarmi = true;
                         try
                         {
-                            if (!await allFunction.downloadFile(fileUrl + file, dbPathUpdate))
+                            if (!await allFunction.downloadFile(fileUrl + file, dosyaYolu))
                                 indirilemeyenVarmi = true;
                         }
                         catch (Exception e)

@@ -278,14 +278,14 @@ namespace WindowsFormsApplication2
                 {
                     // This UPDATE has no WHERE clause, so every reyon_adlari row is flagged,
                     // including any that were not pending.
-                    SqlCommand sqlUyeGuncelle = new SqlCommand("UPDATE reyon_adlari SET guncelleme='1',guncelleme_tarih=@simdiTarih,guncelleme_saat=@simdiSaat", con);
-                    sqlUyeGuncelle.Parameters.AddWithValue("@simdiTarih", simdiTarih);
-                    sqlUyeGuncelle.Parameters.AddWithValue("@simdiSaat", simdiSaat);
+                    SqlCommand sqlReyonGuncelle = new SqlCommand("UPDATE reyon_adlari SET guncelleme='1',guncelleme_tarih=@simdiTarih,guncelleme_saat=@simdiSaat", con);
+                    sqlReyonGuncelle.Parameters.AddWithValue("@simdiTarih", simdiTarih);
+                    sqlReyonGuncelle.Parameters.AddWithValue("@simdiSaat", simdiSaat);
                     // The command is built before the connection is reopened. This works because
                     // SqlCommand needs an open connection only when it executes.
                     if (allFunction.checkConnectionStatus(con))
                         con.Open();
-                    sqlUyeGuncelle.ExecuteNonQuery();
+                    sqlReyonGuncelle.ExecuteNonQuery();
                     if (!allFunction.checkConnectionStatus(con))
                         con.Close();
                 }
